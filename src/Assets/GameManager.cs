@@ -2100,7 +2100,7 @@ public class GameManager : BaseObject
 		
 	IEnumerator Request(string php_file, string body)
 	{
-		string url = "http://203.0.113.10:8284/AT_Online2/" + php_file;
+		string url = NetworkObject.ServerURL("http://203.0.113.10:8284/AT_Online2/" + php_file);
 		
 		Dictionary<string, string> headers = new Dictionary<string, string>();
 		headers.Add("Content-Type", "application/x-www-form-urlencoded; charset=utf-8");
@@ -2169,7 +2169,7 @@ public class GameManager : BaseObject
 	
 	IEnumerator Request2(string php_file, string body, REQUEST2 req_type)
 	{
-		string url = "http://203.0.113.10:8284/AT_Online2/" + php_file;
+		string url = NetworkObject.ServerURL("http://203.0.113.10:8284/AT_Online2/" + php_file);
 		
 		
 		Dictionary<string, string> headers = new Dictionary<string, string>();

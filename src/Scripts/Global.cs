@@ -1480,6 +1480,25 @@ public class Global : MonoBehaviour {
 		YES_NO_QUESTION,
 		ROUTE_OPEN
 	};
+	public enum LANGUAGE{
+		ENGLISH = 0,
+		JAPAN = 5,
+		CHINA = 6
+	};
+	public enum _Language{
+		KO = 1,
+		CHT = 4,
+		JP = 5,
+		CHS = 6
+	};
+	public enum eMsgBoxPos{
+		CENTER = 2 // message box type (MessageMgr): 1 notice, 2 OK, 3 yes/no
+	};
+	public enum RankCategory{
+		VALUE = 0,
+		PASSENGER = 1,
+		CARGO = 2
+	};
 	public int MusicOn = 1;
 	public float MusicVolume = 0.5f;
 	public int SoundOn = 1;

@@ -52,7 +52,7 @@ public class Rank : NetworkObject {
 	Vector2 touch_vec = Vector2.zero;
 	float touch_offset = 12.0f;
 
-	int rank_category = (int)gl.RankCategory.VALUE;
+	int rank_category = (int)Global.RankCategory.VALUE;
 	int[,] pre_rank = new int[3, 100];
 	public Sprite spriteTab, spriteTabDn;
 	public Sprite spriteGreen, spriteGray;
@@ -252,11 +252,11 @@ public class Rank : NetworkObject {
 		textCompanyText.text = lang.getString("company");
 		textNicknameText.text = lang.getString("nickname");
 		
-		if(rank_category == (int)gl.RankCategory.VALUE)
+		if(rank_category == (int)Global.RankCategory.VALUE)
 		{
 			textValueText.text = lang.getString("value");
 		}
-		else if(rank_category == (int)gl.RankCategory.PASSENGER)
+		else if(rank_category == (int)Global.RankCategory.PASSENGER)
 		{
 			textValueText.text = lang.getString("passenger");
 		}
@@ -515,7 +515,7 @@ public class Rank : NetworkObject {
 					
 						RU.textNickname.text = gl.UserRank [rank_category, user_index].nick_name;
 						
-						if(rank_category == (int)gl.RankCategory.VALUE)
+						if(rank_category == (int)Global.RankCategory.VALUE)
 						{
 							RU.textValue.text = Currency.currencyL(gl.UserRank[rank_category, user_index].value);
 						}

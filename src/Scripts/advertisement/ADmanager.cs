@@ -430,7 +430,7 @@ namespace TGL.Advertisement
 
         private IEnumerator Request(string php_file, string body, REQUEST request_idx, int tag)
         {
-            string url = "http://203.0.113.10:8184/Moregames/" + php_file;
+            string url = NetworkObject.ServerURL("http://203.0.113.10:8184/Moregames/" + php_file);
             Dictionary<string, string> headers = new Dictionary<string, string>();
             headers.Add("Content-Type", "application/x-www-form-urlencoded; charset=utf-8");
             headers.Add("User-Agent", "Moregames");

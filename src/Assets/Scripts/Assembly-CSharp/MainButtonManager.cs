@@ -69,6 +69,11 @@ public class MainButtonManager : NetworkObject {
 		LANDING_START,
 	}
 	
+	public enum CallFunctionIndex
+	{
+		NONE = -2
+	}
+	
 	
 	private int selected_menu_idx = -2;
 	private Etc.Classes.Lang.Lang lang;

@@ -17,16 +17,16 @@ public class WebViewVC : BaseObject
 		// load ato_manual file
 		string fileName = "/ato_manual_";
 
-		if(SceneLoader.gl.Language == (int)gl._Language.KO) {
+		if(SceneLoader.gl.Language == (int)Global._Language.KO) {
 			fileName += "ko";
 		}
-		else if(SceneLoader.gl.Language == (int)gl._Language.CHT) {
+		else if(SceneLoader.gl.Language == (int)Global._Language.CHT) {
 			fileName += "cht";
 		}
-		else if(SceneLoader.gl.Language == (int)gl._Language.JP) {
+		else if(SceneLoader.gl.Language == (int)Global._Language.JP) {
 			fileName += "jp";
 		}
-		else if(SceneLoader.gl.Language == (int)gl._Language.CHS) {
+		else if(SceneLoader.gl.Language == (int)Global._Language.CHS) {
 			fileName += "chs";
 		}
 		else {

@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RouteManagement : BaseObject
+{
+	public Text textRoute;
+
+	void Start()
+	{
+		updateView();
+	}
+
+	// 선택된 노선 표시
+	public void updateView()
+	{
+		if (gl == null || gl.SelectedRoute < 0)
+			return;
+
+		Global.route route = gl.Route[gl.CompanyIndex, gl.SelectedRoute];
+		if (route == null)
+			return;
+
+		textRoute.text = gl.City[route.city[0]].name + " - " + gl.City[route.city[1]].name;
+	}
+
+	public void OnTouchClose()
+	{
+		gl.PlaySound_BackButton();
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,141 @@
+// Stand-in for the device player: starts the first scene and reads one command a line (show, tap, type, wait) until input ends.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			Host.Start(args.Length > 0 ? args[0] : "Title");
+			Host.Frame();
+			Commands commands = new Commands();
+			string line;
+			while (!Host.QuitRequested && (line = Console.In.ReadLine()) != null) {
+				string output = commands.Run(line);
+				if (output != "") Console.WriteLine(output);
+			}
+			return 0;
+		}
+	}
+
+	// The typed commands that stand in for the touch screen.
+	public class Commands
+	{
+		public string Run(string line)
+		{
+			string[] w = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0 || w[0].StartsWith("#")) return "";
+			string rest = w.Length > 1 ? w[1] : "";
+			switch (w[0]) {
+			case "show": return Show();
+			case "tap": return Tap(rest);
+			case "type": return Type(rest);
+			case "wait": {
+					float s;
+					if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out s)) return "error: wait SECONDS";
+					Host.Wait(s);
+					return "";
+				}
+			default: return "error: unknown command " + w[0];
+			}
+		}
+
+		// Each active object's path, with the texts it shows and its buttons' state.
+		public string Show()
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (GameObject go in Host.ActiveObjects()) {
+				sb.Append(Host.PathOf(go));
+				foreach (Text t in go.GetComponents<Text>()) if (t.enabled) sb.Append(" text=\"").Append(t.text.Replace("\n", "\\n")).Append('"');
+				foreach (InputField f in go.GetComponents<InputField>()) sb.Append(" input=\"").Append(f.text).Append('"');
+				foreach (Button b in go.GetComponents<Button>()) sb.Append(b.IsInteractable() ? " [button]" : " [button disabled]");
+				sb.Append('\n');
+			}
+			return sb.ToString().TrimEnd('\n');
+		}
+
+		// An active object by path (from its root) or by name.
+		public static GameObject FindActive(string nameOrPath)
+		{
+			GameObject[] all = Host.ActiveObjects();
+			foreach (GameObject go in all) if (Host.PathOf(go) == nameOrPath) return go;
+			foreach (GameObject go in all) if (go.name == nameOrPath) return go;
+			return null;
+		}
+
+		// tap OBJECT [METHOD [ARG]]: calls METHOD on the object's components; without METHOD, clicks its Button.
+		string Tap(string rest)
+		{
+			string[] w = rest.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) return "error: tap OBJECT [METHOD [ARG]]";
+			GameObject go = FindActive(w[0]);
+			if (go == null) return "error: no active object " + w[0];
+			if (w.Length == 1) {
+				Button b = go.GetComponent<Button>();
+				if (b == null || !b.IsInteractable()) return "error: no interactable button on " + w[0];
+				b.onClick.Invoke();
+				Host.Frame();
+				return "";
+			}
+			bool called = false;
+			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) {
+				MethodInfo m = FindMethod(mb.GetType(), w[1], w.Length > 2);
+				if (m == null) continue;
+				object[] args = m.GetParameters().Length == 0 ? new object[0] : new object[] { Arg(w[2], m.GetParameters()[0].ParameterType) };
+				try {
+					object r = m.Invoke(mb, args);
+					if (r is System.Collections.IEnumerator) mb.StartCoroutine((System.Collections.IEnumerator)r);
+				} catch (TargetInvocationException e) {
+					Debug.LogException(e.InnerException);
+				}
+				called = true;
+			}
+			if (!called) return "error: no method " + w[1] + " on " + w[0];
+			Host.Frame();
+			return "";
+		}
+
+		static MethodInfo FindMethod(System.Type type, string name, bool withArg)
+		{
+			for (System.Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (m.Name == name && m.GetParameters().Length == (withArg ? 1 : 0)) return m;
+			return null;
+		}
+
+		// ARG: a number for numeric parameters, the named active object for GameObject/Component parameters, else the text.
+		static object Arg(string s, System.Type type)
+		{
+			int i;
+			if (type == typeof(string)) return s;
+			if (type.IsEnum) return int.TryParse(s, out i) ? System.Enum.ToObject(type, i) : System.Enum.Parse(type, s);
+			if (type.IsPrimitive) return Convert.ChangeType(s, type, CultureInfo.InvariantCulture);
+			GameObject go = FindActive(s);
+			if (type == typeof(GameObject)) return go;
+			if (go != null && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
+			if (int.TryParse(s, out i)) return i;
+			return go != null ? (object)go : s;
+		}
+
+		// type OBJECT TEXT: sets the InputField's text (its onValueChanged runs) and ends the edit (onEndEdit).
+		string Type(string rest)
+		{
+			string[] w = rest.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) return "error: type OBJECT TEXT";
+			GameObject go = FindActive(w[0]);
+			InputField f = go != null ? go.GetComponent<InputField>() : null;
+			if (f == null) return "error: no active input field " + w[0];
+			f.text = w.Length > 1 ? w[1] : "";
+			f.onEndEdit.Invoke(f.text);
+			Host.Frame();
+			return "";
+		}
+	}
+}
