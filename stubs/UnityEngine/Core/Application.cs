@@ -31,7 +31,7 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			AsyncOperation op = new AsyncOperation();
-			op.m_Done = false; op.m_Progress = 0f;
+			op.m_Done = false;
 			Engine.pendingLoads.Add(new KeyValuePair<string, AsyncOperation>(name, op));
 			return op;
 		}

@@ -128,6 +128,11 @@ namespace UnityEngine
 				foreach (object e in (IList)v) l.Add(CopyValue(e, map, depth + 1, engine));
 				return l;
 			}
+			if (engine && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>)) {
+				IDictionary d = (IDictionary)Activator.CreateInstance(t);
+				foreach (DictionaryEntry e in (IDictionary)v) d[e.Key] = CopyValue(e.Value, map, depth + 1, engine);
+				return d;
+			}
 			if (!engine && !t.IsValueType && !t.IsDefined(typeof(SerializableAttribute), false)) return v;
 			if (!(o != null || t.IsDefined(typeof(SerializableAttribute), false) || IsEngineType(t))) return v;
 			object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);

@@ -10,7 +10,6 @@ namespace UnityEngine
 			if (!Host.Quiet) Console.Error.WriteLine(level + text);
 		}
 		public static void Log(object message) { Write("", message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Write("Warning: ", message == null ? "Null" : message.ToString()); }
 		public static void LogError(object message)
 		{
 			string m = message == null ? "Null" : message.ToString();

@@ -140,12 +140,12 @@ namespace UnityEngine
 				if (p != null) p.m_Children.Remove(go.m_Transform);
 				go.m_Transform.m_Parent = null;
 				foreach (GameObject g in sub) {
+					RemoveRef(objects, g);
 					g.m_Destroyed = true;
-					objects.Remove(g);
 					foreach (Component c in g.m_Components) {
-						c.m_Destroyed = true;
 						MonoBehaviour mb = c as MonoBehaviour;
-						if (mb != null) { behaviours.Remove(mb); StopCoroutines(mb, co => true); }
+						if (mb != null) { RemoveRef(behaviours, mb); StopCoroutines(mb, co => true); }
+						c.m_Destroyed = true;
 					}
 				}
 			} else if (comp != null) {
@@ -154,14 +154,19 @@ namespace UnityEngine
 				if (mb != null) {
 					DisableBehaviour(mb);
 					if (mb.m_Awoken) CallLife(mb, "OnDestroy");
-					behaviours.Remove(mb);
+					RemoveRef(behaviours, mb);
 					StopCoroutines(mb, co => true);
 				}
+				if (comp.m_GameObject != null) RemoveRef(comp.m_GameObject.m_Components, comp);
 				comp.m_Destroyed = true;
-				if (comp.m_GameObject != null) comp.m_GameObject.m_Components.Remove(comp);
 			} else {
 				obj.m_Destroyed = true;
 			}
+		}
+		static void RemoveRef<T>(List<T> list, T item) where T : class
+		{
+			int i = list.FindIndex(x => ReferenceEquals(x, item));
+			if (i >= 0) list.RemoveAt(i);
 		}
 		static void ProcessDestroyQueue()
 		{
@@ -296,7 +301,7 @@ namespace UnityEngine
 				pendingLoads.RemoveAt(0);
 				bool additive = l.Key.StartsWith("+");
 				LoadSceneNow(additive ? l.Key.Substring(1) : l.Key, additive, true);
-				if (l.Value != null) { l.Value.m_Done = true; l.Value.m_Progress = 1f; }
+				if (l.Value != null) l.Value.m_Done = true;
 			}
 		}
 		internal static void LoadSceneNow(string name, bool additive, bool sendLoaded)

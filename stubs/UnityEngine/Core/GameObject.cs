@@ -94,13 +94,6 @@ namespace UnityEngine
 			if (c == null && m_Placeholder > 0) c = Engine.PlaceholderComponent(this, type);
 			return c;
 		}
-		public Component GetComponent(string type)
-		{
-			CheckAlive();
-			foreach (Component c in m_Components)
-				if (c.GetType().Name == type || c.GetType().FullName == type) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() { return GetComponents(typeof(T)).ConvertAll(c => (T)(object)c).ToArray(); }
 		internal List<Component> GetComponents(Type type)
 		{
@@ -109,13 +102,13 @@ namespace UnityEngine
 		}
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive)
+		internal T GetComponentInChildren<T>(bool includeInactive)
 		{
 			T[] all = GetComponentsInChildren<T>(includeInactive);
 			return all.Length > 0 ? all[0] : default(T);
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		internal T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			CheckAlive();
 			List<GameObject> sub = new List<GameObject>();
@@ -162,10 +155,6 @@ namespace UnityEngine
 				if (!go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.objects.FindAll(go => !go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy).ToArray();
-		}
 
 		// ---- messages ----
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -176,32 +165,6 @@ namespace UnityEngine
 			CheckAlive();
 			if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			CheckAlive();
-			List<GameObject> sub = new List<GameObject>();
-			m_Transform.CollectSubtree(sub);
-			bool any = false;
-			foreach (GameObject g in sub)
-				if (!g.m_Destroyed) any |= Messages.Send(g, methodName, parameter);
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			CheckAlive();
-			bool any = false;
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-				if (!t.m_GameObject.m_Destroyed) any |= Messages.Send(t.m_GameObject, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
 		}
 	}
 

@@ -74,35 +74,24 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		static float s_Time, s_Unscaled, s_Delta = Host.FrameTime;
+		static float s_Time, s_Delta = Host.FrameTime;
 		static int s_Frame;
 		internal static float s_LevelLoadTime;
-		static float s_Scale = 1f;
 
 		public static float time { get { return s_Time; } }
 		public static float deltaTime { get { return s_Delta; } }
-		public static float unscaledDeltaTime { get { return Host.FrameTime; } }
-		public static float unscaledTime { get { return s_Unscaled; } }
-		public static float realtimeSinceStartup { get { return s_Unscaled; } }
 		public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
-		public static int frameCount { get { return s_Frame; } }
-		public static float timeScale {
-			get { return s_Scale; }
-			set { s_Scale = Math.Max(0f, value); }
-		}
+		internal static int frameCount { get { return s_Frame; } }
 
 		internal static void Advance()
 		{
 			s_Frame++;
-			s_Delta = Host.FrameTime * s_Scale;
 			s_Time += s_Delta;
-			s_Unscaled += Host.FrameTime;
 		}
 		internal static void Reset()
 		{
-			s_Time = s_Unscaled = s_LevelLoadTime = 0f;
+			s_Time = s_LevelLoadTime = 0f;
 			s_Frame = 0;
-			s_Scale = 1f;
 			s_Delta = Host.FrameTime;
 		}
 	}
@@ -134,10 +123,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool m_Done = true;
-		internal float m_Progress = 1f;
 		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Progress; } }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal virtual string NameGet() { return m_Name; }
 		internal virtual void NameSet(string value) { m_Name = value ?? ""; }
 
-		public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
 		internal static bool IsAlive(Object o) { return (object)o != null && !o.m_Destroyed; }
 
@@ -35,7 +34,7 @@ namespace UnityEngine
 			Object o = other as Object;
 			return (object)o != null && this == o;
 		}
-		public override int GetHashCode() { return GetInstanceID(); }
+		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static Object Instantiate(Object original) { return Cloner.Instantiate(original); }
@@ -69,7 +68,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 	}
 
 	public class MissingReferenceException : Exception

@@ -74,8 +74,6 @@ namespace UnityEngine
 			string v;
 			return Values.TryGetValue(key, out v) ? v : defaultValue;
 		}
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 }

@@ -9,9 +9,7 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		internal string m_Text = "";
-		internal byte[] m_Bytes = new byte[0];
 		public string text { get { return m_Text; } }
-		public byte[] bytes { get { return m_Bytes; } }
 		public override string ToString() { return m_Text; }
 	}
 
@@ -35,7 +33,7 @@ namespace UnityEngine
 
 		public static Object Load(string path) { return Load(path, null); }
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-		public static Object Load(string path, Type systemTypeInstance)
+		internal static Object Load(string path, Type systemTypeInstance)
 		{
 			Type type = systemTypeInstance;
 			string key = path + "|" + (type == null ? "" : type.FullName);
@@ -56,7 +54,6 @@ namespace UnityEngine
 				if (file != null) {
 					TextAsset ta = new TextAsset();
 					ta.m_Name = leaf;
-					ta.m_Bytes = File.ReadAllBytes(file);
 					ta.m_Text = File.ReadAllText(file);
 					return ta;
 				}

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform m_Parent;
 		internal readonly List<Transform> m_Children = new List<Transform>();
@@ -52,22 +52,9 @@ namespace UnityEngine
 		}
 		static float Div(float a, float b) { return b == 0f ? a : a / b; }
 
-		public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
+		internal Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
 		public int childCount { get { return m_Children.Count; } }
 		public Transform GetChild(int index) { return m_Children[index]; }
-		public int GetSiblingIndex() { return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : 0; }
-		public void SetSiblingIndex(int index)
-		{
-			if (m_Parent == null) return;
-			List<Transform> l = m_Parent.m_Children;
-			l.Remove(this);
-			l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
-		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.SetParent(null, true); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
-		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
 		internal Transform FindDirect(string n)
 		{
@@ -110,11 +97,9 @@ namespace UnityEngine
 			Vector3 v = QMath.Rotate(QMath.Inverse(m_LocalRotation), p - m_LocalPosition);
 			return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
 		}
-		public Vector3 TransformPoint(Vector3 p) { Vector3 q = LocalToParent(p); return m_Parent != null ? m_Parent.TransformPoint(q) : q; }
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-		public Vector3 InverseTransformPoint(Vector3 p) { return ParentToLocal(m_Parent != null ? m_Parent.InverseTransformPoint(p) : p); }
-		public Vector3 TransformDirection(Vector3 d) { return QMath.Rotate(rotation, d); }
-		public Vector3 InverseTransformDirection(Vector3 d) { return QMath.Rotate(QMath.Inverse(rotation), d); }
+		internal Vector3 TransformPoint(Vector3 p) { Vector3 q = LocalToParent(p); return m_Parent != null ? m_Parent.TransformPoint(q) : q; }
+		internal Vector3 InverseTransformPoint(Vector3 p) { return ParentToLocal(m_Parent != null ? m_Parent.InverseTransformPoint(p) : p); }
+		internal Vector3 TransformDirection(Vector3 d) { return QMath.Rotate(rotation, d); }
 
 		public Vector3 position {
 			get { return m_Parent != null ? m_Parent.TransformPoint(m_LocalPosition) : m_LocalPosition; }
@@ -125,7 +110,7 @@ namespace UnityEngine
 			set { m_LocalRotation = QMath.Normalize(m_Parent != null ? QMath.Mul(QMath.Inverse(m_Parent.rotation), value) : value); }
 		}
 		public Vector3 eulerAngles { get { return QMath.ToEuler(rotation); } set { rotation = QMath.Euler(value); } }
-		public Vector3 lossyScale { get { return m_Parent != null ? Vector3.Scale(m_Parent.lossyScale, m_LocalScale) : m_LocalScale; } }
+		internal Vector3 lossyScale { get { return m_Parent != null ? Vector3.Scale(m_Parent.lossyScale, m_LocalScale) : m_LocalScale; } }
 		public Vector3 forward { get { return QMath.Rotate(rotation, new Vector3(0f, 0f, 1f)); } }
 		public Vector3 up { get { return QMath.Rotate(rotation, new Vector3(0f, 1f, 0f)); } }
 		public Vector3 right { get { return QMath.Rotate(rotation, new Vector3(1f, 0f, 0f)); } }
@@ -172,27 +157,7 @@ namespace UnityEngine
 			get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
 			set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
 		}
-		public Vector3 anchoredPosition3D {
-			get { return m_LocalPosition; }
-			set { m_LocalPosition = value; }
-		}
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-		public Vector2 offsetMin {
-			get { return new Vector2(anchoredPosition.x - m_SizeDelta.x * pivot.x, anchoredPosition.y - m_SizeDelta.y * pivot.y); }
-			set {
-				Vector2 d = new Vector2(value.x - offsetMin.x, value.y - offsetMin.y);
-				m_SizeDelta = new Vector2(m_SizeDelta.x - d.x, m_SizeDelta.y - d.y);
-				anchoredPosition = new Vector2(anchoredPosition.x + d.x * (1f - pivot.x), anchoredPosition.y + d.y * (1f - pivot.y));
-			}
-		}
-		public Vector2 offsetMax {
-			get { return new Vector2(anchoredPosition.x + m_SizeDelta.x * (1f - pivot.x), anchoredPosition.y + m_SizeDelta.y * (1f - pivot.y)); }
-			set {
-				Vector2 d = new Vector2(value.x - offsetMax.x, value.y - offsetMax.y);
-				m_SizeDelta = new Vector2(m_SizeDelta.x + d.x, m_SizeDelta.y + d.y);
-				anchoredPosition = new Vector2(anchoredPosition.x + d.x * pivot.x, anchoredPosition.y + d.y * pivot.y);
-			}
-		}
 		// The size is sizeDelta plus the anchors' share of the parent's size.
 		internal Vector2 Size()
 		{

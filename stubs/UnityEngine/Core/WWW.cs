@@ -16,13 +16,11 @@ namespace UnityEngine
 		internal volatile bool m_Visible;   // set by the host between frames, so runs are deterministic
 		byte[] m_Bytes;
 		string m_Error;
-		readonly string m_Url;
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			m_Url = url;
 			m_Task = Task.Run(() => Fetch(url, postData, headers));
 			Engine.requests.Add(this);
 		}
@@ -56,10 +54,8 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return m_Visible; } }
-		public float progress { get { return m_Visible ? 1f : 0f; } }
-		public string url { get { return m_Url; } }
 		public string error { get { return m_Visible ? m_Error : null; } }
-		public byte[] bytes { get { return m_Visible && m_Bytes != null ? m_Bytes : new byte[0]; } }
+		byte[] bytes { get { return m_Visible && m_Bytes != null ? m_Bytes : new byte[0]; } }
 		public string text {
 			get {
 				byte[] b = bytes;
