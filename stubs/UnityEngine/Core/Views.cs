@@ -151,7 +151,12 @@ namespace UnityEngine
 				if (vl.components.Count == 0 && vl.sizes.Count > 0)
 					foreach (Component c in go.m_Components) made.Add(new KeyValuePair<Component, ViewLine>(c, vl));
 			}
-			foreach (KeyValuePair<Component, ViewLine> kv in made) Placeholders.Fill(kv.Key, 1, kv.Value.sizes);
+			Placeholders.s_Tabled = made.ConvertAll(kv => kv.Key);
+			try {
+				foreach (KeyValuePair<Component, ViewLine> kv in made) Placeholders.Fill(kv.Key, 1, kv.Value.sizes);
+			} finally {
+				Placeholders.s_Tabled = null;
+			}
 		}
 
 		internal static void BuildScene(string name)
@@ -233,9 +238,17 @@ namespace UnityEngine
 					if (sized && typeof(Object).IsAssignableFrom(et))
 						while (list.Count < size) list.Add(Blank(owner, f.Name + "[" + list.Count + "]", et, depth));
 				} else if (typeof(Object).IsAssignableFrom(ft)) {
-					if ((object)f.GetValue(c) == null) f.SetValue(c, Blank(owner, f.Name, ft, depth));
+					if ((object)f.GetValue(c) == null) f.SetValue(c, Tabled(ft) ?? Blank(owner, f.Name, ft, depth));
 				}
 			}
+		}
+
+		// The components that the table being built lists: a field of a game script's type points at the one the scene or prefab holds.
+		internal static List<Component> s_Tabled;
+		static Component Tabled(Type type)
+		{
+			if (s_Tabled == null || !typeof(Component).IsAssignableFrom(type) || type.Assembly == typeof(Component).Assembly) return null;
+			return s_Tabled.Find(c => type.IsInstanceOfType(c));
 		}
 
 		// A GameObject: a child named after the field; a Component: that child carrying the type; any other asset: a blank instance.

@@ -5,7 +5,8 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length { get { return 0f; } }
+		// A blank clip: a silent minute.
+		public float length { get { return 60f; } }
 	}
 
 	public class AudioSource : Behaviour
