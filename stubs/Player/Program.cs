@@ -70,7 +70,7 @@ namespace Player
 			return null;
 		}
 
-		// tap OBJECT [METHOD [ARG]]: calls METHOD on the object's components; without METHOD, clicks its Button.
+		// tap OBJECT [METHOD [ARG]]: calls METHOD on the object's components (a missing ARG is empty); without METHOD, clicks its Button.
 		string Tap(string rest)
 		{
 			string[] w = rest.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -87,8 +87,9 @@ namespace Player
 			bool called = false;
 			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) {
 				MethodInfo m = FindMethod(mb.GetType(), w[1], w.Length > 2);
-				if (m == null) continue;
-				object[] args = m.GetParameters().Length == 0 ? new object[0] : new object[] { Arg(w[2], m.GetParameters()[0].ParameterType) };
+				if (m == null && w.Length == 2) m = FindMethod(mb.GetType(), w[1], true);
+				if (m == null || (w.Length == 2 && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType != typeof(string))) continue;
+				object[] args = m.GetParameters().Length == 0 ? new object[0] : new object[] { Arg(w.Length > 2 ? w[2] : "", m.GetParameters()[0].ParameterType) };
 				try {
 					object r = m.Invoke(mb, args);
 					if (r is System.Collections.IEnumerator) mb.StartCoroutine((System.Collections.IEnumerator)r);
