@@ -80,7 +80,11 @@ namespace Player
 			if (w.Length == 1) {
 				Button b = go.GetComponent<Button>();
 				if (b == null || !b.IsInteractable()) return "error: no interactable button on " + w[0];
-				b.onClick.Invoke();
+				try {
+					b.onClick.Invoke();
+				} catch (Exception e) {
+					Debug.LogException(e);
+				}
 				Host.Frame();
 				return "";
 			}

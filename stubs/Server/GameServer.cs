@@ -30,6 +30,7 @@ namespace AtoServer
 		GameServer(int port, bool verbose)
 		{
 			Port = port;
+			Game.Ahead = TimeSpan.Zero;
 			Verbose = verbose;
 			AddLogin(); AddAirport(); AddPlane(); AddRoute(); AddCompany(); AddAlliance(); AddMessage(); AddShop();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
@@ -112,7 +113,7 @@ namespace AtoServer
 			if (!handlers.TryGetValue(name, out h)) return null;
 			string[] a = param.Split(SEP);
 			lock (Game) {
-				Game.Settle(DateTime.Now);
+				Game.Settle(Game.Clock);
 				try { return h(a); } catch (Exception e) {
 					if (Verbose) Console.WriteLine(e);
 					return "bad_request";

@@ -197,9 +197,12 @@ namespace AtoServer
 		// ---- time ----
 		public static long T(DateTime d) { return long.Parse(d.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture)); }
 		public static DateTime D(long t) { return DateTime.ParseExact(t.ToString(), "yyyyMMddHHmmss", CultureInfo.InvariantCulture); }
-		public static long Now { get { return T(DateTime.Now); } }
-		public static long After(int seconds) { return T(DateTime.Now.AddSeconds(seconds)); }
-		public int Turn { get { return StartTurn + (int)((DateTime.Now - StartTime).TotalSeconds / TurnSeconds); } }
+		// The server's clock: the machine's, moved forward by Ahead (a test's way to let an hour pass).
+		public static TimeSpan Ahead;
+		public static DateTime Clock { get { return DateTime.Now + Ahead; } }
+		public static long Now { get { return T(Clock); } }
+		public static long After(int seconds) { return T(Clock.AddSeconds(seconds)); }
+		public int Turn { get { return StartTurn + (int)((Clock - StartTime).TotalSeconds / TurnSeconds); } }
 		public long NextTurnOverTime { get { return T(StartTime.AddSeconds((double)(Turn - StartTurn + 1) * TurnSeconds)); } }
 
 		// ---- look-ups ----

@@ -279,6 +279,7 @@ namespace UnityEngine
 				RunCoroutines(true);
 				ProcessDestroyQueue();
 				ProcessLoads();
+				ProcessDestroyQueue();	// what a loaded scene's Awake destroyed gets no Start
 			} finally {
 				inFrame = false;
 			}
