@@ -126,7 +126,7 @@ namespace UnityEngine.UI
 
 		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-		public Text textComponent { get; set; }
+		public Text textComponent;
 		public Graphic placeholder { get; set; }
 
 		public int characterLimit {
