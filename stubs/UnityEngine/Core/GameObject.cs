@@ -105,6 +105,7 @@ namespace UnityEngine
 		internal T GetComponentInChildren<T>(bool includeInactive)
 		{
 			T[] all = GetComponentsInChildren<T>(includeInactive);
+			if (all.Length == 0 && m_Placeholder > 0) return (T)(object)GetComponent(typeof(T));
 			return all.Length > 0 ? all[0] : default(T);
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }

@@ -14,6 +14,7 @@ namespace UnityEngine
 		internal bool inactive;
 		internal readonly List<string> components = new List<string>();
 		internal readonly Dictionary<string, int> sizes = new Dictionary<string, int>();
+		internal string[] materials;	// materials=a,b,...: the blank materials of the line's renderers
 	}
 
 	internal static class Views
@@ -26,7 +27,8 @@ namespace UnityEngine
 		static List<KeyValuePair<string, List<ViewLine>>> Scenes { get { return s_Scenes ?? (s_Scenes = Parse("Views/scenes.txt")); } }
 		static List<KeyValuePair<string, List<ViewLine>>> Prefabs { get { return s_Prefabs ?? (s_Prefabs = Parse("Views/prefabs.txt")); } }
 
-		// Format: "== NAME" starts a section; "PATH [#Tag] [!] [: Comp ...] [field=N ...]"; '#' starts a comment line.
+		// Format: "== NAME" starts a section (NAME ending in '*': every path that begins so); "PATH [#Tag] [!] [: Comp ...] [field=N ...]
+		// [materials=a,b,...]"; '#' starts a comment line; a PATH of '*' is the last part of the loaded path.
 		static List<KeyValuePair<string, List<ViewLine>>> Parse(string file)
 		{
 			List<KeyValuePair<string, List<ViewLine>>> res = new List<KeyValuePair<string, List<ViewLine>>>();
@@ -68,12 +70,14 @@ namespace UnityEngine
 		static void AddSize(ViewLine vl, string w)
 		{
 			int i = w.IndexOf('='), n;
-			if (int.TryParse(w.Substring(i + 1), out n)) vl.sizes[w.Substring(0, i)] = n;
+			if (w.StartsWith("materials=")) vl.materials = w.Substring(i + 1).Split(',');
+			else if (int.TryParse(w.Substring(i + 1), out n)) vl.sizes[w.Substring(0, i)] = n;
 		}
 
 		static List<ViewLine> Section(List<KeyValuePair<string, List<ViewLine>>> table, string name)
 		{
-			foreach (KeyValuePair<string, List<ViewLine>> kv in table) if (kv.Key == name) return kv.Value;
+			foreach (KeyValuePair<string, List<ViewLine>> kv in table)
+				if (kv.Key == name || (kv.Key.EndsWith("*") && name.StartsWith(kv.Key.Substring(0, kv.Key.Length - 1)))) return kv.Value;
 			return null;
 		}
 		internal static int SceneIndex(string name)
@@ -148,6 +152,9 @@ namespace UnityEngine
 					Component c = go.FindComponent(t) ?? Engine.AddComponent(go, t, false, 0);
 					if (c != null) made.Add(new KeyValuePair<Component, ViewLine>(c, vl));
 				}
+				if (vl.materials != null)
+					foreach (Renderer r in go.GetComponents<Renderer>())
+						r.sharedMaterials = Array.ConvertAll(vl.materials, n => (Material)Placeholders.NewAsset(typeof(Material), n));
 				if (vl.components.Count == 0 && vl.sizes.Count > 0)
 					foreach (Component c in go.m_Components) made.Add(new KeyValuePair<Component, ViewLine>(c, vl));
 			}
@@ -185,12 +192,13 @@ namespace UnityEngine
 		internal static GameObject BuildPrefab(string path)
 		{
 			List<ViewLine> lines = Section(Prefabs, path);
-			string rootName = lines.Count > 0 ? lines[0].path.Split('/')[0] : path.Substring(path.LastIndexOf('/') + 1);
-			GameObject root = NewAsset(rootName);
+			string leaf = path.Substring(path.LastIndexOf('/') + 1);
+			string rootName = lines.Count > 0 ? lines[0].path.Split('/')[0] : leaf;
+			GameObject root = NewAsset(rootName == "*" ? leaf : rootName);
 			bool was = Engine.buildingAsset;
 			Engine.buildingAsset = true;
 			try {
-				Apply(lines, parts => root, true, parts => parts[0] == rootName ? 1 : 0);
+				Apply(lines, parts => root, true, parts => parts[0] == rootName ? 1 : 0);	// "*" is the root's own name
 			} finally {
 				Engine.buildingAsset = was;
 			}
@@ -256,13 +264,22 @@ namespace UnityEngine
 		{
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
 				if (type != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(type) && (type.IsAbstract || type.IsInterface || type.ContainsGenericParameters)) return null;
-				Transform t = owner.m_Transform.FindDirect(name);
+				Transform t = owner.m_Transform.FindDirect(name) ?? FindBelow(owner, name);
 				GameObject g = t != null ? t.m_GameObject : Engine.NewChild(owner, name, depth);
 				if (type == typeof(GameObject)) return g;
 				if (typeof(Transform).IsAssignableFrom(type)) return g.m_Transform;
 				return g.FindComponent(type) ?? Engine.AddComponent(g, type, true, depth + 1);
 			}
 			return NewAsset(type, name);
+		}
+
+		// An object the table placed deeper under the owner, e.g. a scroll view's content under its ScrollRect.
+		static Transform FindBelow(GameObject owner, string name)
+		{
+			List<GameObject> sub = new List<GameObject>();
+			owner.m_Transform.CollectSubtree(sub);
+			GameObject g = sub.Find(o => o != owner && o.m_Name == name);
+			return g != null ? g.m_Transform : null;
 		}
 
 		internal static Object NewAsset(Type type, string name)
