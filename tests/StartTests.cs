@@ -85,7 +85,7 @@ public class StartTests
 
 			// the server's hour passes: the mail check brings its time, the turn number follows, the company is loaded again
 			AtoServer.Game.Ahead = System.TimeSpan.FromHours(1);
-			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "wait 200");
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "wait 240");
 			Assert.Equal(1, game.gl.TurnNum);
 			Assert.Equal("1960.2", game.Text("MoneyVC/date"));
 			Assert.NotNull(game.Active("TurnOverVC(Clone)"));

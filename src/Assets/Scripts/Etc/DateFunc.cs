@@ -15,7 +15,7 @@ namespace Etc.Classes.Date {
 			return (long)(toDateTime(to) - toDateTime(from)).TotalSeconds;
 		}
 
-		public static DateTime toDateTime(long time) {
+		static DateTime toDateTime(long time) {
 			int second = (int)(time % 100);
 			int minute = (int)(time / 100 % 100);
 			int hour = (int)(time / 10000 % 100);
@@ -29,7 +29,7 @@ namespace Etc.Classes.Date {
 			return new DateTime(year, 1, 1).AddMonths(month - 1).AddDays(day - 1).AddHours(hour).AddMinutes(minute).AddSeconds(second);
 		}
 
-		public static long toLong(DateTime date) {
+		static long toLong(DateTime date) {
 			return date.Year * 10000000000L + date.Month * 100000000L + date.Day * 1000000L
 				+ date.Hour * 10000L + date.Minute * 100L + date.Second;
 		}

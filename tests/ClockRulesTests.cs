@@ -1,0 +1,37 @@
+using Etc.Classes.Date;
+using Xunit;
+
+// The rules the game clock and the top bar rest on: calendar arithmetic on yyyymmddhhmmss times and the countdown texts.
+public class ClockRulesTests
+{
+	[Fact]
+	public void TimesCrossDaysMonthsYearsAndLeapDays()
+	{
+		Assert.Equal(20150101000000, DateFunc.getTimeSince(20141231235959, 1));
+		Assert.Equal(20160301000130, DateFunc.getTimeSince(20160229235930, 120));
+		Assert.Equal(2 * 86400, DateFunc.getTimeInterval(20160228000000, 20160301000000));
+		Assert.Equal(86400, DateFunc.getTimeInterval(20150228000000, 20150301000000));
+		Assert.Equal(-1, DateFunc.getTimeInterval(20150101000000, 20141231235959));
+	}
+
+	[Fact]
+	public void CountdownsReadMinutesAndSecondsAndStopAtZero()
+	{
+		// MainButtonManager compares the turn-over countdown with "0:00"
+		Assert.Equal("0:00", get_timer.getTurnOverTimer(0));
+		Assert.Equal("0:00", get_timer.getTurnOverTimer(-5));
+		Assert.Equal("62:05", get_timer.getTurnOverTimer(3725));
+		Assert.Equal("29:59", get_timer.getRemainTimer(1799));
+		Assert.Equal("1:02:05", get_timer.getRemainTimer(3725));
+	}
+
+	[Fact]
+	public void AmountsAreGroupedAndLargeOnesShortened()
+	{
+		Assert.Equal("1,234,567", Currency.currency(1234567));
+		Assert.Equal("-950", Currency.currency(-950));
+		Assert.Equal("123,456K", Currency.currencyL(123456));
+		Assert.Equal("1,234.5M", Currency.currencyL(1234567));
+		Assert.Equal("2,000.0B", Currency.currencyL(2000000000));
+	}
+}
