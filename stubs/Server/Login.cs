@@ -50,17 +50,17 @@ namespace AtoServer
 
 	public partial class Game
 	{
-		public User Register(string passwd, string nickname)
+		public User Register(string passwd, string nickname, int hub = -1)
 		{
 			User u = new User { Id = Users.Count + 1, Passwd = passwd, Nickname = nickname };
 			u.UserId = "AT" + u.Id.ToString("D8");
 			Users.Add(u);
-			Seed(u);
+			Seed(u, hub);
 			return u;
 		}
 
-		// The start-of-game company: hub at the first city of the data, one route to a near city, two planes.
-		public void Seed(User u)
+		// The start-of-game company: hub at the first city of the data (or the given one), one route to a near city, two planes.
+		public void Seed(User u, int hub = -1)
 		{
 			u.InChannel = true;
 			u.CompanyName = u.Nickname + " Air";
@@ -71,13 +71,10 @@ namespace AtoServer
 			u.NameValue = new float[] { 1, 1, 1, 1, 1, 1 };
 			u.Planes.Clear(); u.Routes.Clear(); u.Slots.Clear(); u.Alarms.Clear(); u.Mail.Clear();
 
-			int hub = Math.Max(0, Array.FindIndex(Cities, c => c.real));
+			if (hub < 0) hub = FirstHub;
 			int model = StartModel();
 			ModelData m = Models[model];
-			int dest = -1;
-			for (int c = 0; c < CityNum; c++)
-				if (c != hub && Cities[c].real && (dest < 0 || Score(hub, c, m) < Score(hub, dest, m))) dest = c;
-			if (dest < 0) dest = hub == 0 ? 1 : 0;
+			int dest = FirstDest(hub);
 			u.MainCity = hub;
 
 			Slot s = u.Slot(hub, 0, true);
@@ -102,6 +99,18 @@ namespace AtoServer
 
 			AddAlarm(u, 10); AddAlarm(u, 12);
 			Send(u, null, "Welcome, " + u.Nickname + "! Your company " + u.CompanyName + " starts with two planes and one route.", false);
+		}
+
+		public int FirstHub { get { return Math.Max(0, Array.FindIndex(Cities, c => c.real)); } }
+
+		// The first route's other end: near, but not too near, and within the start model's range.
+		public int FirstDest(int hub)
+		{
+			ModelData m = Models[StartModel()];
+			int dest = -1;
+			for (int c = 0; c < CityNum; c++)
+				if (c != hub && Cities[c].real && (dest < 0 || Score(hub, c, m) < Score(hub, dest, m))) dest = c;
+			return dest < 0 ? (hub == 0 ? 1 : 0) : dest;
 		}
 
 		// Near, but not too near, and within the plane's range.

@@ -183,6 +183,7 @@ namespace AtoServer
 				}
 				Models[i] = m;
 			}
+			SeedWorld();
 		}
 
 		static string[] ReadLines(string path)

@@ -1,0 +1,42 @@
+// Stand-in of the game server: the channel's other companies, there before any new player.
+using System;
+using System.Linq;
+
+namespace AtoServer
+{
+	public partial class Game
+	{
+		public User Bob, Cid;
+
+		// Two rival companies with their own hub airports (Havana, Panama City), each also flying the pair that a new
+		// player's first route takes, so that the globe, the lists and the competitors have other companies to show.
+		void SeedWorld()
+		{
+			Bob = Rival("Bob", 18);
+			Cid = Rival("Cid", 46);
+		}
+
+		User Rival(string nickname, int hub)
+		{
+			if (!Cities[hub].real) return null;
+			User u = Register("rival" + nickname.ToLower(), nickname, hub);
+			u.TutorialDone = 1;
+			u.Cash = 500000; u.Level = 2;
+			Airport ap = Airport(hub, 0);
+			if (ap != null) { ap.own = u.Id; ap.owner = u.CompanyName; }
+
+			int c0 = FirstHub, c1 = FirstDest(c0);
+			Plane p = u.Planes[1];
+			Route r = new Route { idx = u.NextRouteIdx(), classify = u.Routes[0].classify, start_turn = Turn, cabin_service = 1 };
+			r.city[0] = c0; r.city[1] = c1;
+			r.plane_idx[0] = p.idx; p.route_idx = r.idx;
+			r.fare[0] = BasicFare(c0, c1, r.classify);
+			r.schedule = Math.Max(1, Math.Min(7, MaxSchedule(c0, c1, p.speed)));
+			u.Routes.Add(r);
+			u.Slot(c0, 0, true).owned_slot = 10;
+			u.Slot(c1, 0, true).owned_slot = 10;
+			u.Value = u.Cash + u.Planes.Sum(x => (long)x.value);
+			return u;
+		}
+	}
+}
