@@ -87,6 +87,13 @@ public sealed class Game : IDisposable
 		Run("tap TitleVC OnTouchLogin 0", "wait 1", "tap TitleVC RegisterNickname " + nickname, "wait 3");
 	}
 
+	// Registers, skips the tutorial and closes the turn-over splash: the globe of GameMain, ready for a job.
+	public void Play(string nickname)
+	{
+		Register(nickname);
+		Run("tap TutorialVC(Clone) Skip", "tap MessageBoxVC(Clone)/Box/buttonOk", "wait 2", "tap TurnOverVC(Clone) OnTouchDestroy");
+	}
+
 	public void Dispose()
 	{
 		Server.Stop();

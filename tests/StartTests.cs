@@ -71,8 +71,7 @@ public class StartTests
 	public void TheClockCompletesASlotRequestAndFollowsTheServerIntoTheNextTurn()
 	{
 		using (Game game = new Game()) {
-			game.Register("Ann");
-			game.Run("tap TutorialVC(Clone) Skip", "tap MessageBoxVC(Clone)/Box/buttonOk", "wait 2", "tap TurnOverVC(Clone) OnTouchDestroy");
+			game.Play("Ann");
 			game.Run("tap GameMain/Earth TouchCitySymbol 0", "tap GameMain/Earth OnTouchAirport 0", "wait 1", "tap Airport/UICanvas Slot", "wait 1",
 				"tap RequestSlots MaxSlot", "tap RequestSlots RequestSlot", "wait 1", "tap MessageBoxVC(Clone)/Box/buttonMessage");
 			Assert.Equal(20, game.gl.UserAirport[0, 0].request_slot);
@@ -96,8 +95,7 @@ public class StartTests
 	public void LeavingTheChannelRemovesTheCompanyAndReturnsToTheTitle()
 	{
 		using (Game game = new Game()) {
-			game.Register("Ann");
-			game.Run("tap TutorialVC(Clone) Skip", "tap MessageBoxVC(Clone)/Box/buttonOk", "wait 2", "tap TurnOverVC(Clone) OnTouchDestroy");
+			game.Play("Ann");
 
 			game.Run("tap GameMain/GameMainCanvas OnTouchWithdrawChannelForEnding");
 			game.AssertMessage(22);
