@@ -80,16 +80,28 @@ namespace Player
 			if (w.Length == 1) {
 				Button b = go.GetComponent<Button>();
 				if (b == null || !b.IsInteractable()) return "error: no interactable button on " + w[0];
+				// the touch selects the button and holds it down ("Fire1") for a frame; it is clicked on release
+				UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(go);
+				Input.SetMouseButton(0, true);
+				Host.Frame();
+				Input.EndFrame();
+				Input.SetMouseButton(0, false);
 				try {
 					b.onClick.Invoke();
 				} catch (Exception e) {
 					Debug.LogException(e);
 				}
 				Host.Frame();
+				Input.EndFrame();
 				return "";
 			}
+			// the touched object is selected; METHOD is on its components, else on the nearest parent's that has it (a row's button calling its list)
+			UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(go);
 			bool called = false;
-			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) {
+			GameObject owner = go;
+			while (!Has(owner, w[1]) && owner.transform.parent != null) owner = owner.transform.parent.gameObject;
+			if (!Has(owner, w[1])) owner = go;
+			foreach (MonoBehaviour mb in owner.GetComponents<MonoBehaviour>()) {
 				MethodInfo m = FindMethod(mb.GetType(), w[1], w.Length > 2);
 				if (m == null && w.Length == 2) m = FindMethod(mb.GetType(), w[1], true);
 				if (m == null || (w.Length == 2 && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType != typeof(string))) continue;
@@ -105,6 +117,11 @@ namespace Player
 			if (!called) return "error: no method " + w[1] + " on " + w[0];
 			Host.Frame();
 			return "";
+		}
+
+		static bool Has(GameObject go, string method)
+		{
+			return Array.Exists(go.GetComponents<MonoBehaviour>(), mb => FindMethod(mb.GetType(), method, false) != null || FindMethod(mb.GetType(), method, true) != null);
 		}
 
 		static MethodInfo FindMethod(System.Type type, string name, bool withArg)
