@@ -81,6 +81,8 @@ namespace AtoServer
 			s.owned_slot = 20; s.counter = 1; s.office = 1; s.fuel_tank = 1;
 			s = u.Slot(dest, 0, true);
 			s.owned_slot = 10; s.counter = 1;
+			Airport own = Airport(dest, 0);	// the company also owns the airport at the other end of its route
+			if (own != null && own.own == 0) { own.own = u.Id; own.owner = u.CompanyName; }
 
 			for (int i = 0; i < 2; i++) {
 				Plane p = new Plane { idx = i + 1, model = model, value = m.price, lifetime_left = 240, satisfaction = 800,

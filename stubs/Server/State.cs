@@ -48,9 +48,9 @@ namespace AtoServer
 	{
 		public int city, airport, own, background_img, style, level, runaway_num, total_slot;
 		public string owner = "National", name = "", code = "";
-		public int slot_cost = 100, landing_cost = 10, office_cost = 50, counter_cost = 30, lounge_cost = 80,
+		public int slot_cost = 6, landing_cost = 10, office_cost = 50, counter_cost = 30, lounge_cost = 80,
 			fueltank_cost = 40, mnt_depot_cost = 100, warehouse_cost = 50;
-		public int slot_cost_next = 100, office_cost_next = 50, counter_cost_next = 30, lounge_cost_next = 80, warehouse_cost_next = 50;
+		public int slot_cost_next = 6, office_cost_next = 50, counter_cost_next = 30, lounge_cost_next = 80, warehouse_cost_next = 50;
 		public long build_time;
 		public int Price { get { return 20000 + 10000 * Math.Max(level, 0); } }
 	}
