@@ -100,6 +100,10 @@ public class AirportTests
 			Assert.Equal("\nUnder\nConstruction", game.Text("GameMain/Earth/airport_code[1]"));
 			Assert.Equal("HV2", game.Text("GameMain/GameMainCanvas/build_airport_code"));
 
+			// one build at a time: another city's empty slot is refused
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap GameMain/Earth TouchCitySymbol " + Paris, "tap GameMain/Earth OnTouchAirport 1", "wait 1");
+			game.AssertMessage(112);
+
 			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap GameMain/GameMainCanvas OnTouchAirportCancel");
 			game.AssertMessage(164);
 			game.Run("tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
@@ -107,6 +111,7 @@ public class AirportTests
 			Assert.Null(game.Server.Game.Airport(Havana, 1));
 			Assert.Equal(200000, game.gl.CompanyCash);
 			Assert.Equal(0, game.gl.AirportBuildTime);
+			Assert.Equal(-3, game.gl.AirportInfo[Havana, 1].level);
 		}
 	}
 
