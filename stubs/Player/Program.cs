@@ -1,4 +1,4 @@
-// Stand-in for the device player: starts the first scene and reads one command a line (show, tap, type, wait) until input ends.
+// Stand-in for the device player: starts the first scene and reads one command a line (show, tap, type, wait, back, pause, resume) until input ends.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -43,11 +43,24 @@ namespace Player
 					Host.Wait(s);
 					return "";
 				}
+			case "back":
+				Input.SetKey(KeyCode.Escape, true);
+				Host.Frame();
+				Input.SetKey(KeyCode.Escape, false);
+				Input.EndFrame();
+				return "";
+			case "pause":
+			case "resume":
+				Host.Pause(w[0] == "pause");
+				Host.Frame();
+				return "";
 			default: return "error: unknown command " + w[0];
 			}
 		}
 
-		// Each active object's path, with the texts it shows and its buttons' state.
+		int shownCalls;
+
+		// Each active object's path, with the texts it shows and its buttons' state; then what the device was handed since the last show.
 		public string Show()
 		{
 			StringBuilder sb = new StringBuilder();
@@ -58,6 +71,7 @@ namespace Player
 				foreach (Button b in go.GetComponents<Button>()) sb.Append(b.IsInteractable() ? " [button]" : " [button disabled]");
 				sb.Append('\n');
 			}
+			for (; shownCalls < AndroidDevice.Calls.Count; shownCalls++) sb.Append("device: ").Append(AndroidDevice.Calls[shownCalls]).Append('\n');
 			return sb.ToString().TrimEnd('\n');
 		}
 

@@ -68,6 +68,7 @@ namespace UnityEngine
 			Application.s_LoadedLevel = -1;
 			Errors.Clear();
 			OpenedURLs.Clear();
+			AndroidDevice.Reset();
 			QuitRequested = false;
 		}
 	}

@@ -1,0 +1,53 @@
+using UnityEngine;
+using Xunit;
+
+// J42-J46: the shop, help and the common views, the ads, the landing simulator, the platform bridges.
+public class ShopAndMoreTests
+{
+	[Fact]
+	public void TheShopExchangesCreditsForCashAndSellsPromotionCards()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			game.Run("tap MoneyVC OnTouchCredit", "wait 1");
+			Assert.Equal("You can exchange up to 100 credits.", game.Text("InAppVC/textMaxChangeCredit"));
+			Assert.Equal("$1.99", game.Text("InAppVC/textCost[1]"));
+
+			game.Run("tap InAppVC plusCredit", "tap InAppVC OnExchange", "wait 1");
+			game.AssertMessage(66);
+			Assert.Equal(98, game.gl.Credit);
+			Assert.Equal(200200, game.gl.CompanyCash);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap InAppVC OnPlusCard", "tap InAppVC OnBuyPromotionCard");
+			game.AssertMessage(185);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
+			game.AssertMessage(26);
+			Assert.Equal(2, game.gl.PromotionCard);
+			Assert.Equal(88, game.Server.Game.ByNickname("Ann").Credit);
+		}
+	}
+
+	[Fact]
+	public void TheStoreAnswersUnpaidAndShortCreditsSendTheShopperToTheCreditsTab()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			game.Server.Game.ByNickname("Ann").Credit = 5;
+			game.Run("tap MoneyVC OnTouchCredit", "wait 1", "tap InAppVC OnTabFrame 2", "tap InAppVC OnBuyCredit 0");
+			game.AssertMessage(84);
+			Assert.True(game.Active("InAppVC/buttonBuys[0]").GetComponent<UnityEngine.UI.Button>().interactable);
+
+			// a purchase the store reports paid is still not verified by the server: three retries, then 85
+			AndroidDevice.StorePays = true;
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap InAppVC OnBuyCredit 1", "wait 2");
+			game.AssertMessage(85);
+			Assert.Equal(5, game.gl.Credit);
+
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap InAppVC OnPlusCard", "tap InAppVC OnBuyPromotionCard");
+			game.AssertMessage(58);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonOk");
+			Assert.NotNull(game.Active("InAppVC/frameInApp[0]"));
+			Assert.Null(game.Active("InAppVC/frameInApp[2]"));
+			Assert.Equal(1, game.gl.PromotionCard);
+		}
+	}
+}
