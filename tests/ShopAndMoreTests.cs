@@ -50,4 +50,41 @@ public class ShopAndMoreTests
 			Assert.Equal(1, game.gl.PromotionCard);
 		}
 	}
+
+	[Fact]
+	public void TheLandingSimulatorOpensFromGameMainForOneOfTheRemainingTries()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			Assert.Equal("3", game.Text("GameMain/GameMainCanvas/landing_simulation_button_text"));
+			game.Run("tap GameMain/GameMainCanvas OnTouchLandingSimulation");
+			game.AssertMessage(204);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
+			Assert.Equal("LandingSimulator", Application.loadedLevelName);
+			Assert.Equal(2, game.gl.User.landing_trial);
+			Assert.Equal(2, game.Server.Game.ByNickname("Ann").LandingTrial);
+
+			// the gear comes down as the plane is flown in
+			game.Run("tap Aeroplane UpDownLandingGear True", "wait 7");
+			Assert.True(game.Active("Aeroplane").GetComponent<LandingSimulation.Vehicles.Aeroplane.AeroplaneController>().LandingGearState);
+		}
+	}
+
+	[Fact]
+	public void TheLandingSimulatorOpensFromTheTitleAndTheServerRefusesItWithoutTries()
+	{
+		using (Game game = new Game()) {
+			game.Run("tap TitleVC OnTouchLandingSimulation", "wait 1");
+			Assert.Equal("LandingSimulator", Application.loadedLevelName);
+			Assert.Equal(255, game.gl.CompanyPlaneColor[0, 7, 2]);
+		}
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			game.Server.Game.ByNickname("Ann").LandingTrial = 0;
+			game.Run("tap GameMain/GameMainCanvas OnTouchLandingSimulation", "tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
+			game.AssertMessage(15);
+			Assert.Equal("[no_landing_trial]", game.gl.MessageAdd);
+			Assert.Equal("GameMain", Application.loadedLevelName);
+		}
+	}
 }
