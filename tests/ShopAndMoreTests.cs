@@ -87,4 +87,24 @@ public class ShopAndMoreTests
 			Assert.Equal("GameMain", Application.loadedLevelName);
 		}
 	}
+
+	[Fact]
+	public void TheAdServersGamesAreCachedAndShownAtTheNextStart()
+	{
+		using (Game game = new Game()) {
+			game.Run("wait 2");
+			Assert.Equal(3, SceneLoader.ad_mgr.GetADList(0).Count);
+			Assert.Equal(2, SceneLoader.ad_mgr.GetADList(1).Count);
+			Assert.NotNull(SceneLoader.ad_mgr.CreateSprite("banner5.png"));
+		}
+		// the next start shows "more games" with its NEW mark; this draw of the 1-in-4 chance shows a banner too
+		UnityEngine.Random.InitState(2);
+		using (Game game = new Game("TestDelete=5\n")) {
+			game.Run("wait 1");
+			Assert.NotNull(game.Active("TitleVC/ButtonMoreGame/ImageNewMark"));
+			game.Run("tap TitleVC/ButtonMoreGame OnMoreGame", "tap TitleVC/ButtonBanner PlayNow");
+			Assert.NotNull(game.Active("MoreGamesVC(Clone)"));
+			Assert.Matches("^javaLinkPlayStore com.sysatec.game[45]$", AndroidDevice.Calls[AndroidDevice.Calls.Count - 1]);
+		}
+	}
 }

@@ -78,8 +78,10 @@ namespace AtoServer
 			using (StreamReader r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
 			int status = 200;
 			string reply;
+			byte[] image = null;
 			if (path.StartsWith("/Moregames/")) {
 				reply = path == "/Moregames/get_ad_info.php" ? AdInfo() : null;
+				if (reply == null && (image = AdImage(path.Substring(11))) != null) reply = "image";
 			} else if (path.StartsWith("/AT_Online2/") && path.EndsWith(".php")) {
 				string name = path.Substring(12, path.Length - 16);
 				reply = Handle(name, Param(body));
@@ -88,7 +90,7 @@ namespace AtoServer
 			}
 			if (reply == null) { status = 404; reply = "not_found"; }
 			if (Verbose) Console.WriteLine(path + " <- " + Param(body) + "\n   -> " + (reply.Length > 300 ? reply.Substring(0, 300) + "..." : reply));
-			byte[] bytes = Encoding.UTF8.GetBytes(reply);
+			byte[] bytes = image ?? Encoding.UTF8.GetBytes(reply);
 			ctx.Response.StatusCode = status;
 			ctx.Response.ContentType = "text/plain; charset=utf-8";
 			ctx.Response.ContentLength64 = bytes.Length;
@@ -151,8 +153,5 @@ namespace AtoServer
 
 		public static int I(string s) { return int.Parse(s.Trim(), CultureInfo.InvariantCulture); }
 		public static long L(string s) { return long.Parse(s.Trim(), CultureInfo.InvariantCulture); }
-
-		// Ad server: no entries in either list (the client then keeps its cached list and downloads nothing).
-		string AdInfo() { return J(0, 0, "get_ad_info_ok"); }
 	}
 }

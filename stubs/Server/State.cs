@@ -72,6 +72,9 @@ namespace AtoServer
 		public long time;
 	}
 
+	// An entry of the ad server: a "more games" game or a banner.
+	public class Ad { public int app_id, is_new; public string file_name, android_url, ios_url; public bool banner; }
+
 	public class Alarm { public int idx, msg_index, turn; public int[] arg = new int[3]; }
 	public class News { public int msg_index, turn; public int[] arg = new int[3]; public string arg_str = ""; }
 
@@ -145,6 +148,7 @@ namespace AtoServer
 		public readonly List<Airport> Airports = new List<Airport>();
 		public readonly List<Alliance> Alliances = new List<Alliance>();
 		public readonly List<News> NewsList = new List<News>();
+		public readonly List<Ad> Ads = new List<Ad>();
 		public readonly int[] CityExist = new int[CityNum];
 		public readonly int[,] CityBiz = new int[CityNum, 3];   // hotel, travel agency, limousine price (K$)
 		public readonly CityData[] Cities = new CityData[CityNum];

@@ -14,6 +14,7 @@ namespace AtoServer
 		{
 			Bob = Rival("Bob", 18);
 			Cid = Rival("Cid", 46);
+			SeedAds();
 		}
 
 		User Rival(string nickname, int hub)
