@@ -107,4 +107,40 @@ public class ShopAndMoreTests
 			Assert.Matches("^javaLinkPlayStore com.sysatec.game[45]$", AndroidDevice.Calls[AndroidDevice.Calls.Count - 1]);
 		}
 	}
+
+	[Fact]
+	public void ThePhoneOpensLinksAndPostsNotificationsWhileTheGameIsInTheBackground()
+	{
+		using (Game game = new Game()) {
+			game.Run("tap TitleVC OnTwitter");
+			Assert.Contains("javaOpenURL http://www.twitter.com/taldetro", AndroidDevice.Calls);
+			game.Play("Ann");
+			game.Run("tap GameMain/Earth TouchCitySymbol 0", "tap GameMain/Earth OnTouchAirport 0", "wait 1", "tap Airport/UICanvas Slot", "wait 1",
+				"tap RequestSlots MaxSlot", "tap RequestSlots RequestSlot", "wait 1", "tap MessageBoxVC(Clone)/Box/buttonMessage");
+			AndroidDevice.Calls.Clear();
+			game.Run("pause");
+			Assert.Contains("javaPostNotification Your slot request at Queen Beatrix International Airport, Oranjestad is complete. 1", string.Join("\n", AndroidDevice.Calls));
+			Assert.Contains("javaPostNotification A new turn has started. ", string.Join("\n", AndroidDevice.Calls));
+
+			// back in the game: the notifications are cancelled, the clipboard is read back, the clock asks the server again
+			AndroidDevice.Clipboard = "copied elsewhere";
+			game.Run("resume");
+			Assert.Equal("javaCancelNotification", AndroidDevice.Calls[AndroidDevice.Calls.Count - 2]);
+			Assert.Equal("copied elsewhere", ClipboardManager._clipboard);
+			Assert.True(game.gl.IsBackToForeground);
+			game.Run("wait 2");
+			Assert.False(game.gl.IsBackToForeground);
+		}
+	}
+
+	[Fact]
+	public void NotificationsFollowTheSettingsAndOnlyGameMainPostsThem()
+	{
+		using (Game game = new Game("PUSH_TURNOVER=0\n")) {
+			game.Run("pause", "resume");
+			game.Play("Ann");
+			game.Run("pause");
+			Assert.DoesNotContain(AndroidDevice.Calls, c => c.StartsWith("javaPostNotification"));
+		}
+	}
 }
