@@ -37,6 +37,7 @@ namespace Player
 			case "show": return Show();
 			case "tap": return Tap(rest);
 			case "type": return Type(rest);
+			case "hold": return Hold(rest);
 			case "wait": {
 					float s;
 					if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out s)) return "error: wait SECONDS";
@@ -70,7 +71,7 @@ namespace Player
 			return null;
 		}
 
-		// tap OBJECT [METHOD [ARG]]: calls METHOD on the object's components (a missing ARG is empty); without METHOD, clicks its Button.
+		// tap OBJECT [METHOD [ARG]]: calls METHOD on the object's components (a missing ARG is empty); without METHOD, clicks its Button (which becomes the selected object).
 		string Tap(string rest)
 		{
 			string[] w = rest.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -81,7 +82,7 @@ namespace Player
 				Button b = go.GetComponent<Button>();
 				if (b == null || !b.IsInteractable()) return "error: no interactable button on " + w[0];
 				try {
-					b.onClick.Invoke();
+					b.OnPointerClick(null);
 				} catch (Exception e) {
 					Debug.LogException(e);
 				}
@@ -127,6 +128,25 @@ namespace Player
 			if (go != null && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
 			if (int.TryParse(s, out i)) return i;
 			return go != null ? (object)go : s;
+		}
+
+		// hold OBJECT SECONDS: a long press: the object becomes the selected one and the mouse button (Fire1) stays down that long.
+		string Hold(string rest)
+		{
+			string[] w = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			float s;
+			if (w.Length != 2 || !float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out s)) return "error: hold OBJECT SECONDS";
+			GameObject go = FindActive(w[0]);
+			if (go == null) return "error: no active object " + w[0];
+			UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(go);
+			Input.SetMouseButton(0, true);
+			Host.Frame();
+			Input.EndFrame();
+			Host.Wait(s);
+			Input.SetMouseButton(0, false);
+			Host.Frame();
+			Input.EndFrame();
+			return "";
 		}
 
 		// type OBJECT TEXT: sets the InputField's text (its onValueChanged runs) and ends the edit (onEndEdit).

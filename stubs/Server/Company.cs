@@ -81,7 +81,7 @@ namespace AtoServer
 			});
 			On("mna/get_mna_list_1", (a, u) => {
 				var f = new List<object>();
-				foreach (User p in Game.Players.Where(p => p != u && p.Value < u.Value).Take(10))
+				foreach (User p in Game.Players.Where(p => p != u).Take(10))
 					f.Add(new object[] { p.CompanyName, p.Logo, PlaneCount(p, 0), PlaneCount(p, 1), p.Routes.Count(r => r.classify == 0),
 						p.Routes.Count(r => r.classify == 1), Passengers(p, 0), Passengers(p, 1), p.Routes.Sum(r => r.profit[0]), PlaneValue(p) });
 				return J(f.Count, f, "get_mna_list_ok");

@@ -23,8 +23,13 @@ namespace AtoServer
 			f.AddRange(new object[] { u.RequestSlotMax, u.OrderPlaneMax, u.RegisterTurn, u.DailyLoginCheck, u.QuestComplete,
 				u.MnaUserIdx, u.PromotionCard, 0, u.LandingSuccess, u.LandingTrial });
 			var players = g.Players.ToList();
-			f.AddRange(new object[] { 1, (int)players.Average(p => p.Value), (int)players.Average(p => Passengers(p, 0)),
-				(int)players.Average(p => Passengers(p, 1)), 1.0f, g.FuelPrice });
+			// one history row a turn played, latest first: the fuel price the server held in that turn
+			while (g.FuelPrices.Count <= g.Turn - g.StartTurn) g.FuelPrices.Add(g.FuelPrice);
+			int h = Math.Min(60, g.FuelPrices.Count);
+			f.Add(h);
+			for (int j = 0; j < h; j++)
+				f.AddRange(new object[] { (int)players.Average(p => p.Value), (int)players.Average(p => Passengers(p, 0)),
+					(int)players.Average(p => Passengers(p, 1)), 1.0f, g.FuelPrices[g.FuelPrices.Count - 1 - j] });
 			f.Add(u.Value); f.AddRange(Enumerable.Repeat((object)0, 59));
 			f.Add(Passengers(u, 0)); f.AddRange(Enumerable.Repeat((object)0, 59));
 			f.Add(Passengers(u, 1)); f.AddRange(Enumerable.Repeat((object)0, 59));

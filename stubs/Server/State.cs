@@ -85,7 +85,7 @@ namespace AtoServer
 		public float[] NameValue = new float[6];
 		public float ServiceLevel = 50;
 		public int[] InvestAdv = { 1, 1, 1, 1, 1, 1 };
-		public int InvestService = 1, SalaryBasis = 100, SalaryRate = 2, EmployeeRate = 2;
+		public int InvestService = 1, SalaryBasis = 2, SalaryRate = 2, EmployeeRate = 2;
 		public float HoldingFuel;
 		public int AveFuelPrice;
 		public int RequestSlotMax = 2, OrderPlaneMax = 1;
@@ -151,6 +151,7 @@ namespace AtoServer
 		public readonly ModelData[] Models = new ModelData[155];
 		public int NextMessageId = 1, NextAllianceId = 1, NextAlarmIdx = 1;
 		public float FuelPrice = 100;
+		public readonly List<float> FuelPrices = new List<float>();   // the fuel price of each turn from StartTurn
 
 		public Game()
 		{

@@ -33,6 +33,7 @@ namespace AtoServer
 			r.fare[0] = BasicFare(c0, c1, r.classify);
 			r.schedule = Math.Max(1, Math.Min(7, MaxSchedule(c0, c1, p.speed)));
 			u.Routes.Add(r);
+			NewsList.Add(new News { msg_index = 16, arg_str = u.CompanyName, arg = new[] { c0, c1, 0 }, turn = Turn });
 			u.Slot(c0, 0, true).owned_slot = 10;
 			u.Slot(c1, 0, true).owned_slot = 10;
 			u.Value = u.Cash + u.Planes.Sum(x => (long)x.value);

@@ -273,12 +273,13 @@ namespace UnityEngine
 			return NewAsset(type, name);
 		}
 
-		// An object the table placed deeper under the owner, e.g. a scroll view's content under its ScrollRect.
+		// An object the table placed deeper under the owner, e.g. a scroll view's content under its ScrollRect; else one whose name
+		// differs only in case (a field buttonView holding the table's ButtonView, the name the code looks for).
 		static Transform FindBelow(GameObject owner, string name)
 		{
 			List<GameObject> sub = new List<GameObject>();
 			owner.m_Transform.CollectSubtree(sub);
-			GameObject g = sub.Find(o => o != owner && o.m_Name == name);
+			GameObject g = sub.Find(o => o != owner && o.m_Name == name) ?? sub.Find(o => o != owner && string.Equals(o.m_Name, name, StringComparison.OrdinalIgnoreCase));
 			return g != null ? g.m_Transform : null;
 		}
 
