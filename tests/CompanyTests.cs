@@ -165,6 +165,14 @@ public class CompanyTests
 			Assert.Equal(1, game.gl.User.level);
 			Assert.Equal(1, ann.Level);
 			Assert.Equal(250000, game.gl.CompanyCash);
+			// the rank puts the company, now worth more, first: the second row's View loads the company that row shows
+			game.Run("tap MoneyVC OnTouchButton 0", "wait 1");
+			Assert.Equal("1", game.Text("RankVC(Clone)/Rank/textMyRank"));
+			Assert.Equal("Bob Air", game.Text("RankVC(Clone)/Rank/scrolling_layer/Units/scroll_content_1/textCompanyName"));
+			game.Run("tap RankVC(Clone)/Rank/scrolling_layer/Units/scroll_content_1/ButtonView", "tap RankVC(Clone)/Rank SelectView", "wait 1");
+			game.AssertMessage(70);
+			Assert.Equal("Bob Air", game.gl.CompanyName[1]);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage");
 
 			// the channel's last turn: the splash says so, the ending follows
 			AtoServer.Game.Ahead = TimeSpan.FromHours(2);

@@ -371,6 +371,7 @@ public class Rank : NetworkObject {
 
 		GameObject current = EventSystem.current.currentSelectedGameObject;
 		int idx = int.Parse(current.transform.parent.gameObject.name.Replace(prefab_name, string.Empty));
+		for (int i=0; i<gl.RankUserNum[rank_category]; i++) if (gl.UserRank [rank_category, i].idx == idx) { idx = i; break; }
 
 		gl.CompanyName[1] = gl.UserRank [rank_category, idx].company_name;
 
@@ -386,6 +387,7 @@ public class Rank : NetworkObject {
 
 		GameObject current = EventSystem.current.currentSelectedGameObject;
 		int idx = int.Parse(current.transform.parent.gameObject.name.Replace(prefab_name, string.Empty));
+		for (int i=0; i<gl.RankUserNum[rank_category]; i++) if (gl.UserRank [rank_category, i].idx == idx) { idx = i; break; }
 
 		string nick_name = gl.UserRank [rank_category, idx].nick_name;
 
