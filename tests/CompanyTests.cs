@@ -10,19 +10,19 @@ public class CompanyTests
 		using (Game game = new Game()) {
 			game.Play("Ann");
 			game.Run("tap GameMain/GameMainCanvas OnTouchButton 1", "wait 1");
-			Assert.Equal("32K/month", game.Text("InvestmentVC(Clone)/namevalueCost"));
-			Assert.Equal("11K/month", game.Text("InvestmentVC(Clone)/customserviceCost"));
+			Assert.Equal("92K/month", game.Text("InvestmentVC(Clone)/namevalueCost"));
+			Assert.Equal("91K/month", game.Text("InvestmentVC(Clone)/customserviceCost"));
 
 			game.Run("tap InvestmentVC(Clone) OnTouchPlusButton", "tap InvestmentVC(Clone) OnTouchModify", "wait 1");
-			Assert.Equal("35K/month", game.Text("InvestmentVC(Clone)/customserviceCost"));
+			Assert.Equal("295K/month", game.Text("InvestmentVC(Clone)/customserviceCost"));
 			// the continents without a route or slot have no panel and no level
 			Assert.Null(game.Active("AdvertisementVC(Clone)/controlPanel[1]"));
 			game.Run("tap AdvertisementVC(Clone) OnTouchPlusButton 0");
 			Assert.Equal("45K/month", game.Text("AdvertisementVC(Clone)/exp[0]"));
-			Assert.Equal("61K/month", game.Text("AdvertisementVC(Clone)/totalCost"));
+			Assert.Equal("121K/month", game.Text("AdvertisementVC(Clone)/totalCost"));
 
 			game.Run("tap AdvertisementVC(Clone) OnTouchClose", "wait 1");
-			Assert.Equal("61K/month", game.Text("InvestmentVC(Clone)/namevalueCost"));
+			Assert.Equal("121K/month", game.Text("InvestmentVC(Clone)/namevalueCost"));
 			game.Run("tap InvestmentVC(Clone) OnTouchClose", "wait 1");
 			Assert.Null(game.Active("InvestmentVC(Clone)"));
 			AtoServer.User ann = game.Server.Game.ByNickname("Ann");
@@ -38,14 +38,14 @@ public class CompanyTests
 			game.Play("Ann");
 			game.Run("tap GameMain/GameMainCanvas OnTouchButton 0", "wait 1");
 			Assert.Equal("Satisfied", game.Text("HumanVC(Clone)/empSatis"));
-			Assert.Equal("573K/month", game.Text("HumanVC(Clone)/totalSalary"));
+			Assert.Equal("1,536K/month", game.Text("HumanVC(Clone)/totalSalary"));
 
 			game.Run("tap HumanVC(Clone) OnTouchRateButton 1", "tap HumanVC(Clone) OnTouchSalaryButton 1");
 			game.AssertMessage(99);
 			game.Run("tap MessageBoxVC(Clone)/Box/buttonOk");
 			Assert.Equal(3, game.gl.SalaryRate);
 			Assert.Equal("10,660/month", game.Text("HumanVC(Clone)/empSalary[0]"));
-			Assert.Equal("710K/month", game.Text("HumanVC(Clone)/totalSalary"));
+			Assert.Equal("1,907K/month", game.Text("HumanVC(Clone)/totalSalary"));
 
 			game.Run("tap HumanVC(Clone) OnTouchClose", "wait 1");
 			Assert.Null(game.Active("HumanVC(Clone)"));

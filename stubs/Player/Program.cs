@@ -110,12 +110,12 @@ namespace Player
 				Input.EndFrame();
 				return "";
 			}
-			// the touched object is selected; METHOD is on its components, else on the nearest parent's that has it (a row's button calling its list)
-			UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(go);
+			// METHOD is on the object's components, else on the nearest parent's that has it: a row's button calling its list, which is selected
 			bool called = false;
 			GameObject owner = go;
 			while (!Has(owner, w[1]) && owner.transform.parent != null) owner = owner.transform.parent.gameObject;
 			if (!Has(owner, w[1])) owner = go;
+			if (owner != go) UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(go);
 			foreach (MonoBehaviour mb in owner.GetComponents<MonoBehaviour>()) {
 				MethodInfo m = FindMethod(mb.GetType(), w[1], w.Length > 2);
 				if (m == null && w.Length == 2) m = FindMethod(mb.GetType(), w[1], true);
