@@ -80,6 +80,7 @@ namespace Player
 			if (w.Length == 1) {
 				Button b = go.GetComponent<Button>();
 				if (b == null || !b.IsInteractable()) return "error: no interactable button on " + w[0];
+				UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(go);	// a touch selects the button it presses
 				try {
 					b.onClick.Invoke();
 				} catch (Exception e) {

@@ -82,10 +82,14 @@ namespace AtoServer
 			s = u.Slot(dest, 0, true);
 			s.owned_slot = 10; s.counter = 1;
 
-			for (int i = 0; i < 2; i++) {
-				Plane p = new Plane { idx = i + 1, model = model, value = m.price, lifetime_left = 240, satisfaction = 800,
-					speed = m.speed, flight_range = m.flight_range, fuel_efficiency = m.fuel_efficiency };
-				if (m.classnum > 0) { p.seat_num[0] = m.max_payload * 28 / 32; p.seat_pitch[0] = 32; p.seat_classify[0] = 1; }
+			int[] fleet = { model, model, 1, 2, 1, 1 };	// then an idle passenger and an idle cargo model, one plane on the used market, one on order
+			for (int i = 0; i < fleet.Length; i++) {
+				ModelData n = Models[fleet[i]];
+				Plane p = new Plane { idx = i + 1, model = fleet[i], value = n.price, lifetime_left = i < 2 ? 240 : 120, satisfaction = i < 2 ? 800 : 500,
+					speed = n.speed, flight_range = n.flight_range, fuel_efficiency = n.fuel_efficiency };
+				if (n.classnum > 0) { p.seat_num[0] = n.max_payload * 28 / 32; p.seat_pitch[0] = 32; p.seat_classify[0] = 1; }
+				if (i == 4) { p.order_status = -12; p.sell_price = n.price * 7 / 10; }
+				if (i == 5) { p.order_status = 1; p.delivery_time = After(GameServer.PlaneDeliverSecond[0]); }
 				u.Planes.Add(p);
 			}
 			Route r = new Route { idx = 1, classify = m.classnum > 0 ? 0 : 1, start_turn = Turn, cabin_service = 1 };

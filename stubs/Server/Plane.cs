@@ -59,7 +59,6 @@ namespace AtoServer
 				if (sp == null || sp.order_status >= 0 || seller == u) return "sold_already";
 				if (u.Cash < sp.sell_price) return "lack_of_money";
 				long tier = Game.After(PlaneDeliverSecond[Math.Min(u.Level, 5)]);
-				if (u.Planes.Where(p => p.delivery_time > 0).Select(p => p.delivery_time).Distinct().Count() >= u.OrderPlaneMax) return "order_full";
 				seller.Planes.Remove(sp);
 				seller.Cash += sp.sell_price; seller.Value += sp.sell_price - sp.value;
 				u.Cash -= sp.sell_price; u.Value += sp.value - sp.sell_price;
@@ -116,7 +115,7 @@ namespace AtoServer
 				Plane p = u.Plane(I(a[0]));
 				if (p == null) return "no_plane";
 				int[] seats = Ints(a, 2, 9);
-				int price = Renovate(p, seats);
+				int price = Renovate(p, seats, true);
 				u.Cash -= price; p.value += price / 2; u.Value -= price - price / 2;
 				return "renovate_ok";
 			});
@@ -124,7 +123,7 @@ namespace AtoServer
 				int model = I(a[0]), threshold = I(a[10]);
 				int[] seats = Ints(a, 1, 9);
 				foreach (Plane p in Renovatable(u, model, threshold)) {
-					int price = Renovate(p, seats);
+					int price = Renovate(p, seats, true);
 					if (p.lifetime_left > 180) price = (int)(price * 0.4f);
 					u.Cash -= price; p.value += price / 2; u.Value -= price - price / 2;
 				}
@@ -134,7 +133,9 @@ namespace AtoServer
 				int model = I(a[0]), threshold = I(a[1]), total = I(a[2]);
 				foreach (Plane p in Renovatable(u, model, threshold)) {
 					int[] seats = p.seat_num.Concat(p.seat_pitch).Concat(p.seat_classify).ToArray();
-					p.value += Renovate(p, seats) / 2;
+					int price = Renovate(p, seats, false);
+					if (p.lifetime_left > 180) price = (int)(price * 0.4f);
+					p.value += price / 2;
 				}
 				u.Cash -= total; u.Value -= total / 2;
 				return "renovate_multi_ok";
@@ -148,25 +149,34 @@ namespace AtoServer
 		IEnumerable<Plane> Renovatable(User u, int model, int threshold)
 		{
 			return u.Planes.Where(p => (model < 0 || p.model == model) && p.order_status == 0 && p.lifetime_left > 0 && p.value > 0
-				&& p.satisfaction <= threshold * 10 && Game.Models[p.model].classnum > 0).ToList();
+				&& p.satisfaction <= threshold && Game.Models[p.model].classnum > 0).ToList();
 		}
 
 		// Puts seats [num×3, pitch×3, class×3] into a plane; returns the renovation price and sets the satisfaction (SeatConfiguration's rule).
-		int Renovate(Plane p, int[] seats)
+		int Renovate(Plane p, int[] seats, bool fill)
 		{
 			ModelData m = Game.Models[p.model];
 			for (int i = 0; i < 3; i++) { p.seat_num[i] = seats[i]; p.seat_pitch[i] = seats[3 + i]; p.seat_classify[i] = seats[6 + i]; }
 			int price = (int)(m.price * 0.1f) - m.max_payload, seat_cost = 0;
 			float sat = m.Preference * 1000f / (Game.Turn / 12f + 40f) + 1;
+			float[] ratio = new float[3];
+			float left = 1;
+			int classes = 0;
+			for (int i = 0; i < 3; i++) {
+				ratio[i] = m.max_payload > 0 ? p.seat_num[i] * SeatRatio[i] * ((float)p.seat_pitch[i] / MinSeatPitch[i]) / m.max_payload : 0;
+				left -= ratio[i];
+				if (ratio[i] > 0) classes++;
+			}
+			// SeatConfiguration shares the space left among the classes with seats; PlaneListDetail counts one class as the whole plane
+			for (int i = 0; i < 3; i++) if (fill && p.seat_num[i] > 0 && left > 0) ratio[i] += left / classes;
+			if (!fill && m.classnum == 1) ratio = new float[] { 1, 0, 0 };
+			if (!fill && m.classnum == 2) ratio[2] = 0;
 			for (int i = 0; i < 3; i++) {
 				int c = (int)(p.seat_num[i] * SeatPrice[i] * ((p.seat_classify[i] % 8) * 0.3f + 1));
 				for (int j = 0; j < 4; j++)
 					if ((p.seat_classify[i] >> (3 + j) & 1) == 1) c += p.seat_num[i] * SeatOptionPrice[i, j] / 10;
 				price += c; seat_cost += c;
-				if (p.seat_num[i] > 0 && m.max_payload > 0) {
-					float ratio = p.seat_num[i] * SeatRatio[i] * ((float)p.seat_pitch[i] / MinSeatPitch[i]) / m.max_payload;
-					sat += ((float)p.seat_pitch[i] / MinSeatPitch[i] - 1.2f) * 1000f * ratio;
-				}
+				sat += ((float)p.seat_pitch[i] / MinSeatPitch[i] - 1.2f) * 1000f * ratio[i];
 			}
 			if (m.price > 0) sat += seat_cost / (float)m.price * 5000;
 			sat *= Math.Clamp((p.lifetime_left + 24f) / 240, 0.85f, 1f);
