@@ -89,12 +89,13 @@ public class PlaneTests
 			Assert.Equal(0, Ann(game).Plane(3).order_status);
 			Assert.Equal("Idle", game.Text("PlaneDetailVC(Clone)/PlaneDetail/textRoute"));
 
-			// sold now for 60 % of its value
-			game.Run("tap PlaneDetail SellThisPlane", "wait 1", "tap SellPlane SellNow", "tap SellPlane SellNowOptionOK", "wait 1");
+			// sold now for 60 % of the value, with every idle plane no younger (the cargo plane, the ones on the market and on order)
+			game.Run("tap PlaneDetail SellThisPlane", "wait 1", "tap SellPlane SellNow", "tap SellPlane SellNowOptionSelect", "tap SellPlane SellNowOptionOK", "wait 1");
 			game.AssertMessage(45);
-			Assert.Null(Ann(game).Plane(3));
-			Assert.Equal(250000 + 39000, Ann(game).Cash);
-			Assert.Equal(250000 + 39000, game.gl.CompanyCash);
+			Assert.Equal(new[] { 1, 2 }, Ann(game).Planes.ConvertAll(p => p.idx));
+			Assert.Equal(2, game.gl.PlaneNum[0]);
+			Assert.Equal(250000 + 4 * 39000, Ann(game).Cash);
+			Assert.Equal(250000 + 4 * 39000, game.gl.CompanyCash);
 		}
 	}
 

@@ -86,7 +86,7 @@ namespace AtoServer
 				if (p == null) return "no_plane";
 				var sold = new List<Plane> { p };
 				if (I(a[1]) == 1)
-					sold.AddRange(u.Planes.Where(x => x != p && x.route_idx <= 0 && x.value > 0 && x.order_status == 0 && x.lifetime_left <= p.lifetime_left));
+					sold.AddRange(u.Planes.Where(x => x != p && x.route_idx <= 0 && x.value > 0 && x.lifetime_left <= p.lifetime_left));
 				foreach (Plane x in sold) {
 					u.Cash += (int)(x.value * 0.6); u.Value -= (int)(x.value * 0.4);
 					foreach (Route r in u.Routes)
