@@ -143,4 +143,46 @@ public class ShopAndMoreTests
 			Assert.DoesNotContain(AndroidDevice.Calls, c => c.StartsWith("javaPostNotification"));
 		}
 	}
+
+	[Fact]
+	public void HelpQuitToastLoadingAndTheManualOpenAndClose()
+	{
+		using (Game game = new Game()) {
+			// the manual from the title, in the web view
+			game.Run("tap TitleVC OnTips");
+			Assert.Equal("file:///android_asset/ato_manual_en.html", game.Active("WebViewVC(Clone)").GetComponent<UniWebView>().url);
+			Assert.True(game.Active("WebViewVC(Clone)").GetComponent<UniWebView>().isShown);
+			game.Run("tap WebViewVC(Clone) OnTouchBack");
+			Assert.Null(game.Active("WebViewVC(Clone)"));
+
+			// the loading view follows the company's load steps
+			game.Run("tap TitleVC OnTouchLogin 0", "wait 1", "tap TitleVC RegisterNickname Ann", "wait 0.1");
+			Assert.NotNull(game.Active("LoadingVC(Clone)/imageLoadingFrame"));
+			game.Run("wait 3", "tap TutorialVC(Clone) Skip", "tap MessageBoxVC(Clone)/Box/buttonOk", "wait 2", "tap TurnOverVC(Clone) OnTouchDestroy");
+			Assert.Null(game.Active("LoadingVC(Clone)"));
+
+			// a long press on a message copies it to the phone's clipboard, with a toast that fades away
+			game.Run("tap MoneyVC OnTouchButton 3", "wait 1", "tap GameMain/MessageVC(Clone)/rcv_message_view/rcv_message_scrollLayer/rcv_message_0/Text_message", "tap MessageVC(Clone) OnCopyMessage");
+			Assert.StartsWith("Welcome, Ann!", AndroidDevice.Clipboard);
+			Assert.Equal("Message copied.", game.Text("ToastBoxVC(Clone)/toastMessage"));
+			game.Run("wait 2", "tap MessageVC(Clone) OnTouchClose");
+			Assert.Null(game.Active("ToastBoxVC(Clone)"));
+
+			// help of the airport view
+			game.Run("tap GameMain/Earth TouchCitySymbol 0", "tap GameMain/Earth OnTouchAirport 0", "wait 1", "tap Airport/UICanvas/_AirportInfoManager Help", "wait 0.1");
+			Assert.Equal("Help", game.Text("HelpVC(Clone)/textTitle"));
+			Assert.StartsWith("Airport: rent slots", game.Text("HelpVC(Clone)/textContents"));
+			game.Run("tap HelpVC(Clone) Close");
+			Assert.Null(game.Active("HelpVC(Clone)"));
+			Assert.False(game.gl.IsAirportSubView);
+
+			// the back key asks before quitting; a second press closes the dialog
+			game.Run("back");
+			Assert.Equal("Cancel", game.Text("QuitVC(Clone)/textCancel"));
+			game.Run("back");
+			Assert.Null(game.Active("QuitVC(Clone)"));
+			game.Run("back", "tap QuitVC(Clone) OnTouchQuit");
+			Assert.True(Host.QuitRequested);
+		}
+	}
 }

@@ -84,7 +84,7 @@ namespace Player
 			return null;
 		}
 
-		// tap OBJECT [METHOD [ARG]]: calls METHOD on the object's components (a missing ARG is empty); without METHOD, clicks its Button.
+		// tap OBJECT [METHOD [ARG]]: calls METHOD on the object's components (a missing ARG is empty); without METHOD, clicks its Button (which becomes the selected object).
 		string Tap(string rest)
 		{
 			string[] w = rest.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -95,7 +95,7 @@ namespace Player
 				Button b = go.GetComponent<Button>();
 				if (b == null || !b.IsInteractable()) return "error: no interactable button on " + w[0];
 				try {
-					b.onClick.Invoke();
+					b.OnPointerClick(null);
 				} catch (Exception e) {
 					Debug.LogException(e);
 				}

@@ -15,6 +15,7 @@ namespace UnityEngine
 		internal readonly List<string> components = new List<string>();
 		internal readonly Dictionary<string, int> sizes = new Dictionary<string, int>();
 		internal string[] materials;	// materials=a,b,...: the blank materials of the line's renderers
+		internal readonly Dictionary<string, string> prefabs = new Dictionary<string, string>();	// field=Prefab/Path: an inspector field holding a prefab
 	}
 
 	internal static class Views
@@ -28,7 +29,7 @@ namespace UnityEngine
 		static List<KeyValuePair<string, List<ViewLine>>> Prefabs { get { return s_Prefabs ?? (s_Prefabs = Parse("Views/prefabs.txt")); } }
 
 		// Format: "== NAME" starts a section (NAME ending in '*': every path that begins so); "PATH [#Tag] [!] [: Comp ...] [field=N ...]
-		// [materials=a,b,...]"; '#' starts a comment line; a PATH of '*' is the last part of the loaded path.
+		// [field=Prefab/Path ...] [materials=a,b,...]"; '#' starts a comment line; a PATH of '*' is the last part of the loaded path.
 		static List<KeyValuePair<string, List<ViewLine>>> Parse(string file)
 		{
 			List<KeyValuePair<string, List<ViewLine>>> res = new List<KeyValuePair<string, List<ViewLine>>>();
@@ -72,6 +73,7 @@ namespace UnityEngine
 			int i = w.IndexOf('='), n;
 			if (w.StartsWith("materials=")) vl.materials = w.Substring(i + 1).Split(',');
 			else if (int.TryParse(w.Substring(i + 1), out n)) vl.sizes[w.Substring(0, i)] = n;
+			else vl.prefabs[w.Substring(0, i)] = w.Substring(i + 1);
 		}
 
 		static List<ViewLine> Section(List<KeyValuePair<string, List<ViewLine>>> table, string name)
@@ -158,6 +160,11 @@ namespace UnityEngine
 				if (vl.components.Count == 0 && vl.sizes.Count > 0)
 					foreach (Component c in go.m_Components) made.Add(new KeyValuePair<Component, ViewLine>(c, vl));
 			}
+			foreach (KeyValuePair<Component, ViewLine> kv in made)
+				foreach (KeyValuePair<string, string> p in kv.Value.prefabs) {
+					FieldInfo f = kv.Key.GetType().GetField(p.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					if (f != null) f.SetValue(kv.Key, Resources.Load(p.Value, f.FieldType));
+				}
 			Placeholders.s_Tabled = made.ConvertAll(kv => kv.Key);
 			try {
 				foreach (KeyValuePair<Component, ViewLine> kv in made) Placeholders.Fill(kv.Key, 1, kv.Value.sizes);
