@@ -98,8 +98,8 @@ public class ShopAndMoreTests
 			Assert.NotNull(SceneLoader.ad_mgr.CreateSprite("banner5.png"));
 		}
 		// the next start shows "more games" with its NEW mark; this draw of the 1-in-4 chance shows a banner too
-		UnityEngine.Random.InitState(2);
 		using (Game game = new Game("TestDelete=5\n")) {
+			UnityEngine.Random.InitState(1);
 			game.Run("wait 1");
 			Assert.NotNull(game.Active("TitleVC/ButtonMoreGame/ImageNewMark"));
 			game.Run("tap TitleVC/ButtonMoreGame OnMoreGame", "tap TitleVC/ButtonBanner PlayNow");
