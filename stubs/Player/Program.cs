@@ -70,13 +70,15 @@ namespace Player
 			return null;
 		}
 
-		// tap OBJECT [METHOD [ARG]]: calls METHOD on the object's components (a missing ARG is empty); without METHOD, clicks its Button.
+		// tap OBJECT [METHOD [ARG]]: calls METHOD on the object's components, else on the nearest object above that has it (a missing ARG is empty);
+		// without METHOD, clicks its Button. A tapped button becomes the selected object.
 		string Tap(string rest)
 		{
 			string[] w = rest.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0) return "error: tap OBJECT [METHOD [ARG]]";
 			GameObject go = FindActive(w[0]);
 			if (go == null) return "error: no active object " + w[0];
+			if (go.GetComponent<Button>() != null) UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(go);	// a touched button is selected
 			if (w.Length == 1) {
 				Button b = go.GetComponent<Button>();
 				if (b == null || !b.IsInteractable()) return "error: no interactable button on " + w[0];
@@ -88,8 +90,12 @@ namespace Player
 				Host.Frame();
 				return "";
 			}
+			// a button's onClick may call a script of an object above it: the nearest that has METHOD
+			GameObject target = go;
+			while (target.transform.parent != null && !Array.Exists(target.GetComponents<MonoBehaviour>(), c => FindMethod(c.GetType(), w[1], w.Length > 2) != null || FindMethod(c.GetType(), w[1], true) != null))
+				target = target.transform.parent.gameObject;
 			bool called = false;
-			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) {
+			foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>()) {
 				MethodInfo m = FindMethod(mb.GetType(), w[1], w.Length > 2);
 				if (m == null && w.Length == 2) m = FindMethod(mb.GetType(), w[1], true);
 				if (m == null || (w.Length == 2 && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType != typeof(string))) continue;
