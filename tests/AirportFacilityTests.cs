@@ -37,11 +37,18 @@ public class AirportFacilityTests
 			Assert.Equal(0, game.gl.UserAirport[0, 0].request_slot);
 			Assert.Equal(0, slot.slot_request_time);
 
-			// on the globe's side bar: a request goes express, and a third request slot is bought
+			// on the globe's side bar: a request is cancelled, another goes express, and a third request slot is bought
 			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap Airport/UICanvas Slot", "wait 1", "tap RequestSlots MaxSlot", "tap RequestSlots RequestSlot", "wait 1",
 				"tap MessageBoxVC(Clone)/Box/buttonMessage", "tap Airport/UICanvas Back", "wait 1");
 			Assert.Equal("AUA", game.Text("GameMain/GameMainCanvas/slot_code[0]"));
-			game.Run("tap GameMain/GameMainCanvas OnTouchSlotUrgent 0", "tap MessageBoxVC(Clone)/Box/buttonOk", "wait 3");
+			game.Run("tap GameMain/GameMainCanvas OnTouchSlotCancel 0", "tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
+			game.AssertMessage(27);
+			Assert.Equal(0, game.gl.UserAirport[0, 0].request_slot);
+			Assert.Equal(0, slot.slot_request_time);
+
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap GameMain/Earth OnTouchAirport 0", "wait 1", "tap Airport/UICanvas Slot", "wait 1", "tap RequestSlots MaxSlot",
+				"tap RequestSlots RequestSlot", "wait 1", "tap MessageBoxVC(Clone)/Box/buttonMessage", "tap Airport/UICanvas Back", "wait 1",
+				"tap GameMain/GameMainCanvas OnTouchSlotUrgent 0", "tap MessageBoxVC(Clone)/Box/buttonOk", "wait 3");
 			game.AssertMessage(56);
 			Assert.Equal(80, game.gl.Credit);
 			Assert.Equal(57, slot.owned_slot);
@@ -53,6 +60,115 @@ public class AirportFacilityTests
 			Assert.Equal(3, game.gl.User.request_slot_max);
 			Assert.Equal(30, game.gl.Credit);
 			Assert.Equal(3, game.Server.Game.ByNickname("Ann").RequestSlotMax);
+		}
+	}
+
+	[Fact]
+	public void CountersAndFuelTanksChangeInNumber()
+	{
+		using (Game game = Hub()) {
+			AtoServer.Slot slot = game.Server.Game.ByNickname("Ann").Slot(0, 0);
+			game.Run("tap Airport/UICanvas/buttonCounter RequestSub", "wait 1");
+			Assert.Equal("Check-in Counter", game.Text("Airport/RequestSubVC(Clone)/RequestSub/textTitle"));
+			game.Run("tap RequestSub Plus", "tap RequestSub Plus", "tap RequestSub RequestSub", "wait 1");
+			game.AssertMessage(26);
+			Assert.Equal(3, slot.counter);
+			Assert.Equal("3", game.Text("Airport/UICanvas/textCounterNum"));
+
+			// two more fuel tanks cost 5 credits each
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap Airport/UICanvas/buttonTank RequestSub", "wait 1", "tap RequestSub Plus", "tap RequestSub Plus", "tap RequestSub RequestSub", "wait 1");
+			game.AssertMessage(26);
+			Assert.Equal(3, slot.fuel_tank);
+			Assert.Equal(90, game.gl.Credit);
+			Assert.Equal("3", game.Text("Airport/UICanvas/textTankNum"));
+		}
+	}
+
+	[Fact]
+	public void AMaintenanceDepotIsBuiltAndRemoved()
+	{
+		using (Game game = Hub()) {
+			AtoServer.Slot slot = game.Server.Game.ByNickname("Ann").Slot(0, 0);
+			game.Run("tap Airport/UICanvas/buttonMaintenance BuildSub", "wait 1");
+			Assert.Equal("Maintenance Depot", game.Text("Airport/BuildSubVC(Clone)/BuildSub/textTitle"));
+			game.Run("tap BuildSub Build", "wait 1");
+			game.AssertMessage(26);
+			Assert.Equal(1, slot.mnt_depot);
+			Assert.Equal(1, game.gl.UserAirport[0, 0].mnt_depot);
+			Assert.Equal(90, game.gl.Credit);
+
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap Airport/UICanvas/buttonMaintenance BuildSub", "wait 1");
+			Assert.Equal("Remove", game.Text("Airport/BuildSubVC(Clone)/BuildSub/buttonBuild/Text"));
+			game.Run("tap BuildSub Build", "wait 1");
+			Assert.Equal(0, slot.mnt_depot);
+			Assert.Equal(90, game.gl.Credit);
+		}
+	}
+
+	[Fact]
+	public void AHotelIsBoughtAndSold()
+	{
+		using (Game game = Hub()) {
+			AtoServer.User ann = game.Server.Game.ByNickname("Ann");
+			game.Run("tap Airport/UICanvas SubBusiness", "wait 1", "tap SubBusiness SetHotel");
+			game.AssertMessage(30);
+			Assert.Equal("Price $3,000K", game.gl.MessageAdd);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
+			game.AssertMessage(26);
+			Assert.Equal(1, ann.Slot(0, 0).hotel);
+			Assert.Equal(197000, game.gl.CompanyCash);
+			Assert.Equal("Sell", game.Text("Airport/SubBusinessVC(Clone)/SubBusiness/buttonHotel/Text"));
+
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap SubBusiness SetHotel");
+			game.AssertMessage(105);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
+			Assert.Equal(0, ann.Slot(0, 0).hotel);
+			Assert.Equal(199700, game.gl.CompanyCash);
+			Assert.Equal(199700, ann.Cash);
+		}
+	}
+
+	[Fact]
+	public void ACityIsPromoted()
+	{
+		using (Game game = Hub()) {
+			game.Run("tap Airport/UICanvas Promotion", "wait 1");
+			Assert.Equal("3,500K", game.Text("Airport/PromotionVC(Clone)/Promotion/buttonBasicPromotion/Text"));
+			game.Run("tap Promotion OnBasicPromotion", "tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
+			game.AssertMessage(26);
+			Assert.Equal(1, game.Server.Game.ByNickname("Ann").Slot(0, 0).promotion);
+			Assert.Equal(196500, game.gl.CompanyCash);
+			Assert.Equal(0, game.gl.PromotionCard);
+
+			// closing the box closes the promotion view; the city panel shows the promotion
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "wait 1");
+			Assert.Null(game.Active("Airport/PromotionVC(Clone)"));
+			Assert.NotNull(game.Active("Airport/UICanvas/_CityInfoManager/imagePromo"));
+		}
+	}
+
+	[Fact]
+	public void TheAirportListsOpenTheAirportTheyName()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			// the airport list: the airports where the company holds slots
+			game.Run("tap GameMain/GameMainCanvas OnTouchButton 2", "wait 1");
+			Assert.Equal("Caracas¹", game.Text("GameMain/AirportListVC(Clone)/AirportList/scrolling_layer/scroll_content_0/textCity"));
+			Assert.Equal("Oranjestad¹", game.Text("GameMain/AirportListVC(Clone)/AirportList/scrolling_layer/scroll_content_1/textCity"));
+			Assert.Equal("20", game.Text("GameMain/AirportListVC(Clone)/AirportList/scrolling_layer/scroll_content_1/textOwned"));
+			game.Run("tap scroll_content_1 SelectUnit", "wait 1");
+			Assert.Equal("Queen Beatrix International Airport(AUA)", game.Text("Airport/UICanvas/_AirportInfoManager/textAirportName"));
+
+			// my airports: the airports the company owns, here the one it buys
+			game.Run("tap Airport/UICanvas BuyAirport", "wait 1", "tap BuyAirport BuyAirport", "tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1",
+				"tap Airport/UICanvas Back", "wait 1", "tap AirportList CloseAirportList", "tap GameMain/GameMainCanvas OnTouchButton 3", "wait 1");
+			Assert.Equal("Oranjestad¹", game.Text("GameMain/UserAirportListVC(Clone)/UserAirportList/scrolling_layer/scroll_content_0/textCity"));
+			Assert.Equal("300", game.Text("GameMain/UserAirportListVC(Clone)/UserAirportList/scrolling_layer/scroll_content_0/textTotalSlot"));
+			Assert.Null(game.Active("GameMain/UserAirportListVC(Clone)/UserAirportList/scrolling_layer/scroll_content_1"));
+			game.Run("tap scroll_content_0 SelectUnit", "wait 1");
+			Assert.True(game.gl.IsAirportView);
+			Assert.Equal("Queen Beatrix International Airport(AUA)", game.Text("Airport/UICanvas/_AirportInfoManager/textAirportName"));
 		}
 	}
 }
