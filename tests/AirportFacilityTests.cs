@@ -171,4 +171,35 @@ public class AirportFacilityTests
 			Assert.Equal("Queen Beatrix International Airport(AUA)", game.Text("Airport/UICanvas/_AirportInfoManager/textAirportName"));
 		}
 	}
+
+	[Fact]
+	public void RequestsTheServerOrTheCodeRefuseTakeTheirOwnBranch()
+	{
+		using (Game game = Hub()) {
+			// another company takes the free slots while the request view is open: lack_of_slot brings the airport's used slots (box 97)
+			game.Run("tap Airport/UICanvas Slot", "wait 1", "tap RequestSlots MaxSlot");
+			game.Server.Game.Bob.Slot(0, 0, true).owned_slot = 280;
+			game.Run("tap RequestSlots RequestSlot", "wait 1");
+			game.AssertMessage(97);
+			Assert.Equal(310, game.gl.AirportInfo[0, 0].used_slot);
+			Assert.Equal(0, game.gl.UserAirport[0, 0].request_slot);
+
+			// the one promotion card is spent: the server refuses a second promotion (box 15)
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap RequestSlots Close", "tap Airport/UICanvas Promotion", "wait 1", "tap Promotion OnBasicPromotion",
+				"tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1", "tap MessageBoxVC(Clone)/Box/buttonMessage", "wait 1",
+				"tap Airport/UICanvas Promotion", "wait 1", "tap Promotion OnBasicPromotion", "tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
+			game.AssertMessage(15);
+			Assert.Equal("[no_promotion_card]", game.gl.MessageAdd);
+			Assert.Equal(196500, game.gl.CompanyCash);
+
+			// a third request slot costs 50 credits, a fourth 100: more than the 50 left (box 58, the shop)
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap Promotion Close", "tap Airport/UICanvas Back", "wait 1",
+				"tap GameMain/GameMainCanvas OnTouchSlotButton 2", "tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1", "tap GameMain/GameMainCanvas OnTouchSlotButton 3");
+			Assert.Equal("100", game.gl.MessageAdd);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
+			game.AssertMessage(58);
+			Assert.Equal(50, game.gl.Credit);
+			Assert.Equal(3, game.Server.Game.ByNickname("Ann").RequestSlotMax);
+		}
+	}
 }
