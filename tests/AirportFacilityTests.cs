@@ -157,7 +157,10 @@ public class AirportFacilityTests
 			Assert.Equal("Caracas¹", game.Text("GameMain/AirportListVC(Clone)/AirportList/scrolling_layer/scroll_content_0/textCity"));
 			Assert.Equal("Oranjestad¹", game.Text("GameMain/AirportListVC(Clone)/AirportList/scrolling_layer/scroll_content_1/textCity"));
 			Assert.Equal("20", game.Text("GameMain/AirportListVC(Clone)/AirportList/scrolling_layer/scroll_content_1/textOwned"));
-			game.Run("tap scroll_content_1 SelectUnit", "wait 1");
+			// sorted by owned slots, Oranjestad comes first
+			game.Run("tap GameMain/AirportListVC(Clone)/AirportList/buttonSorts[1] SortUnit");
+			Assert.Equal("Oranjestad¹", game.Text("GameMain/AirportListVC(Clone)/AirportList/scrolling_layer/scroll_content_0/textCity"));
+			game.Run("tap scroll_content_0 SelectUnit", "wait 1");
 			Assert.Equal("Queen Beatrix International Airport(AUA)", game.Text("Airport/UICanvas/_AirportInfoManager/textAirportName"));
 
 			// my airports: the airports the company owns, here the one it buys
@@ -166,6 +169,8 @@ public class AirportFacilityTests
 			Assert.Equal("Oranjestad¹", game.Text("GameMain/UserAirportListVC(Clone)/UserAirportList/scrolling_layer/scroll_content_0/textCity"));
 			Assert.Equal("300", game.Text("GameMain/UserAirportListVC(Clone)/UserAirportList/scrolling_layer/scroll_content_0/textTotalSlot"));
 			Assert.Null(game.Active("GameMain/UserAirportListVC(Clone)/UserAirportList/scrolling_layer/scroll_content_1"));
+			game.Run("tap GameMain/UserAirportListVC(Clone)/UserAirportList/buttonSorts[1] SortUnit");
+			Assert.Equal(2, game.gl.UserAirportListSortBy);
 			game.Run("tap scroll_content_0 SelectUnit", "wait 1");
 			Assert.True(game.gl.IsAirportView);
 			Assert.Equal("Queen Beatrix International Airport(AUA)", game.Text("Airport/UICanvas/_AirportInfoManager/textAirportName"));
