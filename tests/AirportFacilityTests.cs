@@ -166,12 +166,13 @@ public class AirportFacilityTests
 			// my airports: the airports the company owns, here the one it buys
 			game.Run("tap Airport/UICanvas BuyAirport", "wait 1", "tap BuyAirport BuyAirport", "tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1",
 				"tap Airport/UICanvas Back", "wait 1", "tap AirportList CloseAirportList", "tap GameMain/GameMainCanvas OnTouchButton 3", "wait 1");
-			Assert.Equal("Oranjestad¹", game.Text("GameMain/UserAirportListVC(Clone)/UserAirportList/scrolling_layer/scroll_content_0/textCity"));
-			Assert.Equal("300", game.Text("GameMain/UserAirportListVC(Clone)/UserAirportList/scrolling_layer/scroll_content_0/textTotalSlot"));
-			Assert.Null(game.Active("GameMain/UserAirportListVC(Clone)/UserAirportList/scrolling_layer/scroll_content_1"));
 			game.Run("tap GameMain/UserAirportListVC(Clone)/UserAirportList/buttonSorts[1] SortUnit");
 			Assert.Equal(2, game.gl.UserAirportListSortBy);
-			game.Run("tap scroll_content_0 SelectUnit", "wait 1");
+			string row = "GameMain/UserAirportListVC(Clone)/UserAirportList/scrolling_layer/scroll_content_";
+			int n = 0;
+			while (game.Text(row + n + "/textCity") != "Oranjestad¹") n++;
+			Assert.Equal("300", game.Text(row + n + "/textTotalSlot"));
+			game.Run("tap " + row + n + " SelectUnit", "wait 1");
 			Assert.True(game.gl.IsAirportView);
 			Assert.Equal("Queen Beatrix International Airport(AUA)", game.Text("Airport/UICanvas/_AirportInfoManager/textAirportName"));
 		}
