@@ -85,13 +85,15 @@ namespace Player
 			return null;
 		}
 
-		// tap OBJECT [METHOD [ARG]]: calls METHOD on the object's components (a missing ARG is empty); without METHOD, clicks its Button (which becomes the selected object).
+		// tap OBJECT [METHOD [ARG]]: calls METHOD on the object's components, else on the nearest object above that has it (a missing ARG is empty);
+		// without METHOD, clicks its Button. A tapped button becomes the selected object.
 		string Tap(string rest)
 		{
 			string[] w = rest.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0) return "error: tap OBJECT [METHOD [ARG]]";
 			GameObject go = FindActive(w[0]);
 			if (go == null) return "error: no active object " + w[0];
+			if (go.GetComponent<Button>() != null) UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(go);	// a touched button is selected
 			if (w.Length == 1) {
 				Button b = go.GetComponent<Button>();
 				if (b == null || !b.IsInteractable()) return "error: no interactable button on " + w[0];
