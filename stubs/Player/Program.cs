@@ -80,12 +80,19 @@ namespace Player
 			if (w.Length == 1) {
 				Button b = go.GetComponent<Button>();
 				if (b == null || !b.IsInteractable()) return "error: no interactable button on " + w[0];
+				// the touch selects the button and presses and releases Fire1 (scripts that read the release in Update see it)
+				UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(go);
+				Input.SetMouseButton(0, true);
+				Host.Frame();
+				Input.EndFrame();
+				Input.SetMouseButton(0, false);
 				try {
 					b.onClick.Invoke();
 				} catch (Exception e) {
 					Debug.LogException(e);
 				}
 				Host.Frame();
+				Input.EndFrame();
 				return "";
 			}
 			bool called = false;

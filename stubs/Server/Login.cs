@@ -81,6 +81,8 @@ namespace AtoServer
 			s.owned_slot = 20; s.counter = 1; s.office = 1; s.fuel_tank = 1;
 			s = u.Slot(dest, 0, true);
 			s.owned_slot = 10; s.counter = 1;
+			// a new player's second airport, at a rival's hub (World.cs): a new route from the hub to it meets that rival
+			if (Bob != null && Cid != null) { s = u.Slot(Bob.MainCity, 0, true); s.owned_slot = 10; s.counter = 1; s.office = 1; }
 
 			for (int i = 0; i < 2; i++) {
 				Plane p = new Plane { idx = i + 1, model = model, value = m.price, lifetime_left = 240, satisfaction = 800,

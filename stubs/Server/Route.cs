@@ -68,7 +68,7 @@ namespace AtoServer
 					if (f.Count == 20 * 20) return f;
 					f.AddRange(new object[] { p.CompanyName, p.Nickname, Math.Max(0, p.AllianceId), r.cs, Promoted(p, r.city[0]), Promoted(p, r.city[1]) });
 					f.AddRange(r.plane_idx.Select(x => { Plane pl = x > 0 ? p.Plane(x) : null; return (object)(pl == null ? -1 : pl.model); }));
-					f.AddRange(new object[] { r.schedule, r.fare, r.satisfaction, r.occupancy[0], r.passenger[0], r.profit[0], r.stop_over });
+					f.AddRange(new object[] { r.schedule, r.fare[0], r.fare[1], r.fare[2], r.satisfaction, r.occupancy[0], r.passenger[0], r.profit[0], r.stop_over });
 				}
 			return f;
 		}

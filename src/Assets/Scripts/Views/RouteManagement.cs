@@ -23,6 +23,14 @@ public class RouteManagement : BaseObject
 		textRoute.text = gl.City[route.city[0]].name + " - " + gl.City[route.city[1]].name;
 	}
 
+	// 노선의 비행기 변경
+	public void OnTouchSelectPlanes()
+	{
+		gl.PlaySound_OpeningPage();
+		Instantiate(Resources.Load<GameObject>("SubView/MakeRoute/SelectPlanesVC"));
+		Destroy(gameObject);
+	}
+
 	public void OnTouchClose()
 	{
 		gl.PlaySound_BackButton();

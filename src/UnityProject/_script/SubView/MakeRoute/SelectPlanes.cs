@@ -547,7 +547,7 @@ public class SelectPlanes : NetworkObject {
 		if ( gl.IsNewRoute) {
 			gl.PlaySound_BackButton();
 
-			GameObject popupVC = Resources.Load<GameObject>( "SubView/MakeRouteVC");
+			GameObject popupVC = Resources.Load<GameObject>( "SubView/MakeRoute/MakeRouteVC");
 			Instantiate( popupVC);
 
 			Destroy( gameObject.transform.parent.gameObject);

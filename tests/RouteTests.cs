@@ -1,0 +1,57 @@
+using System.Linq;
+using Xunit;
+
+// J26-J30: routes. A new player flies Oranjestad (0) - Caracas (413), as Bob Air and Cid Air do; its second airport is
+// Havana (18), Bob Air's hub, where Bob Air flies from Oranjestad too.
+public class RouteTests
+{
+	const string Globe = "tap GameMain/Earth ";
+
+	[Fact]
+	public void MakingARouteShowsItsCompetitorsAndTakesTheSelectedPlanesOnToSchedulesAndFares()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 18", Globe + "OnTouchReadyToMakeRoute 0", "wait 1");
+			Assert.Equal("Havana", game.Text("MakeRouteVC(Clone)/MakeRoute/textCity[1]"));
+			Assert.Equal("B707-120", game.Text("MakeRouteVC(Clone)/MakeRoute/textPlaneValue"));
+			Assert.True(game.Active("MakeRouteVC(Clone)/MakeRoute/buttonOpen").GetComponent<UnityEngine.UI.Button>().interactable);
+			Assert.Equal(1, game.gl.RouteSum[0, 0, 18].company_num[0]);
+
+			// the competitors on the pair, and back
+			game.Run("tap MakeRoute ViewCompetitor", "wait 1");
+			Assert.Equal("Bob Air", game.Text("CompetitorListVC(Clone)/CompetitorList/scrolling_layer/scroll_content_0/textCompany"));
+			game.Run("tap CompetitorList Back", "wait 1");
+
+			// the planes: the idle one is listed; back from there opens the new-route sheet again
+			game.Run("tap MakeRoute OpenRoute", "wait 1", "tap SelectPlanes Back", "wait 1");
+			Assert.NotNull(game.Active("MakeRouteVC(Clone)/MakeRoute"));
+			game.Run("wait 1", "tap MakeRoute OpenRoute", "wait 1");
+			Assert.Equal("B707-120", game.Text("SelectPlanesVC(Clone)/SelectPlanes/scrolling_layer/scroll_content_0/textModel"));
+			game.Run("tap SelectPlanesVC(Clone)/SelectPlanes/scrolling_layer/scroll_content_0/ButtonCheck", "tap SelectPlanes Next", "wait 1");
+			Assert.NotNull(game.Active("ScheduleFareVC(Clone)"));
+			Assert.Equal(1, game.gl.SelectedPlaneNum);
+			Assert.Equal(2, game.gl.Plane[0, game.gl.SelectedPlanes[0]].idx);
+			Assert.Equal(new[] { 0, 18, -1 }, game.gl.CityForRoute.Take(3));
+		}
+	}
+
+	[Fact]
+	public void ChangingThePlanesOfARouteSendsThemAndReopensRouteManagement()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 413", Globe + "OnTouchReadyToMakeRoute 0", "wait 1");
+			Assert.Equal("Oranjestad - Caracas", game.Text("GameMain/RouteManagementVC(Clone)/textRoute"));
+
+			game.Run("tap RouteManagementVC(Clone) OnTouchSelectPlanes", "wait 1");
+			game.Run("tap SelectPlanesVC(Clone)/SelectPlanes/scrolling_layer/scroll_content_1/ButtonCheck", "tap SelectPlanes Back", "wait 1");
+			Assert.NotNull(game.Active("RouteManagementVC(Clone)"));
+			AtoServer.User ann = game.Server.Game.ByNickname("Ann");
+			Assert.Equal(new[] { 1, 2, -1, -1, -1 }, ann.Routes[0].plane_idx);
+			Assert.Equal(1, ann.Plane(2).route_idx);
+			Assert.Equal(ann.Routes[0].schedule, game.gl.Route[0, 0].schedule);
+			Assert.Equal(1, game.gl.Plane[0, 1].route_idx);
+		}
+	}
+}
