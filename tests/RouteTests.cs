@@ -54,4 +54,51 @@ public class RouteTests
 			Assert.Equal(1, game.gl.Plane[0, 1].route_idx);
 		}
 	}
+
+	[Fact]
+	public void AStopOverRouteShowsTheCompetitorsOfEachLegAndNeedsALongRangePlane()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			// Oranjestad - Havana - Dubai
+			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 18", Globe + "OnTouchStopOver", Globe + "TouchCitySymbol 373",
+				Globe + "OnTouchAirportInfoPanel 0", Globe + "OnTouchReadyToMakeRoute 0", "wait 1");
+			Assert.Equal("Dubai", game.Text("MakeRouteStopOverVC(Clone)/MakeRouteStopOver/imageAirport[2]/TextCity2"));
+			Assert.Equal(1, game.gl.CompetitorRouteNum[0]);
+			Assert.Equal(0, game.gl.CompetitorRouteNum[1]);
+			Assert.Equal("None", game.Text("MakeRouteStopOverVC(Clone)/MakeRouteStopOver/imagePlane/TextPlaneValue"));
+			Assert.False(game.Active("MakeRouteStopOverVC(Clone)/MakeRouteStopOver/buttonOpen").GetComponent<UnityEngine.UI.Button>().interactable);
+
+			game.Run("tap MakeRouteStopOver ViewCompetitor 0", "wait 1");
+			Assert.Equal("Bob Air", game.Text("CompetitorListVC(Clone)/CompetitorList/scrolling_layer/scroll_content_0/textCompany"));
+			game.Run("tap CompetitorList Back", "wait 1");
+			Assert.NotNull(game.Active("GameMain/MakeRouteStopOverVC(Clone)/MakeRouteStopOver"));
+		}
+	}
+
+	[Fact]
+	public void ACompetitorIsViewedOnTheGlobeAndItsRoutesForCredits()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 18", Globe + "OnTouchReadyToMakeRoute 0", "wait 1", "tap MakeRoute ViewCompetitor", "wait 1",
+				"tap CompetitorListVC(Clone)/CompetitorList/scrolling_layer/scroll_content_0/ButtonView", "wait 1");
+			game.AssertMessage(70);
+			Assert.Null(game.Active("CompetitorListVC(Clone)"));
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap GameMain/GameMainCanvas OnTouchChangeCompany", "wait 1");
+			Assert.Equal(1, game.gl.CompanyIndex);
+			Assert.Equal("Bob Air", game.Text("MoneyVC/user_name"));
+			Assert.Equal("3", game.Text("MoneyVC/other_company_route_num"));
+			Assert.NotNull(game.Active("OtherCompanyAirplanePainting(Clone)"));
+
+			// its route list costs credits once
+			game.Run("tap GameMain/GameMainCanvas OnTouchButton 4", "wait 1");
+			game.AssertMessage(78);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
+			Assert.Equal(95, game.gl.Credit);
+			Assert.Equal(95, game.Server.Game.ByNickname("Ann").Credit);
+			Assert.Equal("3 Routes", game.Text("RouteListVC(Clone)/RouteList/textRouteNum"));
+			Assert.Equal(" Havana¹", game.Text("RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_2/textCity1"));
+		}
+	}
 }

@@ -34,7 +34,8 @@ namespace AtoServer
 			r.schedule = Math.Max(1, Math.Min(7, MaxSchedule(c0, c1, p.speed)));
 			u.Routes.Add(r);
 			// and from there to its own hub, where a new player has a second airport (Login.cs Seed), on a plane of its own
-			Plane p2 = new Plane { idx = u.NextPlaneIdx(), model = p.model, value = p.value, lifetime_left = 240, satisfaction = 800, speed = p.speed, flight_range = p.flight_range, fuel_efficiency = p.fuel_efficiency };
+			Plane p2 = new Plane { idx = u.NextPlaneIdx(), model = p.model, value = p.value, lifetime_left = 240, satisfaction = 800, speed = p.speed, flight_range = p.flight_range, fuel_efficiency = p.fuel_efficiency,
+				seat_num = (int[])p.seat_num.Clone(), seat_pitch = (int[])p.seat_pitch.Clone(), seat_classify = (int[])p.seat_classify.Clone() };
 			Route r2 = new Route { idx = u.NextRouteIdx(), classify = r.classify, start_turn = Turn, cabin_service = 1, schedule = 3 };
 			r2.city[0] = c0; r2.city[1] = hub; r2.plane_idx[0] = p2.idx; p2.route_idx = r2.idx;
 			r2.fare[0] = BasicFare(c0, hub, r.classify);
