@@ -7,6 +7,18 @@ public class RouteTests
 {
 	const string Globe = "tap GameMain/Earth ";
 
+	// A player who comes back to a company the server holds (as the test sets it up) and logs in from the title.
+	static Game Returning(System.Action<AtoServer.Game, AtoServer.User> setup)
+	{
+		Game game = new Game("CHECK_USER_ID=AT00000003\nCHECK_USER_PW=abcdefghij\nSAVE_CH=1\n");
+		AtoServer.User ann = game.Server.Game.Register("abcdefghij", "Ann");
+		Assert.Equal("AT00000003", ann.UserId);
+		ann.TutorialDone = 1;
+		setup(game.Server.Game, ann);
+		game.Run("wait 1", "tap TitleVC OnTouchLogin 0", "wait 3", "tap TurnOverVC(Clone) OnTouchDestroy");
+		return game;
+	}
+
 	[Fact]
 	public void MakingARouteShowsItsCompetitorsAndTakesTheSelectedPlanesOnToSchedulesAndFares()
 	{
@@ -99,6 +111,75 @@ public class RouteTests
 			Assert.Equal(95, game.Server.Game.ByNickname("Ann").Credit);
 			Assert.Equal("3 Routes", game.Text("RouteListVC(Clone)/RouteList/textRouteNum"));
 			Assert.Equal(" Havana¹", game.Text("RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_2/textCity1"));
+		}
+	}
+
+	[Fact]
+	public void TheRouteListMarksAFavouriteAndOpensARoute()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			game.Run("tap GameMain/GameMainCanvas OnTouchButton 4", "wait 1");
+			Assert.Equal("1 Routes", game.Text("RouteListVC(Clone)/RouteList/textRouteNum"));
+			Assert.Equal(" Caracas¹", game.Text("RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_0/textCity1"));
+
+			game.Run("tap RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_0/ButtonFavorite", "wait 1");
+			Assert.Equal(1, game.gl.Route[0, 0].favorite);
+			Assert.Equal(1, game.Server.Game.ByNickname("Ann").Routes[0].favorite);
+
+			game.Run("tap RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_0", "wait 1");
+			Assert.Null(game.Active("RouteListVC(Clone)"));
+			Assert.Equal("Oranjestad - Caracas", game.Text("GameMain/RouteManagementVC(Clone)/textRoute"));
+		}
+	}
+
+	[Fact]
+	public void FaresAndSchedulesOfAllRoutesChangeAlikeOnTheServerAndInTheGame()
+	{
+		// last month the route was 80 % full
+		using (Game game = Returning((g, ann) => ann.Routes[0].occupancy[0] = 80)) {
+			game.Run("tap GameMain/GameMainCanvas OnTouchButton 4", "wait 1", "tap RouteList SetAllRoute", "wait 1");
+			Assert.False(game.Active("buttonConfirm").GetComponent<UnityEngine.UI.Button>().interactable);
+
+			// economy +2 %, schedule +3 %
+			game.Run("tap SetAllRoute MinusPlus 3", "tap SetAllRoute MinusPlus 3", "tap SetAllRoute MinusPlus 11", "tap SetAllRoute MinusPlus 11", "tap SetAllRoute MinusPlus 11",
+				"tap SetAllRoute Confirm");
+			game.AssertMessage(36);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
+			game.AssertMessage(37);
+			AtoServer.Route r = game.Server.Game.ByNickname("Ann").Routes[0];
+			Assert.Equal(171, game.gl.Route[0, 0].fare[0]);
+			Assert.Equal(171, r.fare[0]);
+			Assert.Equal(8, game.gl.Route[0, 0].schedule);
+			Assert.Equal(8, r.schedule);
+		}
+	}
+
+	[Fact]
+	public void AnAlliancePartnersRouteIsSharedNotDoubled()
+	{
+		// Ann is in Bob's alliance and flew passengers last month
+		using (Game game = Returning((g, ann) => {
+			AtoServer.Alliance al = new AtoServer.Alliance { idx = g.NextAllianceId++, name = "Sky", master = g.Bob };
+			g.Alliances.Add(al);
+			g.Bob.AllianceId = ann.AllianceId = al.idx;
+			ann.Routes[0].passenger[0] = 500;
+		})) {
+			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 18", Globe + "OnTouchReadyToMakeRoute 0", "wait 1", "tap MakeRoute OpenRoute");
+			game.AssertMessage(154);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap MakeRoute ViewCompetitor", "wait 1",
+				"tap CompetitorListVC(Clone)/CompetitorList/scrolling_layer/scroll_content_0/ButtonCodeShare");
+			game.AssertMessage(143);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonOk", "wait 2");
+			game.AssertMessage(144);
+			Assert.Equal(2, game.gl.RouteNum[0]);
+			Assert.Equal(1, game.gl.Route[0, 1].cs);
+			Assert.Equal(18, game.gl.Route[0, 1].city[1]);
+			AtoServer.Route mine = game.Server.Game.ByNickname("Ann").Routes[1], bobs = game.Server.Game.Bob.Routes[2];
+			Assert.Equal(game.gl.Route[0, 1].idx, mine.idx);
+			Assert.Equal(1, mine.cs);
+			Assert.Equal(3, bobs.cs);
+			Assert.Equal(2, game.Server.Game.Bob.Mail.Last().codeshare);
 		}
 	}
 }
