@@ -111,14 +111,20 @@ public class RouteTests
 			Assert.Equal(95, game.Server.Game.ByNickname("Ann").Credit);
 			Assert.Equal("3 Routes", game.Text("RouteListVC(Clone)/RouteList/textRouteNum"));
 			Assert.Equal(" Havana¹", game.Text("RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_2/textCity1"));
+
+			// sorted by distance: the longest first, then the shortest first
+			game.Run("tap RouteList SortItem 2");
+			Assert.Equal("1,755km", game.Text("RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_0/textDistance"));
+			game.Run("tap RouteList SortItem 2");
+			Assert.Equal("378km", game.Text("RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_0/textDistance"));
 		}
 	}
 
 	[Fact]
-	public void TheRouteListMarksAFavouriteAndOpensARoute()
+	public void TheRouteListMarksAFavouriteAndOpensARouteAndItsTrend()
 	{
-		using (Game game = new Game()) {
-			game.Play("Ann");
+		// last month the route was 60 % full, this month 80 %
+		using (Game game = Returning((g, ann) => { ann.Routes[0].occupancy[0] = 80; ann.Routes[0].occupancy[1] = 60; })) {
 			game.Run("tap GameMain/GameMainCanvas OnTouchButton 4", "wait 1");
 			Assert.Equal("1 Routes", game.Text("RouteListVC(Clone)/RouteList/textRouteNum"));
 			Assert.Equal(" Caracas¹", game.Text("RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_0/textCity1"));
@@ -130,6 +136,12 @@ public class RouteTests
 			game.Run("tap RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_0", "wait 1");
 			Assert.Null(game.Active("RouteListVC(Clone)"));
 			Assert.Equal("Oranjestad - Caracas", game.Text("GameMain/RouteManagementVC(Clone)/textRoute"));
+			game.Run("tap RouteManagementVC(Clone) OnTouchTrend", "wait 1");
+			Assert.Equal("80%", game.Text("RouteTrendVC(Clone)/RouteTrend/textOccupancy"));
+			Assert.Equal("20%", game.Text("RouteTrendVC(Clone)/RouteTrend/textOccupancyVariation"));
+			Assert.Equal(new long[] { 60, 80 }, new[] { game.gl.GraphData[1, 11], game.gl.GraphData[1, 12] });
+			game.Run("tap RouteTrend Close", "wait 1");
+			Assert.Null(game.Active("RouteTrendVC(Clone)"));
 		}
 	}
 
@@ -180,6 +192,39 @@ public class RouteTests
 			Assert.Equal(1, mine.cs);
 			Assert.Equal(3, bobs.cs);
 			Assert.Equal(2, game.Server.Game.Bob.Mail.Last().codeshare);
+		}
+	}
+
+	[Fact]
+	public void RouteMistakesTakeTheCodesBranches()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			// Willemstad is too near
+			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 20", Globe + "OnTouchReadyToMakeRoute 0");
+			game.AssertMessage(61);
+			// a stop-over route over the player's own Oranjestad - Caracas
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", Globe + "TouchCitySymbol 413", Globe + "OnTouchStopOver", Globe + "TouchCitySymbol 373",
+				Globe + "OnTouchAirportInfoPanel 0", Globe + "OnTouchReadyToMakeRoute 0");
+			game.AssertMessage(187);
+			Assert.Null(game.Active("MakeRouteStopOverVC(Clone)"));
+		}
+		// three credits are not enough to see a competitor's routes; an alliance member without a flown route asks no code share
+		using (Game game = Returning((g, ann) => {
+			AtoServer.Alliance al = new AtoServer.Alliance { idx = g.NextAllianceId++, name = "Sky", master = g.Bob };
+			g.Alliances.Add(al);
+			g.Bob.AllianceId = ann.AllianceId = al.idx;
+			ann.Credit = 3;
+		})) {
+			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 18", Globe + "OnTouchReadyToMakeRoute 0", "wait 1", "tap MakeRoute ViewCompetitor", "wait 1",
+				"tap CompetitorListVC(Clone)/CompetitorList/scrolling_layer/scroll_content_0/ButtonCodeShare");
+			game.AssertMessage(200);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap CompetitorListVC(Clone)/CompetitorList/scrolling_layer/scroll_content_0/ButtonView", "wait 1",
+				"tap MessageBoxVC(Clone)/Box/buttonMessage", "tap GameMain/GameMainCanvas OnTouchChangeCompany", "tap GameMain/GameMainCanvas OnTouchButton 4", "wait 1",
+				"tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
+			game.AssertMessage(58);
+			Assert.Equal(3, game.Server.Game.ByNickname("Ann").Credit);
+			Assert.Null(game.Active("RouteListVC(Clone)"));
 		}
 	}
 }

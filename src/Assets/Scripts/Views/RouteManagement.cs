@@ -31,6 +31,13 @@ public class RouteManagement : BaseObject
 		Destroy(gameObject);
 	}
 
+	// 노선 추이
+	public void OnTouchTrend()
+	{
+		gl.PlaySound_OpeningPage();
+		Instantiate(Resources.Load<GameObject>("SubView/MakeRoute/RouteTrendVC"));
+	}
+
 	public void OnTouchClose()
 	{
 		gl.PlaySound_BackButton();
