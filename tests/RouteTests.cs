@@ -208,6 +208,13 @@ public class RouteTests
 				Globe + "OnTouchAirportInfoPanel 0", Globe + "OnTouchReadyToMakeRoute 0");
 			game.AssertMessage(187);
 			Assert.Null(game.Active("MakeRouteStopOverVC(Clone)"));
+			// the route is gone on the server: the favourite is refused with the server's reply
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap GameMain/GameMainCanvas OnTouchButton 4", "wait 1");
+			game.Server.Game.ByNickname("Ann").Routes.Clear();
+			game.Run("tap RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_0/ButtonFavorite", "wait 1");
+			game.AssertMessage(15);
+			Assert.Equal("[cannot_find_route]", game.gl.MessageAdd);
+			Assert.Equal(0, game.gl.Route[0, 0].favorite);
 		}
 		// three credits are not enough to see a competitor's routes; an alliance member without a flown route asks no code share
 		using (Game game = Returning((g, ann) => {
