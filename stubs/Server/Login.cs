@@ -83,6 +83,8 @@ namespace AtoServer
 			s.owned_slot = 10; s.counter = 1;
 			Airport own = Airport(dest, 0);	// the company also owns the airport at the other end of its route
 			if (own != null && own.own == 0) { own.own = u.Id; own.owner = u.CompanyName; }
+			// a new player's second airport, at a rival's hub (World.cs): a new route from the hub to it meets that rival
+			if (Bob != null && Cid != null) { s = u.Slot(Bob.MainCity, 0, true); s.owned_slot = 10; s.counter = 1; s.office = 1; }
 
 			int[] fleet = { model, model, 1, 2, 1, 1 };	// then an idle passenger and an idle cargo model, one plane on the used market, one on order
 			for (int i = 0; i < fleet.Length; i++) {

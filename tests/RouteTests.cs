@@ -1,0 +1,237 @@
+using System.Linq;
+using Xunit;
+
+// J26-J30: routes. A new player flies Oranjestad (0) - Caracas (413), as Bob Air and Cid Air do; its second airport is
+// Havana (18), Bob Air's hub, where Bob Air flies from Oranjestad too.
+public class RouteTests
+{
+	const string Globe = "tap GameMain/Earth ";
+
+	// A player who comes back to a company the server holds (as the test sets it up) and logs in from the title.
+	static Game Returning(System.Action<AtoServer.Game, AtoServer.User> setup)
+	{
+		Game game = new Game("CHECK_USER_ID=AT00000003\nCHECK_USER_PW=abcdefghij\nSAVE_CH=1\n");
+		AtoServer.User ann = game.Server.Game.Register("abcdefghij", "Ann");
+		Assert.Equal("AT00000003", ann.UserId);
+		ann.TutorialDone = 1;
+		setup(game.Server.Game, ann);
+		game.Run("wait 1", "tap TitleVC OnTouchLogin 0", "wait 3", "tap TurnOverVC(Clone) OnTouchDestroy");
+		return game;
+	}
+
+	[Fact]
+	public void MakingARouteShowsItsCompetitorsAndTakesTheSelectedPlanesOnToSchedulesAndFares()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 18", Globe + "OnTouchReadyToMakeRoute 0", "wait 1");
+			Assert.Equal("Havana", game.Text("MakeRouteVC(Clone)/MakeRoute/textCity[1]"));
+			Assert.Equal("B707-120", game.Text("MakeRouteVC(Clone)/MakeRoute/textPlaneValue"));
+			Assert.True(game.Active("MakeRouteVC(Clone)/MakeRoute/buttonOpen").GetComponent<UnityEngine.UI.Button>().interactable);
+			Assert.Equal(1, game.gl.RouteSum[0, 0, 18].company_num[0]);
+
+			// the competitors on the pair, and back
+			game.Run("tap MakeRoute ViewCompetitor", "wait 1");
+			Assert.Equal("Bob Air", game.Text("CompetitorListVC(Clone)/CompetitorList/scrolling_layer/scroll_content_0/textCompany"));
+			game.Run("tap CompetitorList Back", "wait 1");
+
+			// the planes: the idle one is listed; back from there opens the new-route sheet again
+			game.Run("tap MakeRoute OpenRoute", "wait 1", "tap SelectPlanes Back", "wait 1");
+			Assert.NotNull(game.Active("MakeRouteVC(Clone)/MakeRoute"));
+			game.Run("wait 1", "tap MakeRoute OpenRoute", "wait 1");
+			Assert.Equal("B707-120", game.Text("SelectPlanesVC(Clone)/SelectPlanes/scrolling_layer/scroll_content_0/textModel"));
+			game.Run("tap SelectPlanesVC(Clone)/SelectPlanes/scrolling_layer/scroll_content_0/ButtonCheck", "tap SelectPlanes Next", "wait 1");
+			Assert.NotNull(game.Active("ScheduleFareVC(Clone)"));
+			Assert.Equal(1, game.gl.SelectedPlaneNum);
+			Assert.Equal(2, game.gl.Plane[0, game.gl.SelectedPlanes[0]].idx);
+			Assert.Equal(new[] { 0, 18, -1 }, game.gl.CityForRoute.Take(3));
+		}
+	}
+
+	[Fact]
+	public void ChangingThePlanesOfARouteSendsThemAndReopensRouteManagement()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 413", Globe + "OnTouchReadyToMakeRoute 0", "wait 1");
+			Assert.Equal("Oranjestad - Caracas", game.Text("GameMain/RouteManagementVC(Clone)/textRoute"));
+
+			game.Run("tap RouteManagementVC(Clone) OnTouchSelectPlanes", "wait 1");
+			game.Run("tap SelectPlanesVC(Clone)/SelectPlanes/scrolling_layer/scroll_content_1/ButtonCheck", "tap SelectPlanes Back", "wait 1");
+			Assert.NotNull(game.Active("RouteManagementVC(Clone)"));
+			AtoServer.User ann = game.Server.Game.ByNickname("Ann");
+			Assert.Equal(new[] { 1, 2, -1, -1, -1 }, ann.Routes[0].plane_idx);
+			Assert.Equal(1, ann.Plane(2).route_idx);
+			Assert.Equal(ann.Routes[0].schedule, game.gl.Route[0, 0].schedule);
+			Assert.Equal(1, game.gl.Plane[0, 1].route_idx);
+		}
+	}
+
+	[Fact]
+	public void AStopOverRouteShowsTheCompetitorsOfEachLegAndNeedsALongRangePlane()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			// Oranjestad - Havana - Dubai
+			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 18", Globe + "OnTouchStopOver", Globe + "TouchCitySymbol 373",
+				Globe + "OnTouchAirportInfoPanel 0", Globe + "OnTouchReadyToMakeRoute 0", "wait 1");
+			Assert.Equal("Dubai", game.Text("MakeRouteStopOverVC(Clone)/MakeRouteStopOver/imageAirport[2]/TextCity2"));
+			Assert.Equal(1, game.gl.CompetitorRouteNum[0]);
+			Assert.Equal(0, game.gl.CompetitorRouteNum[1]);
+			Assert.Equal("None", game.Text("MakeRouteStopOverVC(Clone)/MakeRouteStopOver/imagePlane/TextPlaneValue"));
+			Assert.False(game.Active("MakeRouteStopOverVC(Clone)/MakeRouteStopOver/buttonOpen").GetComponent<UnityEngine.UI.Button>().interactable);
+
+			game.Run("tap MakeRouteStopOver ViewCompetitor 0", "wait 1");
+			Assert.Equal("Bob Air", game.Text("CompetitorListVC(Clone)/CompetitorList/scrolling_layer/scroll_content_0/textCompany"));
+			game.Run("tap CompetitorList Back", "wait 1");
+			Assert.NotNull(game.Active("GameMain/MakeRouteStopOverVC(Clone)/MakeRouteStopOver"));
+		}
+	}
+
+	[Fact]
+	public void ACompetitorIsViewedOnTheGlobeAndItsRoutesForCredits()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 18", Globe + "OnTouchReadyToMakeRoute 0", "wait 1", "tap MakeRoute ViewCompetitor", "wait 1",
+				"tap CompetitorListVC(Clone)/CompetitorList/scrolling_layer/scroll_content_0/ButtonView", "wait 1");
+			game.AssertMessage(70);
+			Assert.Null(game.Active("CompetitorListVC(Clone)"));
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap GameMain/GameMainCanvas OnTouchChangeCompany", "wait 1");
+			Assert.Equal(1, game.gl.CompanyIndex);
+			Assert.Equal("Bob Air", game.Text("MoneyVC/user_name"));
+			Assert.Equal("3", game.Text("MoneyVC/other_company_route_num"));
+			Assert.NotNull(game.Active("OtherCompanyAirplanePainting(Clone)"));
+
+			// its route list costs credits once
+			game.Run("tap GameMain/GameMainCanvas OnTouchButton 4", "wait 1");
+			game.AssertMessage(78);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
+			Assert.Equal(95, game.gl.Credit);
+			Assert.Equal(95, game.Server.Game.ByNickname("Ann").Credit);
+			Assert.Equal("3 Routes", game.Text("RouteListVC(Clone)/RouteList/textRouteNum"));
+			Assert.Equal(" Havana¹", game.Text("RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_2/textCity1"));
+
+			// sorted by distance: the longest first, then the shortest first
+			game.Run("tap RouteList SortItem 2");
+			Assert.Equal("1,755km", game.Text("RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_0/textDistance"));
+			game.Run("tap RouteList SortItem 2");
+			Assert.Equal("378km", game.Text("RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_0/textDistance"));
+		}
+	}
+
+	[Fact]
+	public void TheRouteListMarksAFavouriteAndOpensARouteAndItsTrend()
+	{
+		// last month the route was 60 % full, this month 80 %
+		using (Game game = Returning((g, ann) => { ann.Routes[0].occupancy[0] = 80; ann.Routes[0].occupancy[1] = 60; })) {
+			game.Run("tap GameMain/GameMainCanvas OnTouchButton 4", "wait 1");
+			Assert.Equal("1 Routes", game.Text("RouteListVC(Clone)/RouteList/textRouteNum"));
+			Assert.Equal(" Caracas¹", game.Text("RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_0/textCity1"));
+
+			game.Run("tap RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_0/ButtonFavorite", "wait 1");
+			Assert.Equal(1, game.gl.Route[0, 0].favorite);
+			Assert.Equal(1, game.Server.Game.ByNickname("Ann").Routes[0].favorite);
+
+			game.Run("tap RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_0", "wait 1");
+			Assert.Null(game.Active("RouteListVC(Clone)"));
+			Assert.Equal("Oranjestad - Caracas", game.Text("GameMain/RouteManagementVC(Clone)/textRoute"));
+			game.Run("tap RouteManagementVC(Clone) OnTouchTrend", "wait 1");
+			Assert.Equal("80%", game.Text("RouteTrendVC(Clone)/RouteTrend/textOccupancy"));
+			Assert.Equal("20%", game.Text("RouteTrendVC(Clone)/RouteTrend/textOccupancyVariation"));
+			Assert.Equal(new long[] { 60, 80 }, new[] { game.gl.GraphData[1, 11], game.gl.GraphData[1, 12] });
+			game.Run("tap RouteTrend Close", "wait 1");
+			Assert.Null(game.Active("RouteTrendVC(Clone)"));
+		}
+	}
+
+	[Fact]
+	public void FaresAndSchedulesOfAllRoutesChangeAlikeOnTheServerAndInTheGame()
+	{
+		// last month the route was 80 % full
+		using (Game game = Returning((g, ann) => ann.Routes[0].occupancy[0] = 80)) {
+			game.Run("tap GameMain/GameMainCanvas OnTouchButton 4", "wait 1", "tap RouteList SetAllRoute", "wait 1");
+			Assert.False(game.Active("buttonConfirm").GetComponent<UnityEngine.UI.Button>().interactable);
+
+			// economy +2 %, schedule +3 %
+			game.Run("tap SetAllRoute MinusPlus 3", "tap SetAllRoute MinusPlus 3", "tap SetAllRoute MinusPlus 11", "tap SetAllRoute MinusPlus 11", "tap SetAllRoute MinusPlus 11",
+				"tap SetAllRoute Confirm");
+			game.AssertMessage(36);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
+			game.AssertMessage(37);
+			AtoServer.Route r = game.Server.Game.ByNickname("Ann").Routes[0];
+			Assert.Equal(171, game.gl.Route[0, 0].fare[0]);
+			Assert.Equal(171, r.fare[0]);
+			Assert.Equal(8, game.gl.Route[0, 0].schedule);
+			Assert.Equal(8, r.schedule);
+		}
+	}
+
+	[Fact]
+	public void AnAlliancePartnersRouteIsSharedNotDoubled()
+	{
+		// Ann is in Bob's alliance and flew passengers last month
+		using (Game game = Returning((g, ann) => {
+			AtoServer.Alliance al = new AtoServer.Alliance { idx = g.NextAllianceId++, name = "Sky", master = g.Bob };
+			g.Alliances.Add(al);
+			g.Bob.AllianceId = ann.AllianceId = al.idx;
+			ann.Routes[0].passenger[0] = 500;
+		})) {
+			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 18", Globe + "OnTouchReadyToMakeRoute 0", "wait 1", "tap MakeRoute OpenRoute");
+			game.AssertMessage(154);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap MakeRoute ViewCompetitor", "wait 1",
+				"tap CompetitorListVC(Clone)/CompetitorList/scrolling_layer/scroll_content_0/ButtonCodeShare");
+			game.AssertMessage(143);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonOk", "wait 2");
+			game.AssertMessage(144);
+			Assert.Equal(2, game.gl.RouteNum[0]);
+			Assert.Equal(1, game.gl.Route[0, 1].cs);
+			Assert.Equal(18, game.gl.Route[0, 1].city[1]);
+			AtoServer.Route mine = game.Server.Game.ByNickname("Ann").Routes[1], bobs = game.Server.Game.Bob.Routes[2];
+			Assert.Equal(game.gl.Route[0, 1].idx, mine.idx);
+			Assert.Equal(1, mine.cs);
+			Assert.Equal(3, bobs.cs);
+			Assert.Equal(2, game.Server.Game.Bob.Mail.Last().codeshare);
+		}
+	}
+
+	[Fact]
+	public void RouteMistakesTakeTheCodesBranches()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			// Willemstad is too near
+			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 20", Globe + "OnTouchReadyToMakeRoute 0");
+			game.AssertMessage(61);
+			// a stop-over route over the player's own Oranjestad - Caracas
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", Globe + "TouchCitySymbol 413", Globe + "OnTouchStopOver", Globe + "TouchCitySymbol 373",
+				Globe + "OnTouchAirportInfoPanel 0", Globe + "OnTouchReadyToMakeRoute 0");
+			game.AssertMessage(187);
+			Assert.Null(game.Active("MakeRouteStopOverVC(Clone)"));
+			// the route is gone on the server: the favourite is refused with the server's reply
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap GameMain/GameMainCanvas OnTouchButton 4", "wait 1");
+			game.Server.Game.ByNickname("Ann").Routes.Clear();
+			game.Run("tap RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_0/ButtonFavorite", "wait 1");
+			game.AssertMessage(15);
+			Assert.Equal("[cannot_find_route]", game.gl.MessageAdd);
+			Assert.Equal(0, game.gl.Route[0, 0].favorite);
+		}
+		// three credits are not enough to see a competitor's routes; an alliance member without a flown route asks no code share
+		using (Game game = Returning((g, ann) => {
+			AtoServer.Alliance al = new AtoServer.Alliance { idx = g.NextAllianceId++, name = "Sky", master = g.Bob };
+			g.Alliances.Add(al);
+			g.Bob.AllianceId = ann.AllianceId = al.idx;
+			ann.Credit = 3;
+		})) {
+			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 18", Globe + "OnTouchReadyToMakeRoute 0", "wait 1", "tap MakeRoute ViewCompetitor", "wait 1",
+				"tap CompetitorListVC(Clone)/CompetitorList/scrolling_layer/scroll_content_0/ButtonCodeShare");
+			game.AssertMessage(200);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap CompetitorListVC(Clone)/CompetitorList/scrolling_layer/scroll_content_0/ButtonView", "wait 1",
+				"tap MessageBoxVC(Clone)/Box/buttonMessage", "tap GameMain/GameMainCanvas OnTouchChangeCompany", "tap GameMain/GameMainCanvas OnTouchButton 4", "wait 1",
+				"tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
+			game.AssertMessage(58);
+			Assert.Equal(3, game.Server.Game.ByNickname("Ann").Credit);
+			Assert.Null(game.Active("RouteListVC(Clone)"));
+		}
+	}
+}
