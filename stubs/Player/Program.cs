@@ -81,7 +81,7 @@ namespace Player
 				Button b = go.GetComponent<Button>();
 				if (b == null || !b.IsInteractable()) return "error: no interactable button on " + w[0];
 				try {
-					b.onClick.Invoke();
+					b.OnPointerClick(null);
 				} catch (Exception e) {
 					Debug.LogException(e);
 				}

@@ -14,6 +14,9 @@ namespace AtoServer
 		{
 			Bob = Rival("Bob", 18);
 			Cid = Rival("Cid", 46);
+			// Bob Air's alliance, with Cid Air a member: one for a new player to join.
+			Alliances.Add(new Alliance { idx = NextAllianceId++, name = "Caribbean Star", logo_idx = 5, master = Bob, option = new[] { 1, 0, 0 } });
+			Bob.AllianceId = Cid.AllianceId = Alliances[0].idx;
 		}
 
 		User Rival(string nickname, int hub)

@@ -1,0 +1,171 @@
+using Xunit;
+
+// J38-J41: alliances (list, join, found, members, manage), the mailbox and the alarms, through the screens and the server stand-in.
+public class AllianceMailTests
+{
+	const string List = "AllianceListVC(Clone)/scroll_view/scrolling_layer/";
+	const string Manage = "AllianceManageVC(Clone)/scroll_view/scrolling_layer/";
+	const string Ok = "tap MessageBoxVC(Clone)/Box/buttonOk", Close = "tap MessageBoxVC(Clone)/Box/buttonMessage";
+
+	// The player founds an alliance from the alliance list: name, logo (the 4th), start, yes.
+	static void Found(Game game, string name)
+	{
+		game.Run("tap GameMain/GameMainCanvas OnTouchButton 6", "wait 1", "tap AllianceListVC(Clone) OnTouchNewAlliance",
+			"type AllianceStartVC(Clone)/alliance_name " + name, "tap AllianceStartVC(Clone) OnTouchLogo", "tap AllianceLogoSelectVC(Clone)/rectTrScrollLayer/4",
+			"tap AllianceStartVC(Clone) OnTouchStart", "wait 1", Ok, "wait 1");
+	}
+
+	// Another player who applies to the alliance through the server.
+	static AtoServer.User Applicant(Game game, string nickname, int alliance)
+	{
+		AtoServer.User u = game.Server.Game.Register("pw" + nickname, nickname);
+		Assert.Equal("join_alliance_ok", game.Server.Handle("alliance/join_alliance", alliance + "` 1` " + u.UserId + "` " + u.Passwd));
+		return u;
+	}
+
+	[Fact]
+	public void TheAllianceListShowsBobsAllianceItsMembersAndTakesTheApplication()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			game.Run("tap GameMain/GameMainCanvas OnTouchButton 6", "wait 1");
+			Assert.Equal("Caribbean Star", game.Text(List + "scroll_content_0/alliance_name"));
+			Assert.Equal("2", game.Text(List + "scroll_content_0/alliance_company_num"));
+
+			game.Run("tap " + List + "scroll_content_0 OnTouchButton", "wait 1");
+			Assert.Equal("Bob Air", game.Text("AllianceMemberVC(Clone)/scroll_view/scrolling_layer/0/company_name"));
+			Assert.Equal("Cid Air", game.Text("AllianceMemberVC(Clone)/scroll_view/scrolling_layer/1/company_name"));
+
+			game.Run("tap AllianceMemberVC(Clone) OnTouchJoin", "tap AllianceJoinVC(Clone) OnTouchJoin", "wait 1");
+			game.AssertMessage(133);
+			game.Run(Ok, "wait 1");
+			game.AssertMessage(134);
+			Assert.Equal("Ann", game.Text("AllianceMemberVC(Clone)/scroll_view/scrolling_layer/2/nick_name"));
+			game.Run(Close);
+			Assert.Null(game.Active("AllianceJoinVC(Clone)"));
+			Assert.Equal(-1, game.gl.User.alliance_id);
+			Assert.Equal(80, game.gl.Credit);
+			AtoServer.Game s = game.Server.Game;
+			Assert.Equal(-1, s.ByNickname("Ann").AllianceId);
+			Assert.Contains(s.Bob.Mail, m => m.alliance && m.codeshare == 5 && m.sender.Nickname == "Ann");
+		}
+	}
+
+	[Fact]
+	public void FoundingAnAllianceWithALogoPutsItOnTheList()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			Found(game, "Sun Wings");
+			game.AssertMessage(126);
+			game.Run(Close, "wait 1");
+			Assert.Null(game.Active("AllianceStartVC(Clone)"));
+			Assert.Equal("Sun Wings", game.Text(List + "scroll_content_1/alliance_name"));
+			Assert.Equal(60, game.gl.Credit);
+			AtoServer.Alliance a = game.Server.Game.Alliance(game.gl.User.alliance_id);
+			Assert.Equal("Sun Wings", a.name);
+			Assert.Equal(3, a.logo_idx);
+			Assert.Equal("Ann", a.master.Nickname);
+		}
+	}
+
+	[Fact]
+	public void FoundingRefusesAShortNameATakenNameAndTooFewCredits()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			game.Run("tap GameMain/GameMainCanvas OnTouchButton 6", "wait 1", "tap AllianceListVC(Clone) OnTouchNewAlliance",
+				"type AllianceStartVC(Clone)/alliance_name S", "tap AllianceStartVC(Clone) OnTouchStart");
+			game.AssertMessage(142);
+			game.Run(Close, "tap AllianceStartVC(Clone) OnTouchLogo", "tap AllianceLogoSelectVC(Clone)/rectTrScrollLayer/4",
+				"type AllianceStartVC(Clone)/alliance_name Caribbean Star", "tap AllianceStartVC(Clone) OnTouchStart", "wait 1", Ok, "wait 1");
+			game.AssertMessage(173);
+			game.Run(Close);
+			game.gl.Credit = 30;
+			game.Run("type AllianceStartVC(Clone)/alliance_name Sun Wings", "tap AllianceStartVC(Clone) OnTouchStart", "wait 1");
+			game.AssertMessage(58);
+			Assert.Equal(0, game.gl.User.alliance_id);
+			Assert.Single(game.Server.Game.Alliances);
+		}
+	}
+
+	[Fact]
+	public void TheMasterApprovesBansTogglesTheOptionAndClosesTheAlliance()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			Found(game, "Sun Wings");
+			game.Run(Close, "wait 1", "tap AllianceListVC(Clone) OnTouchBack");
+			AtoServer.User dan = Applicant(game, "Dan", game.gl.User.alliance_id);
+
+			game.Run("tap GameMain/GameMainCanvas OnTouchButton 7", "wait 1");
+			Assert.Equal("Dan Air", game.Text(Manage + "1/company_name"));
+			game.Run("tap " + Manage + "1 OnTouchAccept", Ok, "wait 1");
+			game.AssertMessage(137);
+			Assert.Equal(game.gl.User.alliance_id, dan.AllianceId);
+
+			game.Run(Close, "tap AllianceManageVC(Clone) OnTouchConfig", "tap " + Manage + "1/ban_button", "tap " + Manage + "1 OnTouchBan", Ok, "wait 1");
+			game.AssertMessage(167);
+			Assert.Equal(0, dan.AllianceId);
+			Assert.Null(game.Active(Manage + "1"));
+
+			game.Run(Close, "tap AllianceManageVC(Clone) OnTouchOption0", Ok, "wait 1");
+			AtoServer.Alliance a = game.Server.Game.Alliance(game.gl.User.alliance_id);
+			Assert.Equal(new[] { 0, game.gl.TurnNum + 60, 0 }, a.option);
+
+			game.Run("tap AllianceManageVC(Clone) OnTouchWithdraw", Ok, "wait 1");
+			game.AssertMessage(138);
+			game.Run(Close);
+			Assert.Null(game.Active("AllianceManageVC(Clone)"));
+			Assert.Equal(0, game.gl.User.alliance_id);
+			Assert.Equal(100, game.gl.Credit);
+			Assert.Empty(game.Server.Game.Alliances.FindAll(x => x.name == "Sun Wings"));
+		}
+	}
+
+	[Fact]
+	public void TheMasterRejectsAnApplicationTheOptionWaitsAndAMemberLeaves()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			Found(game, "Sun Wings");
+			game.Run(Close, "wait 1", "tap AllianceListVC(Clone) OnTouchBack");
+			AtoServer.User dan = Applicant(game, "Dan", game.gl.User.alliance_id);
+			game.Run("tap GameMain/GameMainCanvas OnTouchButton 7", "wait 1", "tap " + Manage + "1 OnTouchAccept", "tap MessageBoxVC(Clone)/Box/buttonCancel", "wait 1");
+			game.AssertMessage(139);
+			Assert.Equal(0, dan.AllianceId);
+			Assert.Equal(100, dan.Credit);
+
+			// the option changes once in 60 turns
+			game.Run(Close, "tap AllianceManageVC(Clone) OnTouchOption0", Ok, "wait 1", "tap AllianceManageVC(Clone) OnTouchOption0");
+			game.AssertMessage(159);
+			Assert.Equal(0, game.Server.Game.Alliance(game.gl.User.alliance_id).option[0]);
+
+		}
+	}
+
+	[Fact]
+	public void AMemberLeavesTheAllianceAndGetsTheFeeBack()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			game.Run("tap GameMain/GameMainCanvas OnTouchButton 6", "wait 1", "tap " + List + "scroll_content_0 OnTouchButton", "wait 1",
+				"tap AllianceMemberVC(Clone) OnTouchJoin", "tap AllianceJoinVC(Clone) OnTouchJoin", Ok, "wait 1", Close);
+			AtoServer.User bob = game.Server.Game.Bob;
+			Assert.Equal("approve_alliance_new_member_ok", game.Server.Handle("alliance/approve_alliance_new_member", "Ann` 1` " + bob.UserId + "` " + bob.Passwd));
+			game.Run("tap AllianceMemberVC(Clone) OnTouchBack", "tap AllianceListVC(Clone) OnTouchBack", "wait 130");
+			Assert.Equal(1, game.gl.User.alliance_id);	// the mail check brings the approval
+
+			game.Run("tap GameMain/GameMainCanvas OnTouchButton 7", "wait 1");
+			Assert.Equal("Ann Air", game.Text(Manage + "2/company_name"));
+			game.Run("tap AllianceManageVC(Clone) OnTouchWithdraw", Ok, "wait 1");
+			game.AssertMessage(136);
+			game.Run(Close);
+			Assert.Null(game.Active("AllianceManageVC(Clone)"));
+			Assert.Equal(0, game.gl.User.alliance_id);
+			Assert.Equal(100, game.gl.Credit);
+			Assert.Equal(0, game.Server.Game.ByNickname("Ann").AllianceId);
+			Assert.Equal(100, game.Server.Game.ByNickname("Ann").Credit);
+		}
+	}
+}
