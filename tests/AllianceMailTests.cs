@@ -6,6 +6,8 @@ public class AllianceMailTests
 	const string List = "AllianceListVC(Clone)/scroll_view/scrolling_layer/";
 	const string Manage = "AllianceManageVC(Clone)/scroll_view/scrolling_layer/";
 	const string Ok = "tap MessageBoxVC(Clone)/Box/buttonOk", Close = "tap MessageBoxVC(Clone)/Box/buttonMessage";
+	const string Mail = "GameMain/MessageVC(Clone)/rcv_message_view/rcv_message_scrollLayer/rcv_message_";
+	const string AllianceMail = "GameMain/MessageVC(Clone)/rcv_alliance_view/rcv_alliance_scrollLayer/rcv_alliance_";
 
 	// The player founds an alliance from the alliance list: name, logo (the 4th), start, yes.
 	static void Found(Game game, string name)
@@ -13,6 +15,12 @@ public class AllianceMailTests
 		game.Run("tap GameMain/GameMainCanvas OnTouchButton 6", "wait 1", "tap AllianceListVC(Clone) OnTouchNewAlliance",
 			"type AllianceStartVC(Clone)/alliance_name " + name, "tap AllianceStartVC(Clone) OnTouchLogo", "tap AllianceLogoSelectVC(Clone)/rectTrScrollLayer/4",
 			"tap AllianceStartVC(Clone) OnTouchStart", "wait 1", Ok, "wait 1");
+	}
+
+	// A call of another player to the server, with that player's login.
+	static string As(Game game, AtoServer.User u, string path, string param)
+	{
+		return game.Server.Handle(path, param + "` " + u.UserId + "` " + u.Passwd);
 	}
 
 	// Another player who applies to the alliance through the server.
@@ -166,6 +174,71 @@ public class AllianceMailTests
 			Assert.Equal(100, game.gl.Credit);
 			Assert.Equal(0, game.Server.Game.ByNickname("Ann").AllianceId);
 			Assert.Equal(100, game.Server.Game.ByNickname("Ann").Credit);
+		}
+	}
+
+	[Fact]
+	public void TheMailboxShowsRepliesReportsAndRemovesMail()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			AtoServer.User bob = game.Server.Game.Bob, ann = game.Server.Game.ByNickname("Ann");
+			Assert.Equal("message_send_ok", As(game, bob, "message/send_message", "Ann` Hello from Bob Air` 0` -1").Split('`')[1].Trim());
+
+			game.Run("tap MoneyVC OnTouchButton 3", "wait 1");
+			Assert.Equal("admin", game.Text(Mail + "0/userNickName"));
+			Assert.Equal("Hello from Bob Air", game.Text(Mail + "1/message"));
+			Assert.Equal("Bob Air", game.Text(Mail + "1/companyName"));
+
+			game.Run("tap " + Mail + "1/reportBtn", Ok, "wait 1");
+			game.AssertMessage(178);
+			Assert.Null(game.Active(Mail + "1/reportBtn"));
+			Assert.Equal(-2, ann.Mail[1].from_route_idx);
+
+			game.Run(Close, "tap " + Mail + "1/replyBtn", "type SendMessageVC(Clone)/inputMessage Thanks, Bob", "tap SendMessageVC(Clone) OnTouchSend", "wait 1");
+			Assert.Null(game.Active("SendMessageVC(Clone)"));
+			Assert.Contains(bob.Mail, m => m.sender == ann && m.text == "Thanks, Bob" && !m.alliance);
+
+			game.Run("tap " + Mail + "0/removeBtn", Ok, "wait 1");
+			Assert.Equal("Hello from Bob Air", game.Text(Mail + "0/message"));
+			Assert.Null(game.Active(Mail + "1"));
+			Assert.Single(ann.Mail);
+
+			game.Run("tap GameMain/MessageVC(Clone) OnRemoveAll", Ok, "wait 1");
+			Assert.Null(game.Active(Mail + "0"));
+			Assert.Empty(ann.Mail);
+		}
+	}
+
+	[Fact]
+	public void TheMasterApprovesAnApplicationAndAcceptsACodeShareFromTheAllianceMail()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			Found(game, "Sun Wings");
+			game.Run(Close, "wait 1", "tap AllianceListVC(Clone) OnTouchBack");
+			AtoServer.User dan = Applicant(game, "Dan", game.gl.User.alliance_id), ann = game.Server.Game.ByNickname("Ann");
+
+			game.Run("tap MoneyVC OnTouchButton 3", "wait 1", "tap GameMain/MessageVC(Clone) selectMessageTab 1");
+			Assert.Equal("Dan Air asks to join Sun Wings.", game.Text(AllianceMail + "0/message"));
+			Assert.Equal("Approve", game.Text(AllianceMail + "0/codeshareBtnText"));
+			game.Run("tap " + AllianceMail + "0/btnPanel/codeshareBtn", Ok, "wait 1");
+			game.AssertMessage(137);
+			Assert.Null(game.Active(AllianceMail + "0"));
+			Assert.Equal(ann.AllianceId, dan.AllianceId);
+
+			// Dan asks for a code share on the route both fly; the request stays listed until the answer's message closes
+			AtoServer.Route r = ann.Routes[0];
+			As(game, dan, "alliance/request_code_share", "Ann Air` " + r.city[0] + "` " + r.city[1] + "` " + r.classify);
+			game.Run(Close, "tap GameMain/MessageVC(Clone) UpdateMessageVC", "wait 1", "tap " + AllianceMail + "0/btnPanel/codeshareBtn", Ok, "wait 1");
+			game.AssertMessage(146);
+			Assert.Equal(4, game.gl.Route[0, 0].cs);
+			Assert.Equal(4, r.cs);
+			Assert.Contains(dan.Mail, m => m.alliance && m.codeshare == 3);
+			Assert.NotNull(game.Active(AllianceMail + "0"));
+			game.Run(Close, "wait 1");
+			Assert.Null(game.Active(AllianceMail + "0"));
+			Assert.Empty(ann.Mail.FindAll(m => m.alliance));
 		}
 	}
 }

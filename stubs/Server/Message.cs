@@ -54,7 +54,11 @@ namespace AtoServer
 				Message orig = u.Mail.FirstOrDefault(m => m.id.ToString() == a[3]);
 				if (orig != null) orig.from_route_idx = -2;
 				User to = Game.ByNickname(a[0]);
-				if (to != null) Game.Send(to, u, a[1], false);
+				bool alliance = I(a[2]) == 1;
+				if (to != null) Game.Send(to, u, a[1], alliance);
+				// the alliance tab's mail with no nickname goes to every member
+				else if (alliance && a[0] == "" && u.AllianceId > 0)
+					foreach (User p in Game.Members(Game.Alliance(u.AllianceId)).Where(p => p != u && p.AllianceId > 0).ToList()) Game.Send(p, u, a[1], true);
 				return J(Game.Now, "message_send_ok");
 			});
 		}

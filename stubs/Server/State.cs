@@ -277,7 +277,7 @@ namespace AtoServer
 			u.Alarms.Add(new Alarm { idx = NextAlarmIdx++, msg_index = msg_index, arg = new[] { a0, a1, a2 }, turn = Turn });
 		}
 
-		public Message Send(User to, User from, string text, bool alliance, int codeshare = 1, int route = -1)
+		public Message Send(User to, User from, string text, bool alliance, int codeshare = 1, int route = 0)
 		{
 			Message m = new Message { id = NextMessageId++, sender = from, text = text, alliance = alliance, codeshare = codeshare, from_route_idx = route, time = Now };
 			to.Mail.Add(m);

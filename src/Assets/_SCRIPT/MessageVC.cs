@@ -1336,9 +1336,8 @@ public class MessageVC : NetworkObject
 				gl.RouteSumOrg[from_idx, to_idx].company_num[classify]++;
 				gl.RouteSumOrg[to_idx, from_idx].company_num[classify]++;
 
-				showDelayMessageBox(1, 146);
+				showDelayMessageBox(1, 146, 1);
 
-				removeLocalAllianceMessage();
 			}
 			else if(content.Equals("wrong_slave_route_info") || content.Equals("cannot_find_route") || content.Equals("cannot_deny_codeshare"))
 			{
@@ -1362,9 +1361,8 @@ public class MessageVC : NetworkObject
 				int rt = gl.getRouteArrayIndex(rcv_alliance_list[selected_message].from_route_idx);
 				gl.Route[0, rt].cs = 0;				
 
-				showDelayMessageBox(1, 149);
+				showDelayMessageBox(1, 149, 1);
 
-				removeLocalAllianceMessage();
 			}
 			else if(content.Equals("wrong_slave_route_info") || content.Equals("cannot_find_route") || content.Equals("cannot_deny_codeshare"))
 			{
@@ -2022,7 +2020,7 @@ public class MessageVC : NetworkObject
 	}
 
 
-	public void changeViewByMessageClose()
+	protected override void ChangeViewByMessageClose()
 	{
 		if(gl.MessageIndex == 146 ||
 		   gl.MessageIndex == 149)
