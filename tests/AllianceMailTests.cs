@@ -241,4 +241,69 @@ public class AllianceMailTests
 			Assert.Empty(ann.Mail.FindAll(m => m.alliance));
 		}
 	}
+
+	[Fact]
+	public void ARejectionADenialAndAStaleCodeShareRequestTakeTheirBranches()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			Found(game, "Sun Wings");
+			game.Run(Close, "wait 1", "tap AllianceListVC(Clone) OnTouchBack");
+			AtoServer.User dan = Applicant(game, "Dan", game.gl.User.alliance_id), eve = Applicant(game, "Eve", game.gl.User.alliance_id);
+			AtoServer.User ann = game.Server.Game.ByNickname("Ann");
+			As(game, ann, "alliance/approve_alliance_new_member", "Dan` 1");
+
+			game.Run("tap MoneyVC OnTouchButton 3", "wait 1", "tap GameMain/MessageVC(Clone) selectMessageTab 1", "tap " + AllianceMail + "0/btnPanel/cancelBtn", "wait 1");
+			game.AssertMessage(139);
+			Assert.Equal(0, eve.AllianceId);
+
+			// a denied request: the requester hears of it and loses the waiting route
+			AtoServer.Route r = ann.Routes[0];
+			string request = "Ann Air` " + r.city[0] + "` " + r.city[1] + "` " + r.classify;
+			As(game, dan, "alliance/request_code_share", request);
+			game.Run(Close, "tap GameMain/MessageVC(Clone) UpdateMessageVC", "wait 1", "tap " + AllianceMail + "0/btnPanel/cancelBtn", Ok, "wait 1");
+			game.AssertMessage(149);
+			game.Run(Close, "wait 1");
+			Assert.Null(game.Active(AllianceMail + "0"));
+			Assert.Equal(0, r.cs);
+			Assert.Contains(dan.Mail, m => m.alliance && m.codeshare == 4);
+			Assert.Single(dan.Routes);
+
+			// the requester leaves before the answer: the server refuses it and the mail goes
+			As(game, dan, "alliance/request_code_share", request);
+			game.Run("tap GameMain/MessageVC(Clone) UpdateMessageVC", "wait 1");
+			As(game, dan, "alliance/join_alliance", dan.AllianceId + "` 0");
+			game.Run("tap " + AllianceMail + "0/btnPanel/codeshareBtn", Ok, "wait 1");
+			game.AssertMessage(15);
+			Assert.Equal("[wrong_slave_route_info]", game.gl.MessageAdd);
+			Assert.Null(game.Active(AllianceMail + "0"));
+			Assert.Equal(0, game.gl.Route[0, 0].cs);
+		}
+	}
+
+	[Fact]
+	public void TheRequesterTakesTheAcceptedCodeShareFromTheMail()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			Found(game, "Sun Wings");
+			game.Run(Close, "wait 1", "tap AllianceListVC(Clone) OnTouchBack");
+			AtoServer.User dan = Applicant(game, "Dan", game.gl.User.alliance_id), ann = game.Server.Game.ByNickname("Ann");
+			As(game, ann, "alliance/approve_alliance_new_member", "Dan` 1");
+			AtoServer.Route r = dan.Routes[0];
+			As(game, ann, "alliance/request_code_share", "Dan Air` " + r.city[0] + "` " + r.city[1] + "` " + r.classify);
+			As(game, dan, "alliance/accept_code_share", r.idx.ToString());
+
+			// the next turn loads the waiting route; the mail's OK takes the partner's schedule and fares
+			AtoServer.Game.Ahead = System.TimeSpan.FromHours(1);
+			game.Run("wait 240", "tap TurnOverVC(Clone) OnTouchDestroy", "tap MoneyVC OnTouchButton 3", "wait 1", "tap GameMain/MessageVC(Clone) selectMessageTab 1");
+			Assert.Equal(1, game.gl.Route[0, 1].cs);
+			game.Run("tap " + AllianceMail + "0/btnPanel/codeshareBtn", "wait 1");
+			Assert.Equal(2, game.gl.Route[0, 1].cs);
+			Assert.Equal(r.schedule, game.gl.Route[0, 1].schedule);
+			Assert.Equal(r.fare[0], game.gl.Route[0, 1].fare[0]);
+			Assert.Equal(2, ann.Routes[1].cs);
+			Assert.Null(game.Active(AllianceMail + "0"));
+		}
+	}
 }
