@@ -112,7 +112,8 @@ public class AllianceMailTests
 			game.AssertMessage(137);
 			Assert.Equal(game.gl.User.alliance_id, dan.AllianceId);
 
-			game.Run(Close, "tap AllianceManageVC(Clone) OnTouchConfig", "tap " + Manage + "1/ban_button", "tap " + Manage + "1 OnTouchBan", Ok, "wait 1");
+			Assert.Null(game.Active(Manage + "1/ban_button"));
+			game.Run(Close, "tap AllianceManageVC(Clone) OnTouchConfig", "tap " + Manage + "1 OnTouchBan", Ok, "wait 1");
 			game.AssertMessage(167);
 			Assert.Equal(0, dan.AllianceId);
 			Assert.Null(game.Active(Manage + "1"));
@@ -304,6 +305,35 @@ public class AllianceMailTests
 			Assert.Equal(r.fare[0], game.gl.Route[0, 1].fare[0]);
 			Assert.Equal(2, ann.Routes[1].cs);
 			Assert.Null(game.Active(AllianceMail + "0"));
+		}
+	}
+
+	[Fact]
+	public void TheAlarmsShowTheNoticeLeadToTheirScreenAndAreRemoved()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			const string Alarm = "GameMain/AlarmVC(Clone)/alarmScrollLayer/alarm";
+			game.Run("tap MoneyVC OnTouchButton 2", "wait 1");
+			Assert.StartsWith("Welcome to Air Tycoon Online 2.", game.Text("GameMain/AlarmVC(Clone)/noticeScrollLayer/notice0/noticeMsg"));
+			game.Run("tap GameMain/AlarmVC(Clone) SelectTab 0");
+			Assert.Equal("Your pilots are unhappy with their salary.", game.Text(Alarm + "0/alarmMsg"));
+			Assert.Equal("1960. 01", game.Text(Alarm + "0/alarmDate"));
+			Assert.Equal("You are running out of fuel in your tanks.", game.Text(Alarm + "1/alarmMsg"));
+
+			game.Run("tap " + Alarm + "1/goBtn");
+			Assert.NotNull(game.Active("FuelTradeVC(Clone)"));
+			game.Run("tap FuelTradeVC(Clone) OnTouchClose", "tap " + Alarm + "0/deleteBtn", "wait 1");
+			Assert.Equal("You are running out of fuel in your tanks.", game.Text(Alarm + "0/alarmMsg"));
+			Assert.Null(game.Active(Alarm + "1"));
+			AtoServer.User ann = game.Server.Game.ByNickname("Ann");
+			Assert.Equal(12, ann.Alarms[0].msg_index);
+			Assert.Single(ann.Alarms);
+
+			game.Run("tap GameMain/AlarmVC(Clone) OnRemoveAll", Ok, "wait 1");
+			Assert.Null(game.Active(Alarm + "0"));
+			Assert.Equal(0, game.gl.AlarmNum);
+			Assert.Empty(ann.Alarms);
 		}
 	}
 }
