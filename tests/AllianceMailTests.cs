@@ -240,6 +240,10 @@ public class AllianceMailTests
 			game.Run(Close, "wait 1");
 			Assert.Null(game.Active(AllianceMail + "0"));
 			Assert.Empty(ann.Mail.FindAll(m => m.alliance));
+
+			// a mail written on the alliance tab goes to every member
+			game.Run("tap GameMain/MessageVC(Clone) OnTouchWrite", "type SendMessageVC(Clone)/inputMessage Welcome aboard", "tap SendMessageVC(Clone) OnTouchSend", "wait 1");
+			Assert.Contains(dan.Mail, m => m.alliance && m.sender == ann && m.text == "Welcome aboard");
 		}
 	}
 
