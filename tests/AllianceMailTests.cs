@@ -27,7 +27,7 @@ public class AllianceMailTests
 	static AtoServer.User Applicant(Game game, string nickname, int alliance)
 	{
 		AtoServer.User u = game.Server.Game.Register("pw" + nickname, nickname);
-		Assert.Equal("join_alliance_ok", game.Server.Handle("alliance/join_alliance", alliance + "` 1` " + u.UserId + "` " + u.Passwd));
+		Assert.Equal("join_alliance_ok", As(game, u, "alliance/join_alliance", alliance + "` 1"));
 		return u;
 	}
 
@@ -133,7 +133,7 @@ public class AllianceMailTests
 	}
 
 	[Fact]
-	public void TheMasterRejectsAnApplicationTheOptionWaitsAndAMemberLeaves()
+	public void TheMasterRejectsAnApplicationAndTheOptionWaits60Turns()
 	{
 		using (Game game = new Game()) {
 			game.Play("Ann");
@@ -149,7 +149,6 @@ public class AllianceMailTests
 			game.Run(Close, "tap AllianceManageVC(Clone) OnTouchOption0", Ok, "wait 1", "tap AllianceManageVC(Clone) OnTouchOption0");
 			game.AssertMessage(159);
 			Assert.Equal(0, game.Server.Game.Alliance(game.gl.User.alliance_id).option[0]);
-
 		}
 	}
 
@@ -160,8 +159,7 @@ public class AllianceMailTests
 			game.Play("Ann");
 			game.Run("tap GameMain/GameMainCanvas OnTouchButton 6", "wait 1", "tap " + List + "scroll_content_0 OnTouchButton", "wait 1",
 				"tap AllianceMemberVC(Clone) OnTouchJoin", "tap AllianceJoinVC(Clone) OnTouchJoin", Ok, "wait 1", Close);
-			AtoServer.User bob = game.Server.Game.Bob;
-			Assert.Equal("approve_alliance_new_member_ok", game.Server.Handle("alliance/approve_alliance_new_member", "Ann` 1` " + bob.UserId + "` " + bob.Passwd));
+			Assert.Equal("approve_alliance_new_member_ok", As(game, game.Server.Game.Bob, "alliance/approve_alliance_new_member", "Ann` 1"));
 			game.Run("tap AllianceMemberVC(Clone) OnTouchBack", "tap AllianceListVC(Clone) OnTouchBack", "wait 130");
 			Assert.Equal(1, game.gl.User.alliance_id);	// the mail check brings the approval
 
