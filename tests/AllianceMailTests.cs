@@ -285,7 +285,7 @@ public class AllianceMailTests
 	}
 
 	[Fact]
-	public void TheRequesterTakesTheAcceptedCodeShareFromTheMail()
+	public void TheRequesterTakesADenialAndAnAcceptedCodeShareFromTheMail()
 	{
 		using (Game game = new Game()) {
 			game.Play("Ann");
@@ -294,14 +294,26 @@ public class AllianceMailTests
 			AtoServer.User dan = Applicant(game, "Dan", game.gl.User.alliance_id), ann = game.Server.Game.ByNickname("Ann");
 			As(game, ann, "alliance/approve_alliance_new_member", "Dan` 1");
 			AtoServer.Route r = dan.Routes[0];
-			As(game, ann, "alliance/request_code_share", "Dan Air` " + r.city[0] + "` " + r.city[1] + "` " + r.classify);
-			As(game, dan, "alliance/accept_code_share", r.idx.ToString());
+			string request = "Dan Air` " + r.city[0] + "` " + r.city[1] + "` " + r.classify;
 
-			// the next turn loads the waiting route; the mail's OK takes the partner's schedule and fares
+			// the next turn loads the waiting route; the denial's OK drops it and keeps the own route
+			As(game, ann, "alliance/request_code_share", request);
 			AtoServer.Game.Ahead = System.TimeSpan.FromHours(1);
-			game.Run("wait 240", "tap TurnOverVC(Clone) OnTouchDestroy", "tap MoneyVC OnTouchButton 3", "wait 1", "tap GameMain/MessageVC(Clone) selectMessageTab 1");
+			game.Run("wait 240", "tap TurnOverVC(Clone) OnTouchDestroy");
 			Assert.Equal(1, game.gl.Route[0, 1].cs);
-			game.Run("tap " + AllianceMail + "0/btnPanel/codeshareBtn", "wait 1");
+			As(game, dan, "alliance/deny_code_share", r.idx.ToString());
+			game.Run("tap MoneyVC OnTouchButton 3", "wait 1", "tap GameMain/MessageVC(Clone) selectMessageTab 1", "tap " + AllianceMail + "0/btnPanel/codeshareBtn", "wait 1");
+			Assert.Null(game.Active(AllianceMail + "0"));
+			Assert.Equal(1, game.gl.RouteNum[0]);
+			Assert.Equal(0, game.gl.Route[0, 0].cs);
+			Assert.Empty(ann.Mail.FindAll(m => m.alliance));
+
+			// an accepted request: the mail's OK takes the partner's schedule and fares
+			As(game, ann, "alliance/request_code_share", request);
+			As(game, dan, "alliance/accept_code_share", r.idx.ToString());
+			AtoServer.Game.Ahead = System.TimeSpan.FromHours(2);
+			game.Run("tap GameMain/MessageVC(Clone) OnTouchClose", "wait 240", "tap TurnOverVC(Clone) OnTouchDestroy",
+				"tap MoneyVC OnTouchButton 3", "wait 1", "tap GameMain/MessageVC(Clone) selectMessageTab 1", "tap " + AllianceMail + "0/btnPanel/codeshareBtn", "wait 1");
 			Assert.Equal(2, game.gl.Route[0, 1].cs);
 			Assert.Equal(r.schedule, game.gl.Route[0, 1].schedule);
 			Assert.Equal(r.fare[0], game.gl.Route[0, 1].fare[0]);

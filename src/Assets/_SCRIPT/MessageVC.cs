@@ -1765,7 +1765,7 @@ public class MessageVC : NetworkObject
 				if(gl.Route[0, i].idx == rcv_alliance_list[selected_message].from_route_idx &&
 				   gl.Route[0, i].cs == 1)
 				{
-					for(int j=0; j<gl.RouteNum[0] - 1; j++)
+					for(int j=i; j<gl.RouteNum[0] - 1; j++)
 					{
 						gl.CopyRouteData(j, j + 1);
 					}
