@@ -197,6 +197,9 @@ public class AllianceMailTests
 			game.Run(Close, "tap " + Mail + "1/replyBtn", "type SendMessageVC(Clone)/inputMessage Thanks, Bob", "tap SendMessageVC(Clone) OnTouchSend", "wait 1");
 			Assert.Null(game.Active("SendMessageVC(Clone)"));
 			Assert.Contains(bob.Mail, m => m.sender == ann && m.text == "Thanks, Bob" && !m.alliance);
+			game.Run("tap GameMain/MessageVC(Clone) selectTab 1");
+			Assert.Equal("Thanks, Bob", game.Text("GameMain/MessageVC(Clone)/snd_message_view/snd_message_scrollLayer/snd_message_0/message"));
+			game.Run("tap GameMain/MessageVC(Clone) selectTab 0");
 
 			game.Run("tap " + Mail + "0/removeBtn", Ok, "wait 1");
 			Assert.Equal("Hello from Bob Air", game.Text(Mail + "0/message"));
