@@ -155,8 +155,8 @@ public class AirportFacilityTests
 			// the airport list: the airports where the company holds slots
 			game.Run("tap GameMain/GameMainCanvas OnTouchButton 2", "wait 1");
 			Assert.Equal("Caracas¹", game.Text("GameMain/AirportListVC(Clone)/AirportList/scrolling_layer/scroll_content_0/textCity"));
-			Assert.Equal("Oranjestad¹", game.Text("GameMain/AirportListVC(Clone)/AirportList/scrolling_layer/scroll_content_1/textCity"));
-			Assert.Equal("20", game.Text("GameMain/AirportListVC(Clone)/AirportList/scrolling_layer/scroll_content_1/textOwned"));
+			Assert.Equal("Oranjestad¹", game.Text("GameMain/AirportListVC(Clone)/AirportList/scrolling_layer/scroll_content_2/textCity"));
+			Assert.Equal("20", game.Text("GameMain/AirportListVC(Clone)/AirportList/scrolling_layer/scroll_content_2/textOwned"));
 			// sorted by owned slots, Oranjestad comes first
 			game.Run("tap GameMain/AirportListVC(Clone)/AirportList/buttonSorts[1] SortUnit");
 			Assert.Equal("Oranjestad¹", game.Text("GameMain/AirportListVC(Clone)/AirportList/scrolling_layer/scroll_content_0/textCity"));

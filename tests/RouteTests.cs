@@ -26,7 +26,7 @@ public class RouteTests
 			game.Play("Ann");
 			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 18", Globe + "OnTouchReadyToMakeRoute 0", "wait 1");
 			Assert.Equal("Havana", game.Text("MakeRouteVC(Clone)/MakeRoute/textCity[1]"));
-			Assert.Equal("B707-120", game.Text("MakeRouteVC(Clone)/MakeRoute/textPlaneValue"));
+			Assert.Equal("B707-120, B707-320B", game.Text("MakeRouteVC(Clone)/MakeRoute/textPlaneValue"));
 			Assert.True(game.Active("MakeRouteVC(Clone)/MakeRoute/buttonOpen").GetComponent<UnityEngine.UI.Button>().interactable);
 			Assert.Equal(1, game.gl.RouteSum[0, 0, 18].company_num[0]);
 

@@ -136,7 +136,7 @@ public class ShopAndMoreTests
 	[Fact]
 	public void NotificationsFollowTheSettingsAndOnlyGameMainPostsThem()
 	{
-		using (Game game = new Game("PUSH_TURNOVER=0\n")) {
+		using (Game game = new Game("PUSH_TURNOVER=0\nPUSH_AIRPLANE=0\n")) {
 			game.Run("pause", "resume");
 			game.Play("Ann");
 			game.Run("pause");
