@@ -3,16 +3,18 @@ using Xunit;
 
 // J19-J25: the fleet, a plane's detail, selling, the used market, seats, upgrades and orders.
 // The start company: planes 1-2 of the start model (1 on the route), 3 an idle B707-320B, 4 an idle cargo B707-320C,
-// 5 a B707-320B on the used market, 6 a B707-320B on order.
+// 5 a B707-320B on the used market, 6 a B707-320B on order; planes 3-6 are worth half their model's price (65,000K), so the
+// start company (200,000K cash) does not level up at the first turn-over.
 public class PlaneTests
 {
 	const string Fleet = "tap GameMain/GameMainCanvas OnTouchButton 5", ModelRow = "PlaneListVC(Clone)/PlaneList/scrolling_layer/scroll_content_", PlaneRow = "PlaneListDetailVC(Clone)/PlaneListDetail/scrolling_layer/scroll_content_";
 	const string Ok = "tap MessageBoxVC(Clone)/Box/buttonOk", Close = "tap MessageBoxVC(Clone)/Box/buttonMessage";
 
-	// The B707-320B rows: 0 the idle plane 3, 1 plane 5 on the market, 2 plane 6 on order.
+	// The B707-320B rows: 0 the idle plane 3, 1 plane 5 on the market, 2 plane 6 on order. A model row acts on the touch's release,
+	// so its tap opens the model's planes; a plane row also has an onClick (a plain tap would open its plane twice): its onClick is tapped.
 	static void OpenModel(Game game, int planeRow)
 	{
-		game.Run(Fleet, "wait 1", "tap " + ModelRow + "1", "tap PlaneList TabList", "wait 1", "tap " + PlaneRow + planeRow, "wait 1");
+		game.Run(Fleet, "wait 1", "tap " + ModelRow + "1", "wait 1", "tap " + PlaneRow + planeRow + " TabList", "wait 1");
 	}
 
 	static AtoServer.User Ann(Game game) { return game.Server.Game.ByNickname("Ann"); }
@@ -41,10 +43,10 @@ public class PlaneTests
 			Assert.Equal("Total Cost: $6,777", game.gl.MessageAdd);
 			game.Run(Ok, "wait 1");
 			game.AssertMessage(163);
-			Assert.Equal(250000 - 6777, game.gl.CompanyCash);
-			Assert.Equal(250000 - 6777, Ann(game).Cash);
+			Assert.Equal(200000 - 6777, game.gl.CompanyCash);
+			Assert.Equal(200000 - 6777, Ann(game).Cash);
 			Assert.Equal(game.gl.Plane[0, 2].satisfaction, Ann(game).Plane(3).satisfaction);
-			Assert.Equal(65000 + 6777 / 2, Ann(game).Plane(3).value);
+			Assert.Equal(65000 / 2 + 6777 / 2, Ann(game).Plane(3).value);
 			Assert.Equal(800, Ann(game).Plane(1).satisfaction);
 		}
 	}
@@ -57,7 +59,7 @@ public class PlaneTests
 			OpenModel(game, 0);
 			Assert.Equal("B707-320B", game.Text("PlaneDetailVC(Clone)/PlaneDetail/textName"));
 			Assert.Equal("Idle", game.Text("PlaneDetailVC(Clone)/PlaneDetail/textRoute"));
-			Assert.Equal("$ 65,000", game.Text("PlaneDetailOverlayVC(Clone)/PlaneDetailOverlay/textValue"));
+			Assert.Equal("$ 32,500", game.Text("PlaneDetailOverlayVC(Clone)/PlaneDetailOverlay/textValue"));
 			Assert.Equal("120 mo", game.Text("PlaneDetailOverlayVC(Clone)/PlaneDetailOverlay/textLifespan"));
 			Assert.Equal("9,260km", game.Text("PlaneDetailOverlayVC(Clone)/PlaneDetailOverlay/textRange"));
 			Assert.Equal("Sell This Plane", game.Text("PlaneDetailVC(Clone)/PlaneDetail/buttonSell/Text"));
@@ -76,16 +78,16 @@ public class PlaneTests
 			game.Play("Ann");
 			OpenModel(game, 0);
 			game.Run("tap PlaneDetail SellThisPlane", "wait 1", "tap SellPlane RegisterOnMarket", "wait 1");
-			Assert.Equal("52,000K", game.Text("SetSellPriceVC(Clone)/SetSellPrice/textCose"));
+			Assert.Equal("26,000K", game.Text("SetSellPriceVC(Clone)/SetSellPrice/textCose"));
 			game.Run("tap SetSellPrice Minus", "tap SetSellPrice OK", "wait 1");
 			game.AssertMessage(46);
 			Assert.Equal(-12, Ann(game).Plane(3).order_status);
-			Assert.Equal(51900, Ann(game).Plane(3).sell_price);
+			Assert.Equal(25900, Ann(game).Plane(3).sell_price);
 
 			// back on the list it is on sale; withdrawn from its detail
 			game.Run(Close, "wait 1");
 			Assert.Equal("On sale", game.Text(PlaneRow + "0/textRoute"));
-			game.Run("tap " + PlaneRow + "0", "wait 1", "tap PlaneDetail SellThisPlane", "wait 1");
+			game.Run("tap " + PlaneRow + "0 TabList", "wait 1", "tap PlaneDetail SellThisPlane", "wait 1");
 			Assert.Equal(0, Ann(game).Plane(3).order_status);
 			Assert.Equal("Idle", game.Text("PlaneDetailVC(Clone)/PlaneDetail/textRoute"));
 
@@ -94,8 +96,8 @@ public class PlaneTests
 			game.AssertMessage(45);
 			Assert.Equal(new[] { 1, 2 }, Ann(game).Planes.ConvertAll(p => p.idx));
 			Assert.Equal(2, game.gl.PlaneNum[0]);
-			Assert.Equal(250000 + 4 * 39000, Ann(game).Cash);
-			Assert.Equal(250000 + 4 * 39000, game.gl.CompanyCash);
+			Assert.Equal(200000 + 4 * 19500, Ann(game).Cash);
+			Assert.Equal(200000 + 4 * 19500, game.gl.CompanyCash);
 		}
 	}
 
@@ -110,12 +112,12 @@ public class PlaneTests
 			Assert.Equal("$ 45,500", game.Text(row + "0/textPrice"));
 			Assert.Equal("Cid Air", game.Text(row + "1/textCompany"));
 
-			game.Run("tap " + row + "0", "wait 1");
+			game.Run("tap " + row + "0 TabList", "wait 1");	// the row's onClick (a plain tap also acts on the release: two details)
 			Assert.Equal("Buy", game.Text("PlaneDetailVC(Clone)/PlaneDetail/buttonSell/Text"));
 			game.Run("tap PlaneDetail SellThisPlane", Ok, "wait 1");
 			game.AssertMessage(41);
-			Assert.Equal(250000 - 45500, Ann(game).Cash);
-			Assert.Equal(250000 - 45500, game.gl.CompanyCash);
+			Assert.Equal(200000 - 45500, Ann(game).Cash);
+			Assert.Equal(200000 - 45500, game.gl.CompanyCash);
 			Assert.Equal(1, Ann(game).Plane(7).order_status);
 			Assert.Null(game.Server.Game.Bob.Plane(5));
 
@@ -141,14 +143,14 @@ public class PlaneTests
 			game.AssertMessage(163);
 			Assert.Equal(430, game.gl.Plane[0, 2].satisfaction);
 			Assert.Equal(430, Ann(game).Plane(3).satisfaction);
-			Assert.Equal(250000 - 6777, Ann(game).Cash);
+			Assert.Equal(200000 - 6777, Ann(game).Cash);
 
 			// the whole model from its list: the planes at or below the threshold get the same seats
 			game.Run(Close, "wait 1", "tap PlaneDetail Back", "wait 1", "tap PlaneListDetail RenovationAll", Ok, "wait 1", "tap SetRenovation OK", "wait 1",
 				"tap SeatConfigurationVC(Clone) OnNext", Ok, "wait 1");
 			game.AssertMessage(163);
 			Assert.Equal("Total Cost: $6,777, 1 planes", game.gl.MessageAdd);
-			Assert.Equal(250000 - 2 * 6777, Ann(game).Cash);
+			Assert.Equal(200000 - 2 * 6777, Ann(game).Cash);
 			Assert.Equal(game.gl.CompanyCash, Ann(game).Cash);
 		}
 	}
@@ -200,12 +202,12 @@ public class PlaneTests
 			Assert.Equal(2, Ann(game).OrderPlaneMax);
 			Assert.Equal(0, Ann(game).Credit);
 
-			// cancelled: the price comes back
+			// cancelled: the plane's value comes back (half the model's price, as the start order is seeded)
 			game.Run("tap GameMainCanvas OnTouchAirplaneCancel 0", Ok, "wait 1");
 			game.AssertMessage(157);
 			Assert.Null(Ann(game).Plane(6));
-			Assert.Equal(250000 + 65000, Ann(game).Cash);
-			Assert.Equal(250000 + 65000, game.gl.CompanyCash);
+			Assert.Equal(200000 + 65000 / 2, Ann(game).Cash);
+			Assert.Equal(200000 + 65000 / 2, game.gl.CompanyCash);
 			Assert.Empty(game.gl.PlaneDeliveryTime);
 		}
 	}
@@ -229,14 +231,14 @@ public class PlaneTests
 			game.Run(Close);
 
 			// a plane younger than 15 years (more than 180 months left) is not taken by the used market (79)
-			game.Run("tap PlaneListDetail SortItem 4", "tap " + PlaneRow + "0", "wait 1", "tap PlaneDetail SellThisPlane", "wait 1", "tap SellPlane RegisterOnMarket");
+			game.Run("tap PlaneListDetail SortItem 4", "tap " + PlaneRow + "0 TabList", "wait 1", "tap PlaneDetail SellThisPlane", "wait 1", "tap SellPlane RegisterOnMarket");
 			game.AssertMessage(79);
 			game.Run(Close, "tap SellPlane Close", "tap PlaneDetail Back", "wait 1", "tap PlaneListDetail Back", "wait 1");
 
 			// the plane on the market was bought meanwhile: withdrawing finds it sold (198)
 			AtoServer.User bob = game.Server.Game.Bob;
 			game.Server.Handle("plane/buy_used_plane_1", Ann(game).Id + "` 5` " + bob.UserId + "` " + bob.Passwd);
-			game.Run("tap " + ModelRow + "1", "tap PlaneList TabList", "wait 1", "tap " + PlaneRow + "1", "wait 1", "tap PlaneDetail SellThisPlane", "wait 1");
+			game.Run("tap " + ModelRow + "1", "wait 1", "tap " + PlaneRow + "1 TabList", "wait 1", "tap PlaneDetail SellThisPlane", "wait 1");
 			game.AssertMessage(198);
 			Assert.Equal(5, game.gl.PlaneNum[0]);
 		}
