@@ -10,7 +10,7 @@ public class CompanyTests
 		using (Game game = new Game()) {
 			game.Play("Ann");
 			game.Run("tap GameMain/GameMainCanvas OnTouchButton 1", "wait 1");
-			Assert.Equal("92K/month", game.Text("InvestmentVC(Clone)/namevalueCost"));
+			Assert.Equal("102K/month", game.Text("InvestmentVC(Clone)/namevalueCost"));
 			Assert.Equal("91K/month", game.Text("InvestmentVC(Clone)/customserviceCost"));
 
 			game.Run("tap InvestmentVC(Clone) OnTouchPlusButton", "tap InvestmentVC(Clone) OnTouchModify", "wait 1");
@@ -18,11 +18,11 @@ public class CompanyTests
 			// the continents without a route or slot have no panel and no level
 			Assert.Null(game.Active("AdvertisementVC(Clone)/controlPanel[1]"));
 			game.Run("tap AdvertisementVC(Clone) OnTouchPlusButton 0");
-			Assert.Equal("45K/month", game.Text("AdvertisementVC(Clone)/exp[0]"));
-			Assert.Equal("121K/month", game.Text("AdvertisementVC(Clone)/totalCost"));
+			Assert.Equal("73K/month", game.Text("AdvertisementVC(Clone)/exp[0]"));
+			Assert.Equal("149K/month", game.Text("AdvertisementVC(Clone)/totalCost"));
 
 			game.Run("tap AdvertisementVC(Clone) OnTouchClose", "wait 1");
-			Assert.Equal("121K/month", game.Text("InvestmentVC(Clone)/namevalueCost"));
+			Assert.Equal("149K/month", game.Text("InvestmentVC(Clone)/namevalueCost"));
 			game.Run("tap InvestmentVC(Clone) OnTouchClose", "wait 1");
 			Assert.Null(game.Active("InvestmentVC(Clone)"));
 			AtoServer.User ann = game.Server.Game.ByNickname("Ann");
@@ -38,14 +38,14 @@ public class CompanyTests
 			game.Play("Ann");
 			game.Run("tap GameMain/GameMainCanvas OnTouchButton 0", "wait 1");
 			Assert.Equal("Satisfied", game.Text("HumanVC(Clone)/empSatis"));
-			Assert.Equal("1,536K/month", game.Text("HumanVC(Clone)/totalSalary"));
+			Assert.Equal("2,306K/month", game.Text("HumanVC(Clone)/totalSalary"));
 
 			game.Run("tap HumanVC(Clone) OnTouchRateButton 1", "tap HumanVC(Clone) OnTouchSalaryButton 1");
 			game.AssertMessage(99);
 			game.Run("tap MessageBoxVC(Clone)/Box/buttonOk");
 			Assert.Equal(3, game.gl.SalaryRate);
 			Assert.Equal("10,660/month", game.Text("HumanVC(Clone)/empSalary[0]"));
-			Assert.Equal("1,907K/month", game.Text("HumanVC(Clone)/totalSalary"));
+			Assert.Equal("2,827K/month", game.Text("HumanVC(Clone)/totalSalary"));
 
 			game.Run("tap HumanVC(Clone) OnTouchClose", "wait 1");
 			Assert.Null(game.Active("HumanVC(Clone)"));
@@ -96,8 +96,8 @@ public class CompanyTests
 		using (Game game = new Game()) {
 			game.Play("Ann");
 			game.Run("tap GameMain/GameMainCanvas OnTouchButton 8", "wait 1");
-			Assert.Equal("$ 310,000K", game.Text("ReportVC(Clone)/companyValue"));
-			Assert.Equal("2", game.Text("ReportVC(Clone)/passengerPlanes"));
+			Assert.Equal("$ 440,000K", game.Text("ReportVC(Clone)/companyValue"));
+			Assert.Equal("5", game.Text("ReportVC(Clone)/passengerPlanes"));
 
 			game.Run("tap ReportVC(Clone) OnTouchClose", "tap MoneyVC OnTouchButton 1", "wait 1");
 			Assert.Equal("Bob Air opened a route between Oranjestad and Caracas.", game.Text("NewsVC(Clone)/NewsScrollView/scrolling_layer/scroll_content_0/textNewsText"));
@@ -109,10 +109,10 @@ public class CompanyTests
 			Assert.Null(game.Active("RankVC(Clone)/Rank/scrolling_layer/Units/scroll_content_2/ButtonView"));
 			game.Run("tap RankVC(Clone)/Rank/buttonSorts[1]", "tap RankVC(Clone)/Rank SortUnit");
 			Assert.Equal("Passengers", game.Text("RankVC(Clone)/Rank/textValueText"));
-			game.Run("tap RankVC(Clone)/Rank/scrolling_layer/Units/scroll_content_0/ButtonView", "tap RankVC(Clone)/Rank SelectView", "wait 1");
+			game.Run("tap RankVC(Clone)/Rank/scrolling_layer/Units/scroll_content_0/ButtonView", "wait 1");
 			game.AssertMessage(70);
 			Assert.Equal("Bob Air", game.gl.CompanyName[1]);
-			Assert.Equal(2, game.gl.RouteNum[1]);
+			Assert.Equal(3, game.gl.RouteNum[1]);
 			Assert.Null(game.Active("RankVC(Clone)"));
 
 			// the companies at the hub airport; Cid Air's View
@@ -154,7 +154,8 @@ public class CompanyTests
 		using (Game game = new Game()) {
 			game.Play("Ann");
 			AtoServer.User ann = game.Server.Game.ByNickname("Ann");
-			ann.Value = 600000;
+			// past the first level-up value (500,000K), and worth more than the rivals (795,000K each)
+			ann.Value = 800000;
 			game.Server.Game.EndTurn = 2;
 			AtoServer.Game.Ahead = TimeSpan.FromHours(1);
 			game.Run("wait 240");
@@ -169,7 +170,7 @@ public class CompanyTests
 			game.Run("tap MoneyVC OnTouchButton 0", "wait 1");
 			Assert.Equal("1", game.Text("RankVC(Clone)/Rank/textMyRank"));
 			Assert.Equal("Bob Air", game.Text("RankVC(Clone)/Rank/scrolling_layer/Units/scroll_content_1/textCompanyName"));
-			game.Run("tap RankVC(Clone)/Rank/scrolling_layer/Units/scroll_content_1/ButtonView", "tap RankVC(Clone)/Rank SelectView", "wait 1");
+			game.Run("tap RankVC(Clone)/Rank/scrolling_layer/Units/scroll_content_1/ButtonView", "wait 1");
 			game.AssertMessage(70);
 			Assert.Equal("Bob Air", game.gl.CompanyName[1]);
 			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage");
@@ -181,7 +182,7 @@ public class CompanyTests
 			Assert.Equal("End Turn", game.Text("TurnOverVC(Clone)/text_left_turn"));
 			game.Run("tap TurnOverVC(Clone) OnTouchDestroy", "wait 1");
 			Assert.Equal("Ann Air", game.Text("EndingVC(Clone)/textCompanyName"));
-			Assert.Equal("650,000K", game.Text("EndingVC(Clone)/textValue"));
+			Assert.Equal("850,000K", game.Text("EndingVC(Clone)/textValue"));
 			game.Run("tap EndingVC(Clone) CloseEnding", "wait 1");
 			Assert.Null(game.Active("EndingVC(Clone)"));
 			Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("CHECK_ENDING"));
@@ -194,9 +195,11 @@ public class CompanyTests
 		using (Game game = new Game()) {
 			game.Play("Ann");
 			game.Server.Game.Bob.Planes[0].value = 500000;
+			// Cid Air's seven planes are worth less than the cash (200,000K)
+			foreach (AtoServer.Plane p in game.Server.Game.Cid.Planes) p.value = 15000;
 			game.Run("tap GameMain/GameMainCanvas OnTouchButton 14", "wait 1");
 			Assert.Equal("Bob Air", game.Text("MnAVC(Clone)/MnA/UnitFrame/unit_0/textCompanyName"));
-			Assert.Equal("$555,000", game.Text("MnAVC(Clone)/MnA/UnitFrame/unit_0/ButtonBuy/Text"));
+			Assert.Equal("$740,000", game.Text("MnAVC(Clone)/MnA/UnitFrame/unit_0/ButtonBuy/Text"));
 
 			// Bob Air costs more than the cash
 			game.Run("tap MnAVC(Clone)/MnA/UnitFrame/unit_0/ButtonBuy");
@@ -211,7 +214,7 @@ public class CompanyTests
 			game.Run("tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
 			game.AssertMessage(26);
 			Assert.Equal(game.Server.Game.Cid.Id, game.gl.User.mna_user_idx);
-			Assert.Equal(90000, game.gl.CompanyCash);
+			Assert.Equal(200000 - 7 * 15000, game.gl.CompanyCash);
 			Assert.Equal(game.Server.Game.Cid.Id, game.Server.Game.ByNickname("Ann").MnaUserIdx);
 
 			// while a takeover runs, buying is off
