@@ -1,4 +1,4 @@
-// Stand-in for the device player: starts the first scene and reads one command a line (show, tap, type, wait, back, pause, resume) until input ends.
+// Stand-in for the device player: starts the first scene and reads one command a line (show, tap, type, wait, hold, back, pause, resume) until input ends.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -97,8 +97,7 @@ namespace Player
 			if (w.Length == 1) {
 				Button b = go.GetComponent<Button>();
 				if (b == null || !b.IsInteractable()) return "error: no interactable button on " + w[0];
-				// the touch selects the button and holds it down ("Fire1") for a frame; it is clicked on release
-				UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(go);
+				// the touch holds the button down ("Fire1") for a frame; it is clicked on release
 				Input.SetMouseButton(0, true);
 				Host.Frame();
 				Input.EndFrame();

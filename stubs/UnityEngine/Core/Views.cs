@@ -266,13 +266,12 @@ namespace UnityEngine
 			return s_Tabled.Find(c => type.IsInstanceOfType(c));
 		}
 
-		// A GameObject: a child named after the field (or a child the table names so with a capital, e.g. ButtonView for buttonView);
-		// a Component: that child carrying the type; any other asset: a blank instance.
+		// A GameObject: a child named after the field; a Component: that child carrying the type; any other asset: a blank instance.
 		static Object Blank(GameObject owner, string name, Type type, int depth)
 		{
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
 				if (type != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(type) && (type.IsAbstract || type.IsInterface || type.ContainsGenericParameters)) return null;
-				Transform t = owner.m_Transform.FindDirect(name) ?? FindBelow(owner, name) ?? owner.m_Transform.FindDirect(char.ToUpper(name[0]) + name.Substring(1));
+				Transform t = owner.m_Transform.FindDirect(name) ?? FindBelow(owner, name);
 				GameObject g = t != null ? t.m_GameObject : Engine.NewChild(owner, name, depth);
 				if (type == typeof(GameObject)) return g;
 				if (typeof(Transform).IsAssignableFrom(type)) return g.m_Transform;
