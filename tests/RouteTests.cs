@@ -86,6 +86,17 @@ public class RouteTests
 			game.Run("tap CompetitorList Back", "wait 1");
 			Assert.NotNull(game.Active("GameMain/MakeRouteStopOverVC(Clone)/MakeRouteStopOver"));
 		}
+		// a company that holds an idle B747-200B (a 1971 model) opens one to Lisbon: its planes, then on to schedules and fares
+		using (Game game = Returning((g, ann) => ann.Planes.Add(new AtoServer.Plane { idx = 7, model = 22, value = 170000, lifetime_left = 240, satisfaction = 800,
+			speed = 0.84f, flight_range = 12700, fuel_efficiency = 23.5f, seat_num = new[] { 480, 0, 0 }, seat_pitch = new[] { 32, 0, 0 }, seat_classify = new[] { 1, 0, 0 } }))) {
+			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 18", Globe + "OnTouchStopOver", Globe + "TouchCitySymbol 190",
+				Globe + "OnTouchAirportInfoPanel 0", Globe + "OnTouchReadyToMakeRoute 0", "wait 1");
+			Assert.Equal("B747-200B", game.Text("MakeRouteStopOverVC(Clone)/MakeRouteStopOver/imagePlane/TextPlaneValue"));
+			game.Run("tap MakeRouteStopOver OpenRoute", "wait 1", "tap SelectPlanesVC(Clone)/SelectPlanes/scrolling_layer/scroll_content_0/ButtonCheck", "tap SelectPlanes Next", "wait 1");
+			Assert.NotNull(game.Active("ScheduleFareVC(Clone)"));
+			Assert.Equal(7, game.gl.Plane[0, game.gl.SelectedPlanes[0]].idx);
+			Assert.Equal(new[] { 0, 18, 190 }, game.gl.CityForRoute.Take(3));
+		}
 	}
 
 	[Fact]
