@@ -139,18 +139,24 @@ public class PlaneTests
 			Assert.Equal("6,777K", game.Text("SeatConfigurationVC(Clone)/textPrice"));
 			game.Run("tap SeatConfigurationVC(Clone) OnSeatDetail 0");
 			Assert.Equal("32 inches", game.Text("SeatConfigurationVC(Clone)/SeatDetailVC/SeatDetail/textPitchValue"));
-			game.Run("tap SeatDetail OnConfirm", "tap SeatConfigurationVC(Clone) OnNext", Ok, "wait 1");
+			// a short press on the pitch's plus: one inch more, fewer seats
+			game.Run("hold SeatConfigurationVC(Clone)/SeatDetailVC/SeatDetail/buttonPitchPlus 0.1");
+			Assert.Equal("33 inches", game.Text("SeatConfigurationVC(Clone)/SeatDetailVC/SeatDetail/textPitchValue"));
+			game.Run("tap SeatDetail OnConfirm");
+			Assert.Equal("185(100 %)", game.Text("SeatConfigurationVC(Clone)/textSeatNum[0]"));
+			Assert.Equal("6,761K", game.Text("SeatConfigurationVC(Clone)/textPrice"));
+			game.Run("tap SeatConfigurationVC(Clone) OnNext", Ok, "wait 1");
 			game.AssertMessage(163);
-			Assert.Equal(430, game.gl.Plane[0, 2].satisfaction);
-			Assert.Equal(430, Ann(game).Plane(3).satisfaction);
-			Assert.Equal(200000 - 6777, Ann(game).Cash);
+			Assert.Equal(460, game.gl.Plane[0, 2].satisfaction);
+			Assert.Equal(460, Ann(game).Plane(3).satisfaction);
+			Assert.Equal(200000 - 6761, Ann(game).Cash);
 
 			// the whole model from its list: the planes at or below the threshold get the same seats
 			game.Run(Close, "wait 1", "tap PlaneDetail Back", "wait 1", "tap PlaneListDetail RenovationAll", Ok, "wait 1", "tap SetRenovation OK", "wait 1",
 				"tap SeatConfigurationVC(Clone) OnNext", Ok, "wait 1");
 			game.AssertMessage(163);
-			Assert.Equal("Total Cost: $6,777, 1 planes", game.gl.MessageAdd);
-			Assert.Equal(200000 - 2 * 6777, Ann(game).Cash);
+			Assert.Equal("Total Cost: $6,761, 1 planes", game.gl.MessageAdd);
+			Assert.Equal(200000 - 2 * 6761, Ann(game).Cash);
 			Assert.Equal(game.gl.CompanyCash, Ann(game).Cash);
 		}
 	}

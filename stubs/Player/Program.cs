@@ -162,7 +162,7 @@ namespace Player
 			return go != null ? (object)go : s;
 		}
 
-		// hold OBJECT SECONDS: a long press: the object becomes the selected one and the mouse button (Fire1) stays down that long.
+		// hold OBJECT SECONDS: a long press: the object becomes the selected one and a touch (and the mouse button, Fire1) stays down that long.
 		string Hold(string rest)
 		{
 			string[] w = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -172,12 +172,16 @@ namespace Player
 			if (go == null) return "error: no active object " + w[0];
 			UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(go);
 			Input.SetMouseButton(0, true);
+			Input.SetTouches(new Touch { phase = TouchPhase.Began });
 			Host.Frame();
 			Input.EndFrame();
+			Input.SetTouches(new Touch { phase = TouchPhase.Stationary });
 			Host.Wait(s);
 			Input.SetMouseButton(0, false);
+			Input.SetTouches(new Touch { phase = TouchPhase.Ended });
 			Host.Frame();
 			Input.EndFrame();
+			Input.SetTouches();
 			return "";
 		}
 
