@@ -59,7 +59,7 @@ namespace AtoServer
 			return u;
 		}
 
-		// The start-of-game company: hub at the first city of the data (or the given one), one route to a near city, two planes.
+		// The start-of-game company: hub at the first city of the data (or the given one), one route to a near city, six planes (idle, on the used market, on order).
 		public void Seed(User u, int hub = -1)
 		{
 			u.InChannel = true;
@@ -106,7 +106,7 @@ namespace AtoServer
 			u.Value = u.Cash + u.Planes.Sum(p => (long)p.value);
 
 			AddAlarm(u, 10); AddAlarm(u, 12);
-			Send(u, null, "Welcome, " + u.Nickname + "! Your company " + u.CompanyName + " starts with two planes and one route.", false);
+			Send(u, null, "Welcome, " + u.Nickname + "! Your company " + u.CompanyName + " starts with " + u.Planes.Count + " planes and one route.", false);
 		}
 
 		public int FirstHub { get { return Math.Max(0, Array.FindIndex(Cities, c => c.real)); } }
