@@ -63,6 +63,7 @@ public class AirportTests
 			Assert.True(game.gl.IsAirportView);
 			Assert.Equal("Jose Marti International Airport(HAV)", game.Text(Info + "textAirportName"));
 			Assert.Equal("Bob Air", game.Text(Info + "textOwner"));
+			Assert.Equal("30 ", game.Text(Info + "textUsedSlot"));	// Bob Air's 20 and the player's 10
 			Assert.Equal("Havana, Cuba", game.Text("Airport/UICanvas/_CityInfoManager/textCity"));
 			Assert.NotNull(game.Active("Airport/AirportManager/Airport/Airport_Lv4"));
 			Assert.NotNull(game.Active("Airport/AirportManager/Planes[3]/Plane"));

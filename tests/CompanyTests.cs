@@ -123,6 +123,10 @@ public class CompanyTests
 			game.AssertMessage(70);
 			Assert.Equal("Cid Air", game.gl.CompanyName[1]);
 			Assert.NotNull(game.Active("GameMain/GameMainCanvas/button_change_company"));
+			// the company button shows it, though a city was touched before
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap GameMain/GameMainCanvas OnTouchChangeCompany", "wait 1");
+			Assert.Equal(1, game.gl.CompanyIndex);
+			Assert.Equal("Cid Air", game.Text("MoneyVC/user_name"));
 		}
 	}
 

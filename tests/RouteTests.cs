@@ -175,6 +175,11 @@ public class RouteTests
 			Assert.Equal(171, r.fare[0]);
 			Assert.Equal(8, game.gl.Route[0, 0].schedule);
 			Assert.Equal(8, r.schedule);
+
+			// back on the route list
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap SetAllRoute Back", "wait 1");
+			Assert.Null(game.Active("SetAllRouteVC(Clone)"));
+			Assert.Equal("1 Routes", game.Text("RouteListVC(Clone)/RouteList/textRouteNum"));
 		}
 	}
 
