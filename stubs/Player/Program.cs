@@ -91,6 +91,8 @@ namespace Player
 		{
 			string[] w = rest.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0) return "error: tap OBJECT [METHOD [ARG]]";
+			// the server's replies and the phone's calls into the game are not touches
+			if (w.Length > 1 && (w[1].StartsWith("ResponseFromServer") || w[1].StartsWith("unity"))) return "error: " + w[1] + " is not a touch";
 			GameObject go = FindActive(w[0]);
 			if (go == null) return "error: no active object " + w[0];
 			if (go.GetComponent<Button>() != null) UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(go);	// a touched button is selected
