@@ -64,6 +64,24 @@ public class AirportFacilityTests
 	}
 
 	[Fact]
+	public void AnExpressRequestLeavesAnotherPendingToBeCancelled()
+	{
+		using (Game game = new Game()) {
+			game.Play("Ann");
+			// a request at Havana, then an express one at Caracas: Havana's stays pending and is cancelled from the side bar
+			game.Run("tap GameMain/Earth TouchCitySymbol 18", "tap GameMain/Earth OnTouchAirport 0", "wait 1", "tap Airport/UICanvas Slot", "wait 1", "tap RequestSlots MaxSlot",
+				"tap RequestSlots RequestSlot", "wait 1", "tap MessageBoxVC(Clone)/Box/buttonMessage", "tap Airport/UICanvas Back", "wait 1",
+				"tap GameMain/Earth TouchCitySymbol 413", "tap GameMain/Earth OnTouchAirport 0", "wait 1", "tap Airport/UICanvas Slot", "wait 1", "tap RequestSlots MaxSlot",
+				"tap RequestSlots UrgentRequestSlot", "tap MessageBoxVC(Clone)/Box/buttonOk", "wait 3");
+			game.AssertMessage(56);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap Airport/UICanvas Back", "wait 1", "tap GameMain/GameMainCanvas OnTouchSlotCancel 0",
+				"tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1");
+			game.AssertMessage(27);
+			Assert.Equal(10, game.Server.Game.ByNickname("Ann").Slot(18, 0).owned_slot);
+		}
+	}
+
+	[Fact]
 	public void CountersAndFuelTanksChangeInNumber()
 	{
 		using (Game game = Hub()) {

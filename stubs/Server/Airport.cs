@@ -166,13 +166,11 @@ namespace AtoServer
 
 		int UpgradeCost(Airport ap) { return 10000 * (ap.level + 2); }
 
-		// The items a *_done call completes: those due (with tolerance), else the earliest pending one (the client's clock says it is due).
+		// The items a *_done call completes: only those due (with tolerance); the others stay pending until their own time.
 		List<T> Due<T>(List<T> pending, Func<T, long> time)
 		{
 			long limit = Game.After(DoneTolerance);
-			var due = pending.Where(x => time(x) <= limit).ToList();
-			if (due.Count == 0 && pending.Count > 0) due.Add(pending.OrderBy(time).First());
-			return due;
+			return pending.Where(x => time(x) <= limit).ToList();
 		}
 
 		string RequestSlot(string[] a, User u, bool express)
