@@ -64,6 +64,19 @@ public class AirportFacilityTests
 	}
 
 	[Fact]
+	public void ReturnedSlotsLeaveTheServerWithTheClientsCount()
+	{
+		using (Game game = Hub()) {
+			// three of the 20 slots at Oranjestad returned: the server keeps the 17 the client shows
+			string minus = "tap Airport/RequestSlotsVC(Clone)/RequestSlots/buttonMinus";
+			game.Run("tap Airport/UICanvas Slot", "wait 1", minus, minus, minus, "tap RequestSlots RequestSlot", "wait 2");
+			game.AssertMessage(56);
+			Assert.Equal(17, game.gl.UserAirport[0, 0].owned_slot);
+			Assert.Equal(17, game.Server.Game.ByNickname("Ann").Slot(0, 0).owned_slot);
+		}
+	}
+
+	[Fact]
 	public void AnExpressRequestLeavesAnotherPendingToBeCancelled()
 	{
 		using (Game game = new Game()) {

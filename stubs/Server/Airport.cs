@@ -195,7 +195,7 @@ namespace AtoServer
 				}
 				s.request_slot = slots;
 				s.slot_request_time = express ? Game.Now : Game.After(x);
-			}
+			} else s.owned_slot += Math.Max(slots, Math.Min(0, u.UsedSlot(city, airport) - s.owned_slot));	// a return: within the slots owned and not used
 			return J(x, "request_ok");
 		}
 
