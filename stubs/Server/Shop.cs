@@ -13,7 +13,7 @@ namespace AtoServer
 				0, u.InAppSum, u.Value, "get_cash_credit_ok"));
 			On("in_app/exchange_credit", (a, u) => {
 				int use = I(a[0]);
-				if (use <= 0 || use % 2 != 0 || use > MaxExchangeCredit - u.ExchangedCredit || use >= u.Credit) return "cannot_exchange";
+				if (use <= 0 || use % 2 != 0 || use > MaxExchangeCredit - u.ExchangedCredit || use > u.Credit) return "cannot_exchange";
 				u.Credit -= use; u.ExchangedCredit += use;
 				u.Cash += use * CashPerCredit; u.Value += use * CashPerCredit;
 				return "exchange_ok";
