@@ -59,6 +59,8 @@ namespace AtoServer
 				// the alliance tab's mail with no nickname goes to every member
 				else if (alliance && a[0] == "" && u.AllianceId > 0)
 					foreach (User p in Game.Members(Game.Alliance(u.AllianceId)).Where(p => p != u && p.AllianceId > 0).ToList()) Game.Send(p, u, a[1], true);
+				// mail to the operator ("admin": reports) is taken; a nickname no player has is refused
+				else if (a[0] != "admin") return "no_user";
 				return J(Game.Now, "message_send_ok");
 			});
 		}
