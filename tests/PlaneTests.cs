@@ -40,13 +40,13 @@ public class PlaneTests
 
 			// renovate every plane at or below 60 % satisfaction: only the idle plane 3 qualifies
 			game.Run("tap PlaneListDetail RenovationAll", Ok, "wait 1", "tap SetRenovation OK");
-			Assert.Equal("Total Cost: $6,777", game.gl.MessageAdd);
+			Assert.Equal("Total Cost: $6,663", game.gl.MessageAdd);
 			game.Run(Ok, "wait 1");
 			game.AssertMessage(163);
-			Assert.Equal(200000 - 6777, game.gl.CompanyCash);
-			Assert.Equal(200000 - 6777, Ann(game).Cash);
+			Assert.Equal(200000 - 6663, game.gl.CompanyCash);
+			Assert.Equal(200000 - 6663, Ann(game).Cash);
 			Assert.Equal(game.gl.Plane[0, 2].satisfaction, Ann(game).Plane(3).satisfaction);
-			Assert.Equal(65000 / 2 + 6777 / 2, Ann(game).Plane(3).value);
+			Assert.Equal(65000 / 2 + 6663 / 2, Ann(game).Plane(3).value);
 			Assert.Equal(800, Ann(game).Plane(1).satisfaction);
 		}
 	}
@@ -135,8 +135,8 @@ public class PlaneTests
 			OpenModel(game, 0);
 			game.Run("tap PlaneDetailOverlay Renovation", "wait 1");
 			Assert.Equal("191(100 %)", game.Text("SeatConfigurationVC(Clone)/textSeatNum[0]"));
-			Assert.Equal("43.1%", game.Text("SeatConfigurationVC(Clone)/textSatisfactionValue"));
-			Assert.Equal("6,777K", game.Text("SeatConfigurationVC(Clone)/textPrice"));
+			Assert.Equal("42.4%", game.Text("SeatConfigurationVC(Clone)/textSatisfactionValue"));
+			Assert.Equal("6,663K", game.Text("SeatConfigurationVC(Clone)/textPrice"));
 			game.Run("tap SeatConfigurationVC(Clone) OnSeatDetail 0");
 			Assert.Equal("32 inches", game.Text("SeatConfigurationVC(Clone)/SeatDetailVC/SeatDetail/textPitchValue"));
 			// a short press on the pitch's plus: one inch more, fewer seats
@@ -144,19 +144,19 @@ public class PlaneTests
 			Assert.Equal("33 inches", game.Text("SeatConfigurationVC(Clone)/SeatDetailVC/SeatDetail/textPitchValue"));
 			game.Run("tap SeatDetail OnConfirm");
 			Assert.Equal("185(100 %)", game.Text("SeatConfigurationVC(Clone)/textSeatNum[0]"));
-			Assert.Equal("6,761K", game.Text("SeatConfigurationVC(Clone)/textPrice"));
+			Assert.Equal("6,651K", game.Text("SeatConfigurationVC(Clone)/textPrice"));
 			game.Run("tap SeatConfigurationVC(Clone) OnNext", Ok, "wait 1");
 			game.AssertMessage(163);
-			Assert.Equal(460, game.gl.Plane[0, 2].satisfaction);
-			Assert.Equal(460, Ann(game).Plane(3).satisfaction);
-			Assert.Equal(200000 - 6761, Ann(game).Cash);
+			Assert.Equal(453, game.gl.Plane[0, 2].satisfaction);
+			Assert.Equal(453, Ann(game).Plane(3).satisfaction);
+			Assert.Equal(200000 - 6651, Ann(game).Cash);
 
 			// the whole model from its list: the planes at or below the threshold get the same seats
 			game.Run(Close, "wait 1", "tap PlaneDetail Back", "wait 1", "tap PlaneListDetail RenovationAll", Ok, "wait 1", "tap SetRenovation OK", "wait 1",
 				"tap SeatConfigurationVC(Clone) OnNext", Ok, "wait 1");
 			game.AssertMessage(163);
-			Assert.Equal("Total Cost: $6,761, 1 planes", game.gl.MessageAdd);
-			Assert.Equal(200000 - 2 * 6761, Ann(game).Cash);
+			Assert.Equal("Total Cost: $6,651, 1 planes", game.gl.MessageAdd);
+			Assert.Equal(200000 - 2 * 6651, Ann(game).Cash);
 			Assert.Equal(game.gl.CompanyCash, Ann(game).Cash);
 		}
 	}

@@ -91,7 +91,7 @@ namespace AtoServer
 				ModelData n = Models[fleet[i]];
 				Plane p = new Plane { idx = i + 1, model = fleet[i], value = i < 2 ? n.price : n.price / 2, lifetime_left = i < 2 ? 240 : 120, satisfaction = i < 2 ? 800 : 500,
 					speed = n.speed, flight_range = n.flight_range, fuel_efficiency = n.fuel_efficiency };
-				if (n.classnum > 0) { p.seat_num[0] = n.max_payload * 28 / 32; p.seat_pitch[0] = 32; p.seat_classify[0] = 1; }
+				if (n.classnum > 0) { p.seat_num[0] = n.max_payload * 28 / 32; p.seat_pitch[0] = 32; }
 				if (i == 4) { p.order_status = -12; p.sell_price = n.price * 7 / 10; }
 				if (i == 5) { p.order_status = 1; p.delivery_time = After(GameServer.PlaneDeliverSecond[0]); }
 				u.Planes.Add(p);
