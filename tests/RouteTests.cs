@@ -134,8 +134,9 @@ public class RouteTests
 	[Fact]
 	public void TheRouteListMarksAFavouriteAndOpensARouteAndItsTrend()
 	{
-		// last month the route was 60 % full, this month 80 %
-		using (Game game = Returning((g, ann) => { ann.Routes[0].occupancy[0] = 80; ann.Routes[0].occupancy[1] = 60; })) {
+		// a new player's route: last month 70 % full, a point more than the month before
+		using (Game game = new Game()) {
+			game.Play("Ann");
 			game.Run("tap GameMain/GameMainCanvas OnTouchButton 4", "wait 1");
 			Assert.Equal("1 Routes", game.Text("RouteListVC(Clone)/RouteList/textRouteNum"));
 			Assert.Equal(" Caracas¹", game.Text("RouteListVC(Clone)/RouteList/scrolling_layer/scroll_content_0/textCity1"));
@@ -148,9 +149,10 @@ public class RouteTests
 			Assert.Null(game.Active("RouteListVC(Clone)"));
 			Assert.Equal("Oranjestad - Caracas", game.Text("GameMain/RouteManagementVC(Clone)/textRoute"));
 			game.Run("tap RouteManagementVC(Clone) OnTouchTrend", "wait 1");
-			Assert.Equal("80%", game.Text("RouteTrendVC(Clone)/RouteTrend/textOccupancy"));
-			Assert.Equal("20%", game.Text("RouteTrendVC(Clone)/RouteTrend/textOccupancyVariation"));
-			Assert.Equal(new long[] { 60, 80 }, new[] { game.gl.GraphData[1, 11], game.gl.GraphData[1, 12] });
+			Assert.Equal("70%", game.Text("RouteTrendVC(Clone)/RouteTrend/textOccupancy"));
+			Assert.Equal("1%", game.Text("RouteTrendVC(Clone)/RouteTrend/textOccupancyVariation"));
+			Assert.Equal("$102K", game.Text("RouteTrendVC(Clone)/RouteTrend/textProfit"));
+			Assert.Equal(new long[] { 69, 70 }, new[] { game.gl.GraphData[1, 11], game.gl.GraphData[1, 12] });
 			game.Run("tap RouteTrend Close", "wait 1");
 			Assert.Null(game.Active("RouteTrendVC(Clone)"));
 		}
@@ -159,8 +161,9 @@ public class RouteTests
 	[Fact]
 	public void FaresAndSchedulesOfAllRoutesChangeAlikeOnTheServerAndInTheGame()
 	{
-		// last month the route was 80 % full
-		using (Game game = Returning((g, ann) => ann.Routes[0].occupancy[0] = 80)) {
+		// a new player's route, 70 % full last month
+		using (Game game = new Game()) {
+			game.Play("Ann");
 			game.Run("tap GameMain/GameMainCanvas OnTouchButton 4", "wait 1", "tap RouteList SetAllRoute", "wait 1");
 			Assert.False(game.Active("buttonConfirm").GetComponent<UnityEngine.UI.Button>().interactable);
 
@@ -181,12 +184,11 @@ public class RouteTests
 	[Fact]
 	public void AnAlliancePartnersRouteIsSharedNotDoubled()
 	{
-		// Ann is in Bob's alliance and flew passengers last month
+		// Ann is in Bob's alliance; her route flew passengers last month
 		using (Game game = Returning((g, ann) => {
 			AtoServer.Alliance al = new AtoServer.Alliance { idx = g.NextAllianceId++, name = "Sky", master = g.Bob };
 			g.Alliances.Add(al);
 			g.Bob.AllianceId = ann.AllianceId = al.idx;
-			ann.Routes[0].passenger[0] = 500;
 		})) {
 			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 18", Globe + "OnTouchReadyToMakeRoute 0", "wait 1", "tap MakeRoute OpenRoute");
 			game.AssertMessage(154);
@@ -232,7 +234,7 @@ public class RouteTests
 			AtoServer.Alliance al = new AtoServer.Alliance { idx = g.NextAllianceId++, name = "Sky", master = g.Bob };
 			g.Alliances.Add(al);
 			g.Bob.AllianceId = ann.AllianceId = al.idx;
-			ann.Credit = 3;
+			ann.Credit = 3; ann.Routes[0].passenger[0] = 0;
 		})) {
 			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 18", Globe + "OnTouchReadyToMakeRoute 0", "wait 1", "tap MakeRoute ViewCompetitor", "wait 1",
 				"tap CompetitorListVC(Clone)/CompetitorList/scrolling_layer/scroll_content_0/ButtonCodeShare");

@@ -103,10 +103,24 @@ namespace AtoServer
 			r.fare[0] = basic;
 			r.schedule = Math.Max(1, Math.Min(7, MaxSchedule(hub, dest, m.speed)));
 			u.Routes.Add(r);
+			History(u, r);
 			u.Value = u.Cash + u.Planes.Sum(p => (long)p.value);
 
 			AddAlarm(u, 10); AddAlarm(u, 12);
 			Send(u, null, "Welcome, " + u.Nickname + "! Your company " + u.CompanyName + " starts with " + u.Planes.Count + " planes and one route.", false);
+		}
+
+		// A seeded route's last 13 months (0 the last): a plain occupancy that rose a point a month, the passengers that
+		// fill its first plane's seats so on its weekly flights (both ways, four weeks), a tenth of their fares as profit (K$).
+		void History(User u, Route r)
+		{
+			int seats = u.Plane(r.plane_idx[0]).seat_num.Sum();
+			for (int k = 0; k < 13; k++) {
+				r.occupancy[k] = 70 - k;
+				r.passenger[k] = seats * r.schedule * 8 * r.occupancy[k] / 100;
+				r.profit[k] = r.passenger[k] * r.fare[0] / 10000;
+			}
+			r.occupancy_class[0] = r.occupancy[0];
 		}
 
 		public int FirstHub { get { return Math.Max(0, Array.FindIndex(Cities, c => c.real)); } }

@@ -45,6 +45,7 @@ namespace AtoServer
 			r2.city[0] = c0; r2.city[1] = hub; r2.plane_idx[0] = p2.idx; p2.route_idx = r2.idx;
 			r2.fare[0] = BasicFare(c0, hub, r.classify);
 			u.Planes.Add(p2); u.Routes.Add(r2);
+			History(u, r); History(u, r2);
 			u.Slot(c0, 0, true).owned_slot = 10;
 			u.Slot(c1, 0, true).owned_slot = 10;
 			u.Value = u.Cash + u.Planes.Sum(x => (long)x.value);
