@@ -35,7 +35,12 @@ public class AllianceMailTests
 	public void TheAllianceListShowsBobsAllianceItsMembersAndTakesTheApplication()
 	{
 		using (Game game = new Game()) {
+			// a channel started at turn 120 (the server's --start-turn 120): the alliance menu opens, its first button shows the list
+			game.Server.Game.SetTurns("--start-turn", "120");
 			game.Play("Ann");
+			game.Run("tap GameMain/GameMainCanvas OnTouchGroup 2");
+			Assert.Null(game.Active("MessageBoxVC(Clone)"));
+			Assert.True(SceneLoader.MainButtonMgr.main_group_show[2]);
 			game.Run("tap GameMain/GameMainCanvas OnTouchButton 6", "wait 1");
 			Assert.Equal("Caribbean Star", game.Text(List + "scroll_content_0/alliance_name"));
 			Assert.Equal("2", game.Text(List + "scroll_content_0/alliance_company_num"));

@@ -1,7 +1,7 @@
 using Etc.Classes.Date;
 using Xunit;
 
-// The rules the game clock and the top bar rest on: calendar arithmetic on yyyymmddhhmmss times and the countdown texts.
+// The game clock's turns as a player sees them, and the rules the clock and the top bar rest on: calendar arithmetic on yyyymmddhhmmss times and the countdown texts.
 public class ClockRulesTests
 {
 	[Fact]
@@ -12,6 +12,20 @@ public class ClockRulesTests
 		Assert.Equal(2 * 86400, DateFunc.getTimeInterval(20160228000000, 20160301000000));
 		Assert.Equal(86400, DateFunc.getTimeInterval(20150228000000, 20150301000000));
 		Assert.Equal(-1, DateFunc.getTimeInterval(20150101000000, 20141231235959));
+	}
+
+	[Fact]
+	public void AShortTurnEndsInATurnOverWithTheNextTurn()
+	{
+		using (Game game = new Game()) {
+			// the server's --turn-seconds 60: a minute on, the clock asks for the turn and shows the turn-over of 1960.2
+			game.Server.Game.SetTurns("--turn-seconds", "60");
+			game.Play("Ann");
+			AtoServer.Game.Ahead = System.TimeSpan.FromSeconds(60);
+			game.Run("wait 120");
+			Assert.Equal(1, game.gl.TurnNum);
+			Assert.Equal("2", game.Text("TurnOverVC(Clone)/text_date[1]"));
+		}
 	}
 
 	[Fact]

@@ -52,11 +52,13 @@ namespace AtoServer
 		{
 			int port = 8284;
 			bool verbose = false;
-			foreach (string a in args) {
-				if (a == "-v") verbose = true;
-				else port = int.Parse(a);
+			for (int i = 0; i < args.Length; i++) {
+				if (args[i] == "-v") verbose = true;
+				else if (args[i].StartsWith("--")) i++;	// a turn setting and its value (Game.SetTurns)
+				else port = int.Parse(args[i]);
 			}
 			using (GameServer server = Start(port, verbose)) {
+				server.Game.SetTurns(args);
 				Console.WriteLine("Game server stand-in on http://127.0.0.1:" + port + "/");
 				Thread.Sleep(Timeout.Infinite);
 			}

@@ -210,6 +210,14 @@ namespace AtoServer
 		public static long After(int seconds) { return T(Clock.AddSeconds(seconds)); }
 		public int Turn { get { return StartTurn + (int)((Clock - StartTime).TotalSeconds / TurnSeconds); } }
 		public long NextTurnOverTime { get { return T(StartTime.AddSeconds((double)(Turn - StartTurn + 1) * TurnSeconds)); } }
+		// The channel's turn settings from the server's arguments: --start-turn N (the turn it starts at), --turn-seconds N (a turn's length).
+		public void SetTurns(params string[] args)
+		{
+			for (int i = 0; i + 1 < args.Length; i++) {
+				if (args[i] == "--start-turn") StartTurn = int.Parse(args[i + 1]);
+				if (args[i] == "--turn-seconds") TurnSeconds = int.Parse(args[i + 1]);
+			}
+		}
 
 		// ---- look-ups ----
 		public User Auth(string id, string pw) { return Users.FirstOrDefault(u => u.UserId == id && u.Passwd == pw); }
