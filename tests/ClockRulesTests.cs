@@ -18,11 +18,12 @@ public class ClockRulesTests
 	public void AShortTurnEndsInATurnOverWithTheNextTurn()
 	{
 		using (Game game = new Game()) {
-			// the server's --turn-seconds 60: a minute on, the clock asks for the turn and shows the turn-over of 1960.2
+			// the server's --turn-seconds 60: a minute on, the clock asks for the turn and shows the turn-over of 1960.2;
+			// the mail check (every 120 s) sets the clock back to the server's, so the wait spans two of them
 			game.Server.Game.SetTurns("--turn-seconds", "60");
 			game.Play("Ann");
 			AtoServer.Game.Ahead = System.TimeSpan.FromSeconds(60);
-			game.Run("wait 120");
+			game.Run("wait 240");
 			Assert.Equal(1, game.gl.TurnNum);
 			Assert.Equal("2", game.Text("TurnOverVC(Clone)/text_date[1]"));
 		}
