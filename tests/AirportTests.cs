@@ -117,6 +117,27 @@ public class AirportTests
 	}
 
 	[Fact]
+	public void ABuildIsCompletedOnceItsTimeHasPassedAndTheCityShowsTheNewAirport()
+	{
+		using (Game game = new Game()) {
+			// a day's turn: no turn-over reloads the airports before the build's end
+			game.Server.Game.SetTurns("--turn-seconds", "86400");
+			game.Play("Ann");
+			game.Run("tap GameMain/Earth TouchCitySymbol " + Havana, "tap GameMain/Earth OnTouchAirport 1", "wait 1",
+				"type airport_name Havana Two", "type airport_code hv2", "tap BuildAirportVC(Clone) CodeFieldEditingDidEnd", "tap BuildAirportVC(Clone) OnTouchBuild",
+				"tap MessageBoxVC(Clone)/Box/buttonOk", "wait 1", "tap MessageBoxVC(Clone)/Box/buttonMessage");
+
+			// the build's two hours pass on the server, then the game's clock runs on to its end: the completion and the airport's refresh
+			AtoServer.Game.Ahead = System.TimeSpan.FromHours(2);
+			game.Run("wait 7500");
+			game.AssertMessage(111);
+			Assert.Equal(0, game.Server.Game.Airport(Havana, 1).level);
+			game.Run("tap MessageBoxVC(Clone)/Box/buttonMessage", "tap GameMain/Earth TouchCitySymbol " + Paris, "tap GameMain/Earth TouchCitySymbol " + Havana);
+			Assert.Equal("HV2", game.Text("GameMain/Earth/airport_code[1]"));
+		}
+	}
+
+	[Fact]
 	public void ABuildIsRefusedForAShortNameATakenCodeAndACityWithAnOwnAirport()
 	{
 		using (Game game = new Game()) {
