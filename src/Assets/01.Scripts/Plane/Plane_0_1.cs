@@ -165,12 +165,12 @@ public class Plane_0_1 : MonoBehaviour
 					modelLogo.color = logoColor;
 				}
 			} else {
-				if (gl.UserRank [0, tRanNum].logo_idx < 0) {
+				if (gl.UserRank [0, tRanNum - 1].logo_idx < 0) {
 					modelLogo.SetTexture ("_MainTex", Resources.Load<Sprite> ("Sprite/Logo/no_logo").texture);
 					Color logoColor = Color.white;
 					logoColor.a = 0f;
 					modelLogo.color = logoColor;
-				} else if (gl.UserRank [0, tRanNum].logo_idx >= 0) {
+				} else if (gl.UserRank [0, tRanNum - 1].logo_idx >= 0) {
 					modelLogo.SetTexture ("_MainTex", Resources.Load<Sprite> ("Sprite/Logo/logo_" + (gl.UserRank [0, tRanNum - 1].logo_idx).ToString ()).texture);
 					Color logoColor = modelLogo.color;
 					logoColor.a = 1f;
