@@ -101,7 +101,7 @@ public class InvestmentVC : NetworkObject {
 			invest_adv_exp_basic [gl.CountryContinent [gl.City [gl.Route [gl.CompanyIndex, i].city [0]].country]] += 12;
 			invest_adv_exp_basic [gl.CountryContinent [gl.City [gl.Route [gl.CompanyIndex, i].city [1]].country]] += 12;
 			for (int j = 0; j < 5; j++) {
-				if (gl.Route [0, i].plane_idx [j] != -1) {
+				if (gl.Route [gl.CompanyIndex, i].plane_idx [j] != -1) {
 					int plane_arr_idx = gl.getPlaneArrayIndex (gl.Route [gl.CompanyIndex, i].plane_idx [j]);
 					if (plane_arr_idx >= 0) {
 						invest_svc_exp_basic += gl.PlaneInfo [gl.Plane [gl.CompanyIndex, plane_arr_idx].model].max_payload / 15;
