@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class UsedPlaneList : NetworkObject
 {
@@ -48,6 +49,7 @@ public class UsedPlaneList : NetworkObject
 	public Sprite[] spriteBar = new Sprite[2];
 	Global.used_plane[] usedPlane;
 	REQUEST request_idx;
+	bool is_detail_opened = false;
 
 	protected override void Awake()
 	{
@@ -89,9 +91,9 @@ public class UsedPlaneList : NetworkObject
 					usedPlane[j].satisfaction = int.Parse(data[i++]);
 					usedPlane[j].engine = int.Parse(data[i++]);
 					usedPlane[j].coating = int.Parse(data[i++]);
-					usedPlane[j].speed = float.Parse(data[i++]);
+					usedPlane[j].speed = float.Parse(data[i++], CultureInfo.InvariantCulture);
 					usedPlane[j].flight_range = int.Parse(data[i++]);
-					usedPlane[j].fuel_efficiency = float.Parse(data[i++]);
+					usedPlane[j].fuel_efficiency = float.Parse(data[i++], CultureInfo.InvariantCulture);
 					for (int k = 0; k < 3; ++k) {
 						usedPlane[j].seat_num[k] = int.Parse(data[i++]);
 					}
@@ -277,6 +279,8 @@ public class UsedPlaneList : NetworkObject
 
 	void TabList()
 	{
+		if (is_detail_opened)
+			return;
 		gl.PlaySound_OpeningPage();
 		int tabNum = int.Parse(((GameObject)EventSystem.current.currentSelectedGameObject).transform.name.Replace(prefab_name, string.Empty));
 		gl.SaveUsedPlaneListStartIndex = tabNum;
@@ -290,6 +294,7 @@ public class UsedPlaneList : NetworkObject
 			gl.IsUsedPlaneDetail = true;
 			
 			SaveScrollOffset();
+			is_detail_opened = true;
 			GameObject plane_detail_vc = Resources.Load<GameObject>("SubView/PlaneList/PlaneDetailVC");
 			Instantiate(plane_detail_vc);
 			Destroy(gameObject.transform.parent.gameObject);
