@@ -201,14 +201,14 @@ public class Plane_0_0 : MonoBehaviour
 			}
 			else
 			{
-				if( gl.UserRank[0, nCompetitorIdx].logo_idx < 0 )
+				if( gl.UserRank[0, nCompetitorIdx-1].logo_idx < 0 )
 				{
 					modelLogo.SetTexture("_MainTex", Resources.Load<Sprite>("Sprite/Logo/no_logo").texture);
 					Color logo_color = Color.white;
 					logo_color.a = 0f;
 					modelLogo.color = logo_color;
 				}
-				else if (gl.UserRank[0,nCompetitorIdx].logo_idx >= 0 )
+				else if (gl.UserRank[0,nCompetitorIdx-1].logo_idx >= 0 )
 				{
 					modelLogo.SetTexture("_MainTex", Resources.Load<Sprite>("Sprite/Logo/logo_" + gl.UserRank[0, nCompetitorIdx-1].logo_idx.ToString()).texture);
 					Color logo_color = modelLogo.color;
