@@ -138,12 +138,12 @@ public class Plane_1_1 : MonoBehaviour {
                     modelLogo.color = c;
                 }
             } else {
-                if(gl.UserRank[0, randomCompany].logo_idx < 0) {
+                if(gl.UserRank[0, randomCompany - 1].logo_idx < 0) {
                     modelLogo.SetTexture("_MainTex", Resources.Load<Sprite>("Sprite/Logo/no_logo").texture);
                     Color c = Color.white;
                     c.a = 0;
                     modelLogo.color = c;
-                } else if(gl.UserRank[0, randomCompany].logo_idx >= 0) {
+                } else if(gl.UserRank[0, randomCompany - 1].logo_idx >= 0) {
                     modelLogo.SetTexture("_MainTex", Resources.Load<Sprite>("Sprite/Logo/logo_" + gl.UserRank[0, randomCompany - 1].logo_idx.ToString()).texture);
                     Color c = modelLogo.color;
                     c.a = 1;
