@@ -4,6 +4,7 @@ using UnityEngine.EventSystems;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 using Etc.Classes.Lang;
@@ -463,7 +464,7 @@ public class CompetitorList : NetworkObject{
                     // Show promo button
                     if(unit_script.buttonCodeShare.gameObject.activeSelf != true) {
 
-                        if (scroll_idx == 0) {
+                        if (scroll_idx == 0 && gl.IsNewRoute == false && gl.Route[0, gl.SelectedRoute].cs != 1) {
                             if (gl.UserAirport[gl.Route[0, gl.SelectedRoute].city[0], 0].promotion > 0 || gl.UserAirport[gl.Route[0, gl.SelectedRoute].city[1], 0].promotion > 0) {
                                 unit_script.buttonPromo.gameObject.SetActive(true);
                                 if (gl.UserAirport[gl.Route[0, gl.SelectedRoute].city[0], 0].promotion == 0) {
@@ -639,13 +640,13 @@ public class CompetitorList : NetworkObject{
 
                        if (gl.UserAirport[gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[0], gl.Route[gl.CompanyIndex, gl.SelectedRoute].airport[0]].promotion > 0
                         && gl.UserAirport[gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[0], gl.Route[gl.CompanyIndex, gl.SelectedRoute].airport[0]].promotion_start_turn < gl.TurnNum
-                        && gl.UserAirport[gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[0], gl.Route[gl.CompanyIndex, gl.SelectedRoute].airport[0]].promotion_start_turn >= gl.TurnNum + 3)
+                        && gl.UserAirport[gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[0], gl.Route[gl.CompanyIndex, gl.SelectedRoute].airport[0]].promotion_start_turn + 3 >= gl.TurnNum)
                        {
                            gl.CompetitorRoute[gl.MakeRouteIdx, 0].promotion_city[0] = gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[0];
                        }
                        if (gl.UserAirport[gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[1], gl.Route[gl.CompanyIndex, gl.SelectedRoute].airport[1]].promotion > 0
                         && gl.UserAirport[gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[1], gl.Route[gl.CompanyIndex, gl.SelectedRoute].airport[1]].promotion_start_turn < gl.TurnNum
-                        && gl.UserAirport[gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[1], gl.Route[gl.CompanyIndex, gl.SelectedRoute].airport[1]].promotion_start_turn >= gl.TurnNum + 3)
+                        && gl.UserAirport[gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[1], gl.Route[gl.CompanyIndex, gl.SelectedRoute].airport[1]].promotion_start_turn + 3 >= gl.TurnNum)
                        {
                            gl.CompetitorRoute[gl.MakeRouteIdx, 0].promotion_city[1] = gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[1];
                        }
@@ -672,7 +673,7 @@ public class CompetitorList : NetworkObject{
                 }
 
                 gl.CompetitorRouteNum[gl.MakeRouteIdx] = int.Parse(datas2[cnt++]);
-                total_item_num = gl.CompetitorRouteNum[gl.MakeRouteIdx];
+                total_item_num = gl.CompetitorRouteNum[gl.MakeRouteIdx] + include_user;
                 int total_schedule = 0;
 
                 for (int i = 0; i < gl.CompetitorRouteNum[gl.MakeRouteIdx]; ++i) {
@@ -730,20 +731,23 @@ public class CompetitorList : NetworkObject{
                         }
                     }
                 }
-                if (gl.Route[gl.CompanyIndex, gl.SelectedRoute].cs == 2) {
+                int city_a = gl.IsNewRoute ? gl.CityForRoute[0] : gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[0];
+                int city_b = gl.IsNewRoute ? gl.CityForRoute[1] : gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[1];
+                int user_schedule = gl.IsNewRoute ? 0 : gl.Route[gl.CompanyIndex, gl.SelectedRoute].schedule;
+                if (gl.IsNewRoute == false && gl.Route[gl.CompanyIndex, gl.SelectedRoute].cs == 2) {
                     total_schedule -= gl.Route[gl.CompanyIndex, gl.SelectedRoute].schedule;
                 }
-                gl.RouteSum[gl.CompanyIndex, gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[0], gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[1]].company_num[gl.IsCargo] = gl.CompetitorRouteNum[gl.MakeRouteIdx];
-                gl.RouteSum[gl.CompanyIndex, gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[1], gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[0]].company_num[gl.IsCargo] = gl.CompetitorRouteNum[gl.MakeRouteIdx];
-                gl.RouteSum[gl.CompanyIndex, gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[0], gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[1]].schedule_num[gl.IsCargo] = total_schedule;
-                gl.RouteSum[gl.CompanyIndex, gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[1], gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[0]].schedule_num[gl.IsCargo] = total_schedule;
+                gl.RouteSum[gl.CompanyIndex, city_a, city_b].company_num[gl.IsCargo] = gl.CompetitorRouteNum[gl.MakeRouteIdx];
+                gl.RouteSum[gl.CompanyIndex, city_b, city_a].company_num[gl.IsCargo] = gl.CompetitorRouteNum[gl.MakeRouteIdx];
+                gl.RouteSum[gl.CompanyIndex, city_a, city_b].schedule_num[gl.IsCargo] = total_schedule;
+                gl.RouteSum[gl.CompanyIndex, city_b, city_a].schedule_num[gl.IsCargo] = total_schedule;
                 
                 gl.CompetitorRouteNum[gl.MakeRouteIdx] += include_user;
 
-                gl.RouteSumOrg[gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[0], gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[1]].company_num[gl.IsCargo] = gl.CompetitorRouteNum[gl.MakeRouteIdx];
-                gl.RouteSumOrg[gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[1], gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[0]].company_num[gl.IsCargo] = gl.CompetitorRouteNum[gl.MakeRouteIdx];
-                gl.RouteSumOrg[gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[0], gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[1]].schedule_num[gl.IsCargo] = total_schedule + gl.Route[gl.CompanyIndex, gl.SelectedRoute].schedule;
-                gl.RouteSumOrg[gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[1], gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[0]].schedule_num[gl.IsCargo] = total_schedule + gl.Route[gl.CompanyIndex, gl.SelectedRoute].schedule;
+                gl.RouteSumOrg[city_a, city_b].company_num[gl.IsCargo] = gl.CompetitorRouteNum[gl.MakeRouteIdx];
+                gl.RouteSumOrg[city_b, city_a].company_num[gl.IsCargo] = gl.CompetitorRouteNum[gl.MakeRouteIdx];
+                gl.RouteSumOrg[city_a, city_b].schedule_num[gl.IsCargo] = total_schedule + user_schedule;
+                gl.RouteSumOrg[city_b, city_a].schedule_num[gl.IsCargo] = total_schedule + user_schedule;
 
                 ResetScrollList();
                 UpdateScrollView();
@@ -787,11 +791,11 @@ public class CompetitorList : NetworkObject{
 
                 // CompanyNameValue
                 for (int i = 0; i < 6; ++i) {
-                    gl.NameValue[((int)GameDefine.ePlaneOwnerType.AI), i] = float.Parse(datas2[cnt++]);
+                    gl.NameValue[((int)GameDefine.ePlaneOwnerType.AI), i] = float.Parse(datas2[cnt++], CultureInfo.InvariantCulture);
                 }
 
                 //ServiceLevel
-                gl.ServiceLevel[(int)GameDefine.ePlaneOwnerType.AI] = float.Parse(datas2[cnt++]);
+                gl.ServiceLevel[(int)GameDefine.ePlaneOwnerType.AI] = float.Parse(datas2[cnt++], CultureInfo.InvariantCulture);
 
                 // Other User Data
                 gl.OtherUser.route_num = int.Parse(datas2[cnt++]);
@@ -862,9 +866,9 @@ public class CompetitorList : NetworkObject{
                     gl.Plane[(int)GameDefine.ePlaneOwnerType.AI, i].satisfaction = int.Parse(datas2[cnt++]);
                     gl.Plane[(int)GameDefine.ePlaneOwnerType.AI, i].engine = int.Parse(datas2[cnt++]);
                     gl.Plane[(int)GameDefine.ePlaneOwnerType.AI, i].coating = int.Parse(datas2[cnt++]);
-                    gl.Plane[(int)GameDefine.ePlaneOwnerType.AI, i].speed = float.Parse(datas2[cnt++]);
+                    gl.Plane[(int)GameDefine.ePlaneOwnerType.AI, i].speed = float.Parse(datas2[cnt++], CultureInfo.InvariantCulture);
                     gl.Plane[(int)GameDefine.ePlaneOwnerType.AI, i].flight_range = int.Parse(datas2[cnt++]);
-                    gl.Plane[(int)GameDefine.ePlaneOwnerType.AI, i].fuel_efficiency = float.Parse(datas2[cnt++]);
+                    gl.Plane[(int)GameDefine.ePlaneOwnerType.AI, i].fuel_efficiency = float.Parse(datas2[cnt++], CultureInfo.InvariantCulture);
 
                     for (int j = 0; j < 3; ++j) {
                         gl.Plane[(int)GameDefine.ePlaneOwnerType.AI, i].seat_num[j] = int.Parse(datas2[cnt++]);
