@@ -597,13 +597,14 @@ public class SideStatusManager : NetworkObject {
 				for(int i=0; i<gl.PlaneDeliveryTime.Count; ++i) {
 					if(selected_airplane_delivery_time == gl.PlaneDeliveryTime[i]) {
 						int num = 0;
-						for(int j = 0; j < gl.PlaneNum[0]; j++) {
+						for(int j = 0; j < gl.PlaneNum[0] - num; j++) {
 							if(gl.Plane[0,j].delivery_time == gl.PlaneDeliveryTime[i]) {
 								// 같은 tier의 Plane 정보를 지움
 								num++;
 								for(int k = j; k < gl.PlaneNum[0]-1; k++) {
 									gl.CopyPlaneData(k,k+1);
 								}
+								j--;
 							}
 						}
 						gl.PlaneNum[0] -= num;
