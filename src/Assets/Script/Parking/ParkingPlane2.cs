@@ -140,14 +140,14 @@ public class ParkingPlane2 : MonoBehaviour {
 			}
 			else
 			{
-				if (gl.UserRank [0, RandomNumber].logo_idx < 0)
+				if (gl.UserRank [0, RandomNumber -1].logo_idx < 0)
 				{
 					modelLogo.SetTexture("_MainTex", Resources.Load<Sprite>("Sprite/Logo/no_logo").texture);
 					Color temp = Color.white;
 					temp.a = 0;
 					modelLogo.color = temp;
 				}
-				else if (gl.UserRank [0, RandomNumber].logo_idx >= 0)
+				else if (gl.UserRank [0, RandomNumber -1].logo_idx >= 0)
 				{
 					modelLogo.SetTexture("_MainTex", Resources.Load<Sprite>("Sprite/Logo/logo_" + gl.UserRank [0, RandomNumber -1].logo_idx.ToString()).texture);
 					Color temp = modelLogo.color;
