@@ -167,13 +167,13 @@ public class Plane_2_0 : MonoBehaviour
             }
             else
             {
-                if (gl.UserRank[0, rand_num].logo_idx < 0)
+                if (gl.UserRank[0, rand_num - 1].logo_idx < 0)
                 {
                     modelLogo.SetTexture("_MainTex", (Texture)Resources.Load<Sprite>("Sprite/Logo/no_logo").texture);
                     var alpha = Color.white; alpha.a = 0;
                     modelLogo.color = alpha;
                 }
-                else if (gl.UserRank[0, rand_num].logo_idx >= 0)
+                else if (gl.UserRank[0, rand_num - 1].logo_idx >= 0)
                 {
                     // rand_num - 1
                     modelLogo.SetTexture("_MainTex", (Texture)Resources.Load<Sprite>("Sprite/Logo/logo_" + gl.UserRank[0, rand_num - 1].logo_idx.ToString()).texture);
