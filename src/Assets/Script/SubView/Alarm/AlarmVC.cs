@@ -186,7 +186,8 @@ public class AlarmVC : NetworkObject
         if (gl.IsEndTurn)
             return;
 
-        alarm_obj_list = new List<GameObject>();
+        if (alarm_obj_list == null)
+            alarm_obj_list = new List<GameObject>();
         alarm_list = new List<alarm_unit>();
         alarm_item_num = gl.AlarmNum;
         for (int i = 0; i < alarm_item_num; i++)
