@@ -2,6 +2,7 @@ using UnityEngine;
 
 using System;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 using UnityEngine.UI;
 
@@ -396,7 +397,7 @@ public class AllianceManage : NetworkObject {
             {
                 for (int i = 0; i < gl.RouteNum[0]; i++)
                 {
-                    if (gl.Route[0, i].cs == 2 || gl.Route[0, i].cs == 4)
+                    if ((gl.Route[0, i].cs == 2 || gl.Route[0, i].cs == 4) && gl.Route[0, i].cs_user_idx == gl.AllianceMember[selected_member_index].idx)
                     {
                         if (gl.Route[0, i].schedule > 0)
                         {
@@ -486,8 +487,8 @@ public class AllianceManage : NetworkObject {
                     gl.CompanyPlaneColor[1, j, 2] = (tmpColor / 65536) % 256;
                 }
                 for (int j = 0; j < 6; j++)
-                    gl.NameValue[1, j] = float.Parse(contentArray[idx++]);
-                gl.ServiceLevel[1] = float.Parse(contentArray[idx++]);
+                    gl.NameValue[1, j] = float.Parse(contentArray[idx++], CultureInfo.InvariantCulture);
+                gl.ServiceLevel[1] = float.Parse(contentArray[idx++], CultureInfo.InvariantCulture);
 
                 gl.OtherUser.route_num = int.Parse(contentArray[idx++]);
                 gl.OtherUser.passenger_num = int.Parse(contentArray[idx++]);
@@ -548,9 +549,9 @@ public class AllianceManage : NetworkObject {
                     gl.Plane[1, i].satisfaction = int.Parse(contentArray[idx++]);
                     gl.Plane[1, i].engine = int.Parse(contentArray[idx++]);
                     gl.Plane[1, i].coating = int.Parse(contentArray[idx++]);
-                    gl.Plane[1, i].speed = float.Parse(contentArray[idx++]);
+                    gl.Plane[1, i].speed = float.Parse(contentArray[idx++], CultureInfo.InvariantCulture);
                     gl.Plane[1, i].flight_range = int.Parse(contentArray[idx++]);
-                    gl.Plane[1, i].fuel_efficiency = float.Parse(contentArray[idx++]);
+                    gl.Plane[1, i].fuel_efficiency = float.Parse(contentArray[idx++], CultureInfo.InvariantCulture);
                     for (int j = 0; j < 3; j++)
                         gl.Plane[1, i].seat_num[j] = int.Parse(contentArray[idx++]);
                     for (int j = 0; j < 3; j++)
