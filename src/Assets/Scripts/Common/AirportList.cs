@@ -401,6 +401,7 @@ public class AirportList : MonoBehaviour
 
         rt.sizeDelta = new Vector2(rt.rect.width, total_item_num * scroll_item_distance);
         rt.GetComponent<RectTransform>().localPosition = new Vector3(begin_drag_position.x, begin_drag_position.y, 0);
+        start_main_idx = 0;
         Vector3 start_draw_pos = scrolling_layer.GetComponent<RectTransform>().position;
 
         int i = 0;
