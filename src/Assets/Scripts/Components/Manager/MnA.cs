@@ -220,9 +220,9 @@ public class MnA : NetworkObject {
 				}
 				for(int j = 0; j < 6; j++)
 				{
-					gl.NameValue[1, j] = float.Parse(dataArray[i++]);
+					gl.NameValue[1, j] = float.Parse(dataArray[i++], System.Globalization.CultureInfo.InvariantCulture);
 				}
-				gl.ServiceLevel[1] = float.Parse(dataArray[i++]);
+				gl.ServiceLevel[1] = float.Parse(dataArray[i++], System.Globalization.CultureInfo.InvariantCulture);
 
 				gl.OtherUser.route_num = int.Parse(dataArray[i++]);
 				gl.OtherUser.passenger_num = int.Parse(dataArray[i++]);
@@ -294,9 +294,9 @@ public class MnA : NetworkObject {
 					gl.Plane[1, j].satisfaction = int.Parse(dataArray[i++]);
 					gl.Plane[1, j].engine = int.Parse(dataArray[i++]);
 					gl.Plane[1, j].coating = int.Parse(dataArray[i++]);
-					gl.Plane[1, j].speed = float.Parse(dataArray[i++]);
+					gl.Plane[1, j].speed = float.Parse(dataArray[i++], System.Globalization.CultureInfo.InvariantCulture);
 					gl.Plane[1, j].flight_range = int.Parse(dataArray[i++]);
-					gl.Plane[1, j].fuel_efficiency = float.Parse(dataArray[i++]);
+					gl.Plane[1, j].fuel_efficiency = float.Parse(dataArray[i++], System.Globalization.CultureInfo.InvariantCulture);
 					for(int jj = 0; jj < 3; jj++) {
 						gl.Plane[1, j].seat_num[jj] = int.Parse(dataArray[i++]);
 					}
