@@ -11,11 +11,13 @@ public class PlaneTests
 	const string Ok = "tap MessageBoxVC(Clone)/Box/buttonOk", Close = "tap MessageBoxVC(Clone)/Box/buttonMessage";
 
 	// The B707-320B rows: 0 the idle plane 3, 1 plane 5 on the market, 2 plane 6 on order. A model row acts on the touch's release,
-	// so its tap opens the model's planes; a plane row also has an onClick (a plain tap would open its plane twice): its onClick is tapped.
+	// so its tap opens the model's planes; a plane row acts on its onClick and on the release, and opens its plane once.
 	static void OpenModel(Game game, int planeRow)
 	{
-		game.Run(Fleet, "wait 1", "tap " + ModelRow + "1", "wait 1", "tap " + PlaneRow + planeRow + " TabList", "wait 1");
+		game.Run(Fleet, "wait 1", "tap " + ModelRow + "1", "wait 1", "tap " + PlaneRow + planeRow, "wait 1");
 	}
+
+	static int Shown(string name) { return System.Array.FindAll(Host.ActiveObjects(), g => g.name == name).Length; }
 
 	static AtoServer.User Ann(Game game) { return game.Server.Game.ByNickname("Ann"); }
 
@@ -57,6 +59,7 @@ public class PlaneTests
 		using (Game game = new Game()) {
 			game.Play("Ann");
 			OpenModel(game, 0);
+			Assert.Equal(1, Shown("PlaneDetailVC(Clone)"));
 			Assert.Equal("B707-320B", game.Text("PlaneDetailVC(Clone)/PlaneDetail/textName"));
 			Assert.Equal("Idle", game.Text("PlaneDetailVC(Clone)/PlaneDetail/textRoute"));
 			Assert.Equal("$ 32,500", game.Text("PlaneDetailOverlayVC(Clone)/PlaneDetailOverlay/textValue"));
@@ -112,7 +115,8 @@ public class PlaneTests
 			Assert.Equal("$ 45,500", game.Text(row + "0/textPrice"));
 			Assert.Equal("Cid Air", game.Text(row + "1/textCompany"));
 
-			game.Run("tap " + row + "0 TabList", "wait 1");	// the row's onClick (a plain tap also acts on the release: two details)
+			game.Run("tap " + row + "0", "wait 1");	// the row's onClick and the release open one detail
+			Assert.Equal(1, Shown("PlaneDetailVC(Clone)"));
 			Assert.Equal("Buy", game.Text("PlaneDetailVC(Clone)/PlaneDetail/buttonSell/Text"));
 			game.Run("tap PlaneDetail SellThisPlane", Ok, "wait 1");
 			game.AssertMessage(41);

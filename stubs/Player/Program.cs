@@ -99,18 +99,20 @@ namespace Player
 			if (w.Length == 1) {
 				Button b = go.GetComponent<Button>();
 				if (b == null || !b.IsInteractable()) return "error: no interactable button on " + w[0];
-				// the touch holds the button down ("Fire1") for a frame; it is clicked on release
+				// the touch holds the button down ("Fire1") for a frame; it is clicked in the frame of its release, before the Updates, and a frame follows
 				Input.SetMouseButton(0, true);
 				Host.Frame();
 				Input.EndFrame();
 				Input.SetMouseButton(0, false);
-				try {
-					b.OnPointerClick(null);
-				} catch (Exception e) {
-					Debug.LogException(e);
-				}
-				Host.Frame();
+				Host.Frame(() => {
+					try {
+						b.OnPointerClick(null);
+					} catch (Exception e) {
+						Debug.LogException(e);
+					}
+				});
 				Input.EndFrame();
+				Host.Frame();
 				return "";
 			}
 			// METHOD is on the object's components, else on the nearest parent's that has it: a row's button calling its list, which is selected

@@ -265,13 +265,14 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (mb.m_Started && mb.m_EnableCalled && !mb.m_Destroyed) CallLife(mb, name);
 		}
-		internal static void Frame()
+		internal static void Frame(Action events)
 		{
 			WaitForRequests();
 			Time.Advance();
 			inFrame = true;
 			try {
 				RunStarts();
+				if (events != null) events();
 				RunUpdate("Update");
 				RunCoroutines(false);
 				RunStarts();

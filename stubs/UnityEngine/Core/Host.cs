@@ -27,12 +27,14 @@ namespace UnityEngine
 			Engine.LoadSceneNow(firstScene, false, false);
 		}
 
-		public static void Frame() { Engine.Frame(); }
+		public static void Frame() { Engine.Frame(null); }
+		// A frame whose event system first runs the given input events (a release's click), before the behaviours' Update.
+		public static void Frame(Action events) { Engine.Frame(events); }
 
 		public static void Wait(float seconds)
 		{
 			int n = Math.Max(1, (int)Math.Ceiling(seconds / FrameTime - 1e-3));
-			for (int i = 0; i < n; i++) Engine.Frame();
+			for (int i = 0; i < n; i++) Engine.Frame(null);
 		}
 
 		// Sends OnApplicationPause(paused) to the active behaviours, as when the app goes to or leaves the background.
@@ -82,7 +84,7 @@ namespace UnityEngine
 		public static float time { get { return s_Time; } }
 		public static float deltaTime { get { return s_Delta; } }
 		public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
-		internal static int frameCount { get { return s_Frame; } }
+		public static int frameCount { get { return s_Frame; } }
 
 		internal static void Advance()
 		{

@@ -44,6 +44,7 @@ public class PlaneListDetail : NetworkObject
     private Vector2 past_touch_pos = Vector2.zero;
     private Vector2 touch_vec = Vector2.zero;
     private float touch_offset = 12.0f;
+    private int tab_list_frame = -1;
 
     private int font_size;
     private GameObject selected_button;
@@ -304,6 +305,9 @@ public class PlaneListDetail : NetworkObject
     //아이템을 선택해서 상세 리스트 페이지로 넘어가는 코드 여기에...
     private void TabList()
     {
+        if (tab_list_frame == Time.frameCount) return;
+        tab_list_frame = Time.frameCount;
+
         gl.PlaySound_OpeningPage();
 
         GameObject go = EventSystem.current.currentSelectedGameObject;
