@@ -56,11 +56,11 @@ public class PlaneRotate : MonoBehaviour {
 				return;
             }
 
-			touch_pos = Input.GetTouch(0).position;
+			touch_pos = Input.touchCount > 0 ? Input.GetTouch(0).position : (Vector2)Input.mousePosition;
 			touch_vec = touch_pos - past_touch_pos;
 
 			rotatePlane(touch_vec);
-			if(Input.GetTouch(0).deltaPosition.x != 0)
+			if(Input.touchCount > 0 && Input.GetTouch(0).deltaPosition.x != 0)
 			{
 				if(Input.GetTouch(0).deltaPosition.x > 0)
 				{
@@ -130,7 +130,7 @@ public class PlaneRotate : MonoBehaviour {
         for (int i = 0; i < loog_cnt; i++)
         {
             reduce_vec = new Vector2(gap_x / loog_cnt, gap_y / loog_cnt);
-            yield return new WaitForSeconds(0.02f);
+            yield return null;
         }
 
         reduce_vec = Vector2.zero;
@@ -147,7 +147,7 @@ public class PlaneRotate : MonoBehaviour {
 		StopCoroutine("SetNormalSpeed");
 		
 		isHandle = true;
-		past_touch_pos = new Vector2(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y);
+		past_touch_pos = Input.touchCount > 0 ? new Vector2(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y) : (Vector2)Input.mousePosition;
 	}
 
 	public void OnPointerUp() {
