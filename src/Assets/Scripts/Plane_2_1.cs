@@ -153,12 +153,12 @@ public class Plane_2_1 : MonoBehaviour
             }
             else
             {
-                if (gl.UserRank[0, random2].logo_idx < 0)
+                if (gl.UserRank[0, random2 - 1].logo_idx < 0)
                 {
                     modelLogo.SetTexture("_MainTex", Resources.Load<Sprite>("Sprite/Logo/no_logo").texture);
                     Color a = Color.white; a.a = 0f; modelLogo.color = a;
                 }
-                else if (gl.UserRank[0, random2].logo_idx >= 0)
+                else if (gl.UserRank[0, random2 - 1].logo_idx >= 0)
                 {
                     modelLogo.SetTexture("_MainTex", Resources.Load<Sprite>("Sprite/Logo/logo_" + gl.UserRank[0, random2 - 1].logo_idx).texture);
                     Color a = modelLogo.color; a.a = 1f; modelLogo.color = a;
@@ -341,7 +341,7 @@ public class Plane_2_1 : MonoBehaviour
                 float posZ = 0f;
                 if (gl.AirportInfo[gl.SelectedCityforAirport, gl.SelectedAirportforAirport].level == 5)
                 {
-                    posZ = (-216.5f - offsetPosZ);
+                    posZ = (-261.5f - offsetPosZ);
                 }
                 else if (gl.AirportInfo[gl.SelectedCityforAirport, gl.SelectedAirportforAirport].level == 6)
                 {
