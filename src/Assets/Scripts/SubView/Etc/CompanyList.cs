@@ -5,6 +5,7 @@ using UnityEngine.EventSystems;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 public class CompanyList : NetworkObject {
 	public Text textTitle;
@@ -30,6 +31,7 @@ public class CompanyList : NetworkObject {
 	Vector2 past_touch_pos = Vector2.zero;
 	Vector2 touch_vec = Vector2.zero;
 	float touch_offset = 12.0f;
+	private int last_select_frame = -1;
 	private int scroll_item_distance;
 	List<company_str> airport_company;
 	class company_str {
@@ -125,6 +127,8 @@ public class CompanyList : NetworkObject {
 	}
 	
 	public void SelectView() {
+		if (last_select_frame == Time.frameCount)	return;
+		last_select_frame = Time.frameCount;
 		gl.PlaySound_ClickButton ();
 		
 		GameObject activeObject = EventSystem.current.currentSelectedGameObject;
@@ -135,6 +139,8 @@ public class CompanyList : NetworkObject {
 	}
 	
 	public void SelectMail() {
+		if (last_select_frame == Time.frameCount)	return;
+		last_select_frame = Time.frameCount;
 		gl.PlaySound_ClickButton ();
 		
 		GameObject activeObject = EventSystem.current.currentSelectedGameObject;
@@ -293,8 +299,8 @@ public class CompanyList : NetworkObject {
 					gl.CompanyPlaneColor[1, y, 1] = aCompanyColor / 256 % 256;
 					gl.CompanyPlaneColor[1, y, 2] = aCompanyColor / 65536 % 256;
 				}				
-				for(int y = 0; y < 6; y++)		gl.NameValue[1, y] = float.Parse(strArray[i++]);
-				gl.ServiceLevel[1] = float.Parse(strArray[i++]);
+				for(int y = 0; y < 6; y++)		gl.NameValue[1, y] = float.Parse(strArray[i++], CultureInfo.InvariantCulture);
+				gl.ServiceLevel[1] = float.Parse(strArray[i++], CultureInfo.InvariantCulture);
 				gl.OtherUser.route_num = int.Parse(strArray[i++]);
 				gl.OtherUser.passenger_num = int.Parse(strArray[i++]);
 				gl.OtherUser.cargo_ton = int.Parse(strArray[i++]);
@@ -357,9 +363,9 @@ public class CompanyList : NetworkObject {
 					gl.Plane[1, y].satisfaction = int.Parse(strArray[i++]);
 					gl.Plane[1, y].engine = int.Parse(strArray[i++]);
 					gl.Plane[1, y].coating = int.Parse(strArray[i++]);
-					gl.Plane[1, y].speed = float.Parse(strArray[i++]);
+					gl.Plane[1, y].speed = float.Parse(strArray[i++], CultureInfo.InvariantCulture);
 					gl.Plane[1, y].flight_range = int.Parse(strArray[i++]);
-					gl.Plane[1, y].fuel_efficiency = float.Parse(strArray[i++]);
+					gl.Plane[1, y].fuel_efficiency = float.Parse(strArray[i++], CultureInfo.InvariantCulture);
 					for(int z = 0; z < 3; z++)  gl.Plane[1, y].seat_num[z] = int.Parse(strArray[i++]);
 					for(int z = 0; z < 3; z++)  gl.Plane[1, y].seat_pitch[z] = int.Parse(strArray[i++]);
 					for(int z = 0; z < 3; z++)  gl.Plane[1, y].seat_classify[z] = int.Parse(strArray[i++]);
