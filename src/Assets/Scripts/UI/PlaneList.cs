@@ -328,6 +328,8 @@ public class PlaneList : NetworkObject
 			++idx;
 		}
 
+		start_main_idx = 0;
+
 		is_init_complete = true;
 	}
 	
