@@ -36,15 +36,10 @@ namespace AtoServer
 				f.Add("load_message_ok");
 				return J(f);
 			});
-			handlers["message/remove_message"] = a => {
-				// [message_id, U, P]; the dead-code variant sends [U, P, message_id].
-				User u = a.Length >= 3 ? Game.Auth(a[1], a[2]) : null;
-				string id = a[0];
-				if (u == null && a.Length >= 3) { u = Game.Auth(a[0], a[1]); id = a[2]; }
-				if (u == null) return "userinfo_mismatch";
-				u.Mail.RemoveAll(m => m.id.ToString() == id);
+			On("message/remove_message", (a, u) => {
+				u.Mail.RemoveAll(m => m.id.ToString() == a[0]);
 				return "remove_message_ok";
-			};
+			});
 			// Both tabs send the same call: everything goes except alliance mail still waiting for an answer (codeshare, join request).
 			On("message/remove_message_all", (a, u) => {
 				u.Mail.RemoveAll(m => !m.alliance || !(m.codeshare == 2 || m.codeshare == 3 || m.codeshare == 5));

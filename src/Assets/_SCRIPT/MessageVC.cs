@@ -2025,7 +2025,7 @@ public class MessageVC : NetworkObject
 		if(gl.MessageIndex == 146 ||
 		   gl.MessageIndex == 149)
 		{
-			string packet = gl.UserID + SEPARATOR_CHAR + " " + gl.Passwd + SEPARATOR_CHAR + " " + rcv_alliance_list[selected_message].message_id;
+			string packet = rcv_alliance_list[selected_message].message_id + SEPARATOR_CHAR + " " + gl.UserID + SEPARATOR_CHAR + " " + gl.Passwd;
 			request_idx = REQUEST.REMOVE_MESSAGE;
 			RequestToServer("message/remove_message.php", packet);
 		}
