@@ -128,13 +128,13 @@ public class ParkingPlane5 : MonoBehaviour {
 			}
 			else
 			{
-				if(gl.UserRank[0, rnd_company_index].logo_idx < 0)
+				if(gl.UserRank[0, rnd_company_index-1].logo_idx < 0)
 				{
 					//use no_logo	
 					modelLogo.SetTexture("_MainTex", (Resources.Load<Sprite>("Sprite/Logo/no_logo") as Sprite).texture);  
 					Color newColor2 = Color.white; 	newColor2.a = 0.0f; 	modelLogo.color = newColor2;
 				}
-				else if(gl.UserRank[0, rnd_company_index].logo_idx >= 0)
+				else if(gl.UserRank[0, rnd_company_index-1].logo_idx >= 0)
 				{
 					//use logo
 					modelLogo.SetTexture("_MainTex", (Resources.Load<Sprite>("Sprite/Logo/logo_"+gl.UserRank[0, rnd_company_index-1].logo_idx.ToString()) as Sprite).texture); 
