@@ -225,7 +225,7 @@ public class Plane_1_0 : MonoBehaviour {
 			}
 			else
 			{
-				if(gl.UserRank[0, nRank].logo_idx<0)
+				if(gl.UserRank[0, nRank-1].logo_idx<0)
 				{
 					modelLogo.SetTexture ("_MainTex", Resources.Load <Sprite>("Sprite/Logo/no_logo").texture);
 					
@@ -233,7 +233,7 @@ public class Plane_1_0 : MonoBehaviour {
 					tempColor.a = 0;
 					modelLogo.color = tempColor;
 				}
-				else if(gl.UserRank[0, nRank].logo_idx>=0)
+				else if(gl.UserRank[0, nRank-1].logo_idx>=0)
 				{
 					modelLogo.SetTexture ("_MainTex", Resources.Load <Sprite>("Sprite/Logo/logo_"+gl.UserRank[0, nRank-1].logo_idx).texture);
 					Color tempColor = modelLogo.color;
