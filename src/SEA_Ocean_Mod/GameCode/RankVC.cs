@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using TGnet;
 using Etc.Classes.Lang;
@@ -407,6 +408,7 @@ public class Rank : NetworkObject {
 			= new Vector3 (begin_drag_position.x, begin_drag_position.y, 0.0F);
 
 		Vector3 height = scrolling_layer.GetComponent<RectTransform>().position;
+		start_main_idx = 0;
 
 		int idx = 0;
 		foreach (GameObject unit in unit_list)
@@ -685,9 +687,9 @@ public class Rank : NetworkObject {
 				
 				for(int j=0; j<6; j++)
 				{
-					gl.NameValue[1, j] = float.Parse (value_table[i++]);
+					gl.NameValue[1, j] = float.Parse (value_table[i++], CultureInfo.InvariantCulture);
 				}
-				gl.ServiceLevel[1] = float.Parse (value_table[i++]);
+				gl.ServiceLevel[1] = float.Parse (value_table[i++], CultureInfo.InvariantCulture);
 				
 				gl.OtherUser.route_num = int.Parse (value_table[i++]);
 				gl.OtherUser.passenger_num = int.Parse (value_table[i++]);
@@ -783,9 +785,9 @@ public class Rank : NetworkObject {
 					gl.Plane[1,j].satisfaction = int.Parse (value_table[i++]);
 					gl.Plane[1,j].engine = int.Parse (value_table[i++]);
 					gl.Plane[1,j].coating = int.Parse (value_table[i++]);
-					gl.Plane[1,j].speed = float.Parse (value_table[i++]);
+					gl.Plane[1,j].speed = float.Parse (value_table[i++], CultureInfo.InvariantCulture);
 					gl.Plane[1,j].flight_range = int.Parse(value_table[i++]);
-					gl.Plane[1,j].fuel_efficiency = float.Parse (value_table[i++]);
+					gl.Plane[1,j].fuel_efficiency = float.Parse (value_table[i++], CultureInfo.InvariantCulture);
 					for(int k=0; k<3; k++)
 					{
 						gl.Plane[1,j].seat_num[k] = int.Parse (value_table[i++]);
