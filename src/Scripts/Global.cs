@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Etc.Classes.Lang;
 
@@ -612,8 +613,8 @@ public class Global : MonoBehaviour {
 			string[] Words = Regex.Split(Lines[i],"\t");
 			int j = 0;
 			City[i].country = int.Parse(Words[j++]);j++;/// tourist
-			City[i].location[0] = float.Parse(Words[j++]);
-			City[i].location[1] = float.Parse(Words[j++]);
+			City[i].location[0] = float.Parse(Words[j++], CultureInfo.InvariantCulture);
+			City[i].location[1] = float.Parse(Words[j++], CultureInfo.InvariantCulture);
 			AirportInfo[i,0].background_img = int.Parse(Words[j++]);
 			AirportInfo[i,0].owner = Words[j++];
 			AirportInfo[i,0].name = Words[j++];
@@ -828,15 +829,15 @@ public class Global : MonoBehaviour {
 			PlaneInfo[i].time_prod_end = int.Parse(Words[j++]);
 			PlaneInfo[i].price = int.Parse(Words[j++]);
 			PlaneInfo[i].leasing = int.Parse(Words[j++]) > 0 ? true : false;
-			PlaneInfo[i].fuel_efficiency = float.Parse(Words[j++]);
+			PlaneInfo[i].fuel_efficiency = float.Parse(Words[j++], CultureInfo.InvariantCulture);
 			PlaneInfo[i].max_payload = int.Parse(Words[j++]);
 			PlaneInfo[i].classnum = int.Parse(Words[j++]);
 			PlaneInfo[i].engine_num = int.Parse(Words[j++]);
 			PlaneInfo[i].flight_range = int.Parse(Words[j++]);
-			PlaneInfo[i].speed = float.Parse(Words[j++]);
-			PlaneInfo[i].wing_span = float.Parse(Words[j++]);
-			PlaneInfo[i].length = float.Parse(Words[j++]);
-			PlaneInfo[i].height = float.Parse(Words[j++]);
+			PlaneInfo[i].speed = float.Parse(Words[j++], CultureInfo.InvariantCulture);
+			PlaneInfo[i].wing_span = float.Parse(Words[j++], CultureInfo.InvariantCulture);
+			PlaneInfo[i].length = float.Parse(Words[j++], CultureInfo.InvariantCulture);
+			PlaneInfo[i].height = float.Parse(Words[j++], CultureInfo.InvariantCulture);
 			if(PlaneInfo[i].classnum == 0){
 				PlaneInfo[i].employee = PlaneInfo[i].max_payload / 3;
 			}else{
