@@ -46,6 +46,7 @@ public class UserAirportList : MonoBehaviour {
 	private string prefab_name = "scroll_content_";
 
 	GameObject selected_button = null;
+	private int last_select_frame = -1;
 
 	Vector2 touch_pos		= Vector2.zero;
 	Vector2 past_touch_pos	= Vector2.zero;
@@ -291,6 +292,8 @@ public class UserAirportList : MonoBehaviour {
 	}
 
 	public void SelectUnit() {
+		if(last_select_frame == Time.frameCount) return;
+		last_select_frame = Time.frameCount;
 		if(gl.CompanyIndex==0 && !gl.IsEndTurn) {
 			gl.PlaySound_SortingButton();
 			GameObject go		= EventSystem.current.currentSelectedGameObject;
@@ -323,6 +326,7 @@ public class UserAirportList : MonoBehaviour {
 		
 		content_box.sizeDelta = new Vector2(content_box.rect.width, total_item_num * scroll_item_distance);
 		content_box.GetComponent<RectTransform>().localPosition = new Vector3(begin_drag_position.x, begin_drag_position.y);
+		start_main_idx = 0;
 		
 		Vector3 position	= scrolling_layer.GetComponent<RectTransform>().position;	// save
 		int start_num		= 0;													// scroll start number
