@@ -41,6 +41,7 @@ namespace AtoServer
 					if (p > 0 && u.Plane(p) == null) return "cannot_find_plane";
 				var legs = new List<Route> { u.Routes[i] };
 				if (u.Routes[i].stop_over == 1 && i + 1 < u.Routes.Count) legs.Add(u.Routes[i + 1]);
+				if (u.Routes[i].stop_over == 2 && i > 0) legs.Add(u.Routes[i - 1]);
 				foreach (Plane p in u.Planes.Where(p => p.route_idx == u.Routes[i].idx)) p.route_idx = -1;
 				foreach (int p in planes)
 					if (p > 0) u.Plane(p).route_idx = u.Routes[i].idx;

@@ -789,6 +789,8 @@ public class SelectPlanes : NetworkObject {
 				int returnIdx = 0;
 				if ( gl.Route[gl.CompanyIndex, gl.SelectedRoute].stop_over == 1) {
 					returnIdx = gl.SelectedRoute + 1;
+				} else if ( gl.Route[gl.CompanyIndex, gl.SelectedRoute].stop_over > 1) {
+					returnIdx = gl.SelectedRoute - 1;
 				}
 				for ( int i = 0; i < Gl.AIRPLANE_MAX_NUM; i++) {
 					if ( gl.Route[gl.CompanyIndex, gl.SelectedRoute].plane_idx[i] > 0) {
@@ -799,12 +801,12 @@ public class SelectPlanes : NetworkObject {
 					if ( gl.SelectedPlanes[i] >= 0) {
 						gl.Route[gl.CompanyIndex, gl.SelectedRoute].plane_idx[i] = gl.Plane[gl.CompanyIndex, gl.SelectedPlanes[i]].idx;
 						gl.Plane[gl.CompanyIndex, gl.SelectedPlanes[i]].route_idx = gl.Route[gl.CompanyIndex, gl.SelectedRoute].idx;
-						if ( gl.Route[gl.CompanyIndex, gl.SelectedRoute].stop_over == 1) {
+						if ( gl.Route[gl.CompanyIndex, gl.SelectedRoute].stop_over > 0) {
 							gl.Route[gl.CompanyIndex, returnIdx].plane_idx[i] = gl.Plane[gl.CompanyIndex, gl.SelectedPlanes[i]].idx;
 						}
 					} else {
 						gl.Route[gl.CompanyIndex, gl.SelectedRoute].plane_idx[i] = -1;
-						if ( gl.Route[gl.CompanyIndex, gl.SelectedRoute].stop_over == 1) {
+						if ( gl.Route[gl.CompanyIndex, gl.SelectedRoute].stop_over > 0) {
 							gl.Route[gl.CompanyIndex, returnIdx].plane_idx[i] = -1;
 						}
 					}
@@ -815,7 +817,7 @@ public class SelectPlanes : NetworkObject {
 
 				if ( changed_schedule != gl.Route[gl.CompanyIndex, gl.SelectedRoute].schedule) {
 					int repeat = 1;
-					if ( gl.Route[gl.CompanyIndex, gl.SelectedRoute].stop_over == 1) {
+					if ( gl.Route[gl.CompanyIndex, gl.SelectedRoute].stop_over > 0) {
 						repeat = 2;
 					}
 
@@ -844,11 +846,11 @@ public class SelectPlanes : NetworkObject {
 						gl.RouteSumOrg[gl.CityForRoute[i+1], gl.CityForRoute[i]].schedule_num[gl.IsCargo] += changed_schedule - origin_schedule;
 					}
 
-					gl.UserAirport[gl.CityForRoute[0], gl.AirportForRoute[0]].used_slot -= gl.Route[gl.CompanyIndex, gl.SelectedRoute].schedule - changed_schedule;
-					gl.UserAirport[gl.CityForRoute[1], gl.AirportForRoute[1]].used_slot -= gl.Route[gl.CompanyIndex, gl.SelectedRoute].schedule - changed_schedule;
+					gl.UserAirport[gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[0], gl.Route[gl.CompanyIndex, gl.SelectedRoute].airport[0]].used_slot -= gl.Route[gl.CompanyIndex, gl.SelectedRoute].schedule - changed_schedule;
+					gl.UserAirport[gl.Route[gl.CompanyIndex, gl.SelectedRoute].city[1], gl.Route[gl.CompanyIndex, gl.SelectedRoute].airport[1]].used_slot -= gl.Route[gl.CompanyIndex, gl.SelectedRoute].schedule - changed_schedule;
 					gl.Route[gl.CompanyIndex, gl.SelectedRoute].schedule = changed_schedule;
 
-					if ( gl.Route[gl.CompanyIndex, gl.SelectedRoute].stop_over == 1) {
+					if ( gl.Route[gl.CompanyIndex, gl.SelectedRoute].stop_over > 0) {
 						gl.UserAirport[gl.Route[gl.CompanyIndex, returnIdx].city[0], gl.Route[gl.CompanyIndex, returnIdx].airport[0]].used_slot -= gl.Route[gl.CompanyIndex, returnIdx].schedule - changed_schedule;
 						gl.UserAirport[gl.Route[gl.CompanyIndex, returnIdx].city[1], gl.Route[gl.CompanyIndex, returnIdx].airport[1]].used_slot -= gl.Route[gl.CompanyIndex, returnIdx].schedule - changed_schedule;
 						gl.Route[gl.CompanyIndex, returnIdx].schedule = changed_schedule;
