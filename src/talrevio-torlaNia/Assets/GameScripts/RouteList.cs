@@ -416,6 +416,7 @@ public class RouteList : NetworkObject {
 			i++;
 		}
 
+		start_main_idx = 0;
 		is_init_complete = true;
 	}
 	
