@@ -37,6 +37,19 @@ public class StartTests
 			Assert.Equal("200,000K", game.Text("MoneyVC/cash"));
 			Assert.Equal("1960.1", game.Text("MoneyVC/date"));
 		}
+		// a phone whose locale writes a decimal comma reads the data files' and the server's dotted decimals alike
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try {
+			using (Game game = new Game()) {
+				game.Register("Ann");
+				Assert.Equal(-1.221996f, game.gl.City[0].location[0]);
+				Assert.Equal(0.82f, game.gl.PlaneInfo[1].speed);
+				Assert.Equal(0.82f, game.gl.Plane[0, 2].speed);
+			}
+		} finally {
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

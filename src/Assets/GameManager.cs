@@ -2,6 +2,7 @@ using UnityEngine;
 
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 using TGlib;
 using Etc.Classes.Date;
@@ -668,9 +669,9 @@ public class GameManager : BaseObject
 				
 				for (int j = 0; j < 6; j++) // value 체크
 				{
-					gl.NameValue[0, j] = float.Parse(splitArray[i++]);
+					gl.NameValue[0, j] = float.Parse(splitArray[i++], CultureInfo.InvariantCulture);
 				}
-				gl.ServiceLevel[0] = float.Parse(splitArray[i++]);
+				gl.ServiceLevel[0] = float.Parse(splitArray[i++], CultureInfo.InvariantCulture);
 				
 				for (int j = 0; j < 6; j++)
 				{	// 0: 서비스, 1: 운영, 2: 정비, 3: 취항지 관리, 4: 광고, 5: 항공기 구매 (default: 전부 1)
@@ -680,7 +681,7 @@ public class GameManager : BaseObject
 				gl.User.salary_basis = int.Parse(splitArray[i++]);
 				gl.SalaryRate = int.Parse(splitArray[i++]);			
 				gl.EmployeeRate = int.Parse(splitArray[i++]);		
-				gl.HoldingFuel = float.Parse(splitArray[i++]);		// 보유연료
+				gl.HoldingFuel = float.Parse(splitArray[i++], CultureInfo.InvariantCulture);		// 보유연료
 				gl.AveFuelPrice = int.Parse(splitArray[i++]);		// 연료 평균단가
 
 				int j_max = 2;  // 0: 개인, 1: 연합
@@ -739,8 +740,8 @@ public class GameManager : BaseObject
 					gl.ValueAverageHistory[j] = int.Parse(splitArray[i++]);
 					gl.PassengerAverageHistory[j] = int.Parse(splitArray[i++]);
 					gl.CargoAverageHistory[j] = int.Parse(splitArray[i++]);
-					gl.TravelerHistory[j] = float.Parse(splitArray[i++]);
-					gl.FuelPriceHistory[j] = float.Parse(splitArray[i++]);
+					gl.TravelerHistory[j] = float.Parse(splitArray[i++], CultureInfo.InvariantCulture);
+					gl.FuelPriceHistory[j] = float.Parse(splitArray[i++], CultureInfo.InvariantCulture);
 				}
 				for (int j = number_of_histories; j < 60; ++j)
                 {
@@ -847,9 +848,9 @@ public class GameManager : BaseObject
 					gl.UserAirport[c_index, a_index].request_slot = int.Parse(splitArray[i++]);	// 요구 슬롯
 
 					gl.UserAirport[c_index, a_index].counter = int.Parse(splitArray[i++]);			// 카운터
-					gl.UserAirport[c_index, a_index].counter_usage = float.Parse(splitArray[i++]);	// 카운터 사용률
+					gl.UserAirport[c_index, a_index].counter_usage = float.Parse(splitArray[i++], CultureInfo.InvariantCulture);	// 카운터 사용률
 					gl.UserAirport[c_index, a_index].office = int.Parse(splitArray[i++]);			// 사무실
-					gl.UserAirport[c_index, a_index].office_usage = float.Parse(splitArray[i++]);	// 사무실 사용률
+					gl.UserAirport[c_index, a_index].office_usage = float.Parse(splitArray[i++], CultureInfo.InvariantCulture);	// 사무실 사용률
 					gl.UserAirport[c_index, a_index].lounge = int.Parse(splitArray[i++]);			// 라운지
 					gl.UserAirport[c_index, a_index].fuel_tank = int.Parse(splitArray[i++]);		// 연료탱크 크기
 					gl.UserAirport[c_index, a_index].mnt_depot = int.Parse(splitArray[i++]);		// 정비고 규모
@@ -910,9 +911,9 @@ public class GameManager : BaseObject
 					gl.Plane[0, r].satisfaction = int.Parse(splitArray[i++]);
 					gl.Plane[0, r].engine = int.Parse(splitArray[i++]);
 					gl.Plane[0, r].coating = int.Parse(splitArray[i++]);
-					gl.Plane[0, r].speed = float.Parse(splitArray[i++]);
+					gl.Plane[0, r].speed = float.Parse(splitArray[i++], CultureInfo.InvariantCulture);
 					gl.Plane[0, r].flight_range = int.Parse(splitArray[i++]);
-					gl.Plane[0, r].fuel_efficiency = float.Parse(splitArray[i++]);
+					gl.Plane[0, r].fuel_efficiency = float.Parse(splitArray[i++], CultureInfo.InvariantCulture);
 					for (int j = 0; j < 3; j++)
 					{
 						gl.Plane[0, r].seat_num[j] = int.Parse(splitArray[i++]);
@@ -1052,9 +1053,9 @@ public class GameManager : BaseObject
 				for (int r1 = 0; r1 < 487; ++r1)
 					{
 						gl.City[r1].exist = int.Parse(splitArray[i++]);
-						float z1 = float.Parse(splitArray[i++]);
-						float z2 = float.Parse(splitArray[i++]);
-						float z3 = float.Parse(splitArray[i++]);
+						float z1 = float.Parse(splitArray[i++], CultureInfo.InvariantCulture);
+						float z2 = float.Parse(splitArray[i++], CultureInfo.InvariantCulture);
+						float z3 = float.Parse(splitArray[i++], CultureInfo.InvariantCulture);
 						gl.City[r1].busi_level = (int)(z1 * z3);
 						gl.City[r1].tour_level = (int)(z2 * z3);
 				}
@@ -1225,8 +1226,8 @@ public class GameManager : BaseObject
 					gl.PlaneInfo[model].leasing = leasing > 0 ? true : false;
 					gl.PlaneInfo[model].max_payload = int.Parse(splitArray[i++]);
 					gl.PlaneInfo[model].flight_range = int.Parse(splitArray[i++]);
-					gl.PlaneInfo[model].speed = float.Parse(splitArray[i++]);
-					gl.PlaneInfo[model].fuel_efficiency = float.Parse(splitArray[i++]);
+					gl.PlaneInfo[model].speed = float.Parse(splitArray[i++], CultureInfo.InvariantCulture);
+					gl.PlaneInfo[model].fuel_efficiency = float.Parse(splitArray[i++], CultureInfo.InvariantCulture);
 					gl.PlaneInfo[model].preference = int.Parse(splitArray[i++]);
 				}
 				
