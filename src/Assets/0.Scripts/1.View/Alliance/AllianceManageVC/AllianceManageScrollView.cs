@@ -275,7 +275,7 @@ public class AllianceManageScrollView : NetworkObject, IBeginDragHandler
 				if (splits[splits.Length - 1].Equals("load_alliance_member_ok")) {
 					//	0. 나, 1, 2, 3, 4, ..
 					int my_id = gl.getAllianceArrayIndex( gl.AllianceIdx );
-					int my_idx = int.Parse (splits[index++]);
+					int master_idx = int.Parse (splits[index++]);
 					total_item_num = int.Parse(splits[index++]);
 					gl.AllianceMemberNum = total_item_num;
 
@@ -287,7 +287,7 @@ public class AllianceManageScrollView : NetworkObject, IBeginDragHandler
 						int alliance_id = int.Parse(splits[index++]);
 
 						int list_idx = 0;
-						if (idx == my_idx) 
+						if (idx == master_idx) 
 						{
 							list_idx = 0;
 						} 

@@ -221,7 +221,7 @@ public class AllianceMemberListScrollView : NetworkObject, IBeginDragHandler
 				string[] splits = Regex.Split (content, "` ");
 				if (splits[splits.Length - 1].Equals("load_alliance_member_ok")) {
 					//	0. 나, 1, 2, 3, 4, ..
-					int my_idx = int.Parse (splits[index++]);
+					int master_idx = int.Parse (splits[index++]);
 					total_item_num = int.Parse(splits[index++]);
 					gl.AllianceMemberNum = total_item_num;
 
@@ -233,7 +233,7 @@ public class AllianceMemberListScrollView : NetworkObject, IBeginDragHandler
 						int alliance_id = int.Parse(splits[index++]);
 
 						int list_idx = 0;
-						if (idx == my_idx) 
+						if (idx == master_idx) 
 						{
 							list_idx = 0;
 						} 
