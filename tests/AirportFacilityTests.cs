@@ -1,6 +1,6 @@
 using Xunit;
 
-// J13-J18: the airport's slot requests, facilities, city businesses, promotion and the airport lists.
+// The airport's slot requests, facilities, city businesses, promotion and the airport lists.
 public class AirportFacilityTests
 {
 	// the globe, then the airport view of Oranjestad (the new player's hub)

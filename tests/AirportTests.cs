@@ -1,6 +1,6 @@
 using Xunit;
 
-// J7-J12: the globe and its city search, the airport view, building, buying, upgrading and managing airports.
+// The globe and its city search, the airport view, building, buying, upgrading and managing airports.
 public class AirportTests
 {
 	const int Havana = 18, Nassau = 1, Paris = 136;

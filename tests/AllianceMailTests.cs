@@ -1,6 +1,6 @@
 using Xunit;
 
-// J38-J41: alliances (list, join, found, members, manage), the mailbox and the alarms, through the screens and the server stand-in.
+// Alliances (list, join, found, members, manage), the mailbox and the alarms, through the screens and the server stand-in.
 public class AllianceMailTests
 {
 	const string List = "AllianceListVC(Clone)/scroll_view/scrolling_layer/";

@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// J31-J37: the company screens (investment, staff, fuel, report, news, rank, quests, turn-over, ending, M&A).
+// The company screens (investment, staff, fuel, report, news, rank, quests, turn-over, ending, M&A).
 public class CompanyTests
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J19-J25: the fleet, a plane's detail, selling, the used market, seats, upgrades and orders.
+// The fleet, a plane's detail, selling, the used market, seats, upgrades and orders.
 // The start company: planes 1-2 of the start model (1 on the route), 3 an idle B707-320B, 4 an idle cargo B707-320C,
 // 5 a B707-320B on the used market, 6 a B707-320B on order; planes 3-6 are worth half their model's price (65,000K), so the
 // start company (200,000K cash) does not level up at the first turn-over.

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// J26-J30: routes. A new player flies Oranjestad (0) - Caracas (413), as Bob Air and Cid Air do; its second airport is
+// Routes. A new player flies Oranjestad (0) - Caracas (413), as Bob Air and Cid Air do; its second airport is
 // Havana (18), Bob Air's hub, where Bob Air flies from Oranjestad too.
 public class RouteTests
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J42-J46: the shop, help and the common views, the ads, the landing simulator, the platform bridges.
+// The shop, help and the common views, the ads, the landing simulator, the platform bridges.
 public class ShopAndMoreTests
 {
 	[Fact]

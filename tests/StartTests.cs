@@ -1,6 +1,6 @@
 using Xunit;
 
-// J1-J6: from the title into the game and back, through the scenes and the server stand-in.
+// From the title into the game and back, through the scenes and the server stand-in.
 public class StartTests
 {
 	[Fact]
