@@ -87,6 +87,18 @@ public sealed class Game : IDisposable
 		Run("tap TitleVC OnTouchLogin 0", "wait 1", "tap TitleVC RegisterNickname " + nickname, "wait 3");
 	}
 
+	// Ann comes back to a company the server holds (as the test sets it up) and logs in from the title.
+	public static Game Returning(Action<AtoServer.Game, AtoServer.User> setup)
+	{
+		Game game = new Game("CHECK_USER_ID=AT00000003\nCHECK_USER_PW=abcdefghij\nSAVE_CH=1\n");
+		AtoServer.User ann = game.Server.Game.Register("abcdefghij", "Ann");
+		Assert.Equal("AT00000003", ann.UserId);
+		ann.TutorialDone = 1;
+		setup(game.Server.Game, ann);
+		game.Run("wait 1", "tap TitleVC OnTouchLogin 0", "wait 3", "tap TurnOverVC(Clone) OnTouchDestroy");
+		return game;
+	}
+
 	// Registers, skips the tutorial and closes the turn-over splash: the globe of GameMain, ready for a job.
 	public void Play(string nickname)
 	{

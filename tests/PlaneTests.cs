@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -219,6 +220,17 @@ public class PlaneTests
 			Assert.Equal(200000 + 65000 / 2, Ann(game).Cash);
 			Assert.Equal(200000 + 65000 / 2, game.gl.CompanyCash);
 			Assert.Empty(game.gl.PlaneDeliveryTime);
+		}
+		// an order of two planes with another plane after them in the fleet: cancelling it takes both, and only them
+		using (Game game = Game.Returning((g, ann) => {
+			AtoServer.Plane ordered = ann.Plane(6);
+			ann.Planes.Add(new AtoServer.Plane { idx = 7, model = ordered.model, value = ordered.value, order_status = 1, delivery_time = ordered.delivery_time });
+			ann.Planes.Add(new AtoServer.Plane { idx = 8, model = ordered.model, value = ordered.value, lifetime_left = 120 });
+		})) {
+			Assert.Equal("2", game.Text("GameMain/GameMainCanvas/delivery_airplane_num[0]"));
+			game.Run("tap GameMainCanvas OnTouchAirplaneCancel 0", Ok, "wait 1");
+			game.AssertMessage(157);
+			Assert.Equal(new[] { 1, 2, 3, 4, 5, 8 }, Enumerable.Range(0, game.gl.PlaneNum[0]).Select(i => game.gl.Plane[0, i].idx));
 		}
 	}
 

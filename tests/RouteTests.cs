@@ -7,18 +7,6 @@ public class RouteTests
 {
 	const string Globe = "tap GameMain/Earth ";
 
-	// A player who comes back to a company the server holds (as the test sets it up) and logs in from the title.
-	static Game Returning(System.Action<AtoServer.Game, AtoServer.User> setup)
-	{
-		Game game = new Game("CHECK_USER_ID=AT00000003\nCHECK_USER_PW=abcdefghij\nSAVE_CH=1\n");
-		AtoServer.User ann = game.Server.Game.Register("abcdefghij", "Ann");
-		Assert.Equal("AT00000003", ann.UserId);
-		ann.TutorialDone = 1;
-		setup(game.Server.Game, ann);
-		game.Run("wait 1", "tap TitleVC OnTouchLogin 0", "wait 3", "tap TurnOverVC(Clone) OnTouchDestroy");
-		return game;
-	}
-
 	[Fact]
 	public void MakingARouteShowsItsCompetitorsAndTakesTheSelectedPlanesOnToSchedulesAndFares()
 	{
@@ -65,6 +53,26 @@ public class RouteTests
 			Assert.Equal(ann.Routes[0].schedule, game.gl.Route[0, 0].schedule);
 			Assert.Equal(1, game.gl.Plane[0, 1].route_idx);
 		}
+		// Oranjestad - Havana - Lisbon on a B747-200B, twice a week; a second one on the second leg: both legs take it, and the slots of their own airports
+		using (Game game = Game.Returning((g, ann) => {
+			foreach (int i in new[] { 7, 8 })
+				ann.Planes.Add(new AtoServer.Plane { idx = i, model = 22, value = 170000, lifetime_left = 240, satisfaction = 800, speed = 0.84f, flight_range = 12700,
+					fuel_efficiency = 23.5f, seat_num = new[] { 480, 0, 0 }, seat_pitch = new[] { 32, 0, 0 }, seat_classify = new[] { 1, 0, 0 } });
+			ann.Plane(7).route_idx = 2;
+			ann.Slot(190, 0, true).owned_slot = 10;
+			for (int leg = 0; leg < 2; leg++) {
+				AtoServer.Route r = new AtoServer.Route { idx = 2 + leg, stop_over = 1 + leg, schedule = 2, cabin_service = 1 };
+				r.city[0] = leg == 0 ? 0 : 18; r.city[1] = leg == 0 ? 18 : 190; r.plane_idx[0] = 7; r.fare[0] = 500;
+				ann.Routes.Add(r);
+			}
+		})) {
+			game.Run(Globe + "TouchCitySymbol 18", Globe + "TouchCitySymbol 190", Globe + "OnTouchReadyToMakeRoute 0", "wait 1", "tap RouteManagementVC(Clone) OnTouchSelectPlanes", "wait 1",
+				"tap SelectPlanesVC(Clone)/SelectPlanes/scrolling_layer/scroll_content_0/ButtonCheck", "tap SelectPlanes Back", "wait 1");
+			Assert.Equal(new[] { 7, 8, -1, -1, -1 }, game.gl.Route[0, 1].plane_idx);
+			Assert.Equal(new[] { 5, 5 }, new[] { game.gl.Route[0, 1].schedule, game.gl.Route[0, 2].schedule });
+			Assert.Equal(new[] { 7 + 5, 5 + 5, 5 }, new[] { 0, 18, 190 }.Select(c => game.gl.UserAirport[c, 0].used_slot));
+			Assert.Equal(new[] { 7, 8, -1, -1, -1 }, game.Server.Game.ByNickname("Ann").Routes[1].plane_idx);
+		}
 	}
 
 	[Fact]
@@ -87,7 +95,7 @@ public class RouteTests
 			Assert.NotNull(game.Active("GameMain/MakeRouteStopOverVC(Clone)/MakeRouteStopOver"));
 		}
 		// a company that holds an idle B747-200B (a 1971 model) opens one to Lisbon: its planes, then on to schedules and fares
-		using (Game game = Returning((g, ann) => ann.Planes.Add(new AtoServer.Plane { idx = 7, model = 22, value = 170000, lifetime_left = 240, satisfaction = 800,
+		using (Game game = Game.Returning((g, ann) => ann.Planes.Add(new AtoServer.Plane { idx = 7, model = 22, value = 170000, lifetime_left = 240, satisfaction = 800,
 			speed = 0.84f, flight_range = 12700, fuel_efficiency = 23.5f, seat_num = new[] { 480, 0, 0 }, seat_pitch = new[] { 32, 0, 0 }, seat_classify = new[] { 1, 0, 0 } }))) {
 			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 18", Globe + "OnTouchStopOver", Globe + "TouchCitySymbol 190",
 				Globe + "OnTouchAirportInfoPanel 0", Globe + "OnTouchReadyToMakeRoute 0", "wait 1");
@@ -190,7 +198,7 @@ public class RouteTests
 	public void AnAlliancePartnersRouteIsSharedNotDoubled()
 	{
 		// Ann is in Bob's alliance; her route flew passengers last month
-		using (Game game = Returning((g, ann) => {
+		using (Game game = Game.Returning((g, ann) => {
 			AtoServer.Alliance al = new AtoServer.Alliance { idx = g.NextAllianceId++, name = "Sky", master = g.Bob };
 			g.Alliances.Add(al);
 			g.Bob.AllianceId = ann.AllianceId = al.idx;
@@ -235,7 +243,7 @@ public class RouteTests
 			Assert.Equal(0, game.gl.Route[0, 0].favorite);
 		}
 		// three credits are not enough to see a competitor's routes; an alliance member without a flown route asks no code share
-		using (Game game = Returning((g, ann) => {
+		using (Game game = Game.Returning((g, ann) => {
 			AtoServer.Alliance al = new AtoServer.Alliance { idx = g.NextAllianceId++, name = "Sky", master = g.Bob };
 			g.Alliances.Add(al);
 			g.Bob.AllianceId = ann.AllianceId = al.idx;
