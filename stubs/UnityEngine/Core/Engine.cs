@@ -265,7 +265,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (mb.m_Started && mb.m_EnableCalled && !mb.m_Destroyed) CallLife(mb, name);
 		}
-		internal static void Frame(Action events)
+		internal static void Frame(Action events = null)
 		{
 			WaitForRequests();
 			Time.Advance();

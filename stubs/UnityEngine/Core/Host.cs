@@ -27,14 +27,13 @@ namespace UnityEngine
 			Engine.LoadSceneNow(firstScene, false, false);
 		}
 
-		public static void Frame() { Engine.Frame(null); }
-		// A frame whose event system first runs the given input events (a release's click), before the behaviours' Update.
-		public static void Frame(Action events) { Engine.Frame(events); }
+		// A frame; its event system first runs the given input events (a release's click), before the behaviours' Update.
+		public static void Frame(Action events = null) { Engine.Frame(events); }
 
 		public static void Wait(float seconds)
 		{
 			int n = Math.Max(1, (int)Math.Ceiling(seconds / FrameTime - 1e-3));
-			for (int i = 0; i < n; i++) Engine.Frame(null);
+			for (int i = 0; i < n; i++) Engine.Frame();
 		}
 
 		// Sends OnApplicationPause(paused) to the active behaviours, as when the app goes to or leaves the background.
