@@ -7,6 +7,13 @@ public class RouteTests
 {
 	const string Globe = "tap GameMain/Earth ";
 
+	// An idle B747-200B (a 1971 long-range model).
+	static AtoServer.Plane B747(int idx)
+	{
+		return new AtoServer.Plane { idx = idx, model = 22, value = 170000, lifetime_left = 240, satisfaction = 800, speed = 0.84f, flight_range = 12700,
+			fuel_efficiency = 23.5f, seat_num = new[] { 480, 0, 0 }, seat_pitch = new[] { 32, 0, 0 }, seat_classify = new[] { 1, 0, 0 } };
+	}
+
 	[Fact]
 	public void MakingARouteShowsItsCompetitorsAndTakesTheSelectedPlanesOnToSchedulesAndFares()
 	{
@@ -55,9 +62,8 @@ public class RouteTests
 		}
 		// Oranjestad - Havana - Lisbon on a B747-200B, twice a week; a second one on the second leg: both legs take it, and the slots of their own airports
 		using (Game game = Game.Returning((g, ann) => {
-			foreach (int i in new[] { 7, 8 })
-				ann.Planes.Add(new AtoServer.Plane { idx = i, model = 22, value = 170000, lifetime_left = 240, satisfaction = 800, speed = 0.84f, flight_range = 12700,
-					fuel_efficiency = 23.5f, seat_num = new[] { 480, 0, 0 }, seat_pitch = new[] { 32, 0, 0 }, seat_classify = new[] { 1, 0, 0 } });
+			ann.Planes.Add(B747(7));
+			ann.Planes.Add(B747(8));
 			ann.Plane(7).route_idx = 2;
 			ann.Slot(190, 0, true).owned_slot = 10;
 			for (int leg = 0; leg < 2; leg++) {
@@ -95,8 +101,7 @@ public class RouteTests
 			Assert.NotNull(game.Active("GameMain/MakeRouteStopOverVC(Clone)/MakeRouteStopOver"));
 		}
 		// a company that holds an idle B747-200B (a 1971 model) opens one to Lisbon: its planes, then on to schedules and fares
-		using (Game game = Game.Returning((g, ann) => ann.Planes.Add(new AtoServer.Plane { idx = 7, model = 22, value = 170000, lifetime_left = 240, satisfaction = 800,
-			speed = 0.84f, flight_range = 12700, fuel_efficiency = 23.5f, seat_num = new[] { 480, 0, 0 }, seat_pitch = new[] { 32, 0, 0 }, seat_classify = new[] { 1, 0, 0 } }))) {
+		using (Game game = Game.Returning((g, ann) => ann.Planes.Add(B747(7)))) {
 			game.Run(Globe + "TouchCitySymbol 0", Globe + "TouchCitySymbol 18", Globe + "OnTouchStopOver", Globe + "TouchCitySymbol 190",
 				Globe + "OnTouchAirportInfoPanel 0", Globe + "OnTouchReadyToMakeRoute 0", "wait 1");
 			Assert.Equal("B747-200B", game.Text("MakeRouteStopOverVC(Clone)/MakeRouteStopOver/imagePlane/TextPlaneValue"));
