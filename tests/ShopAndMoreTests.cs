@@ -155,6 +155,12 @@ public class ShopAndMoreTests
 			game.Run("tap WebViewVC(Clone) OnTouchBack");
 			Assert.Null(game.Active("WebViewVC(Clone)"));
 
+			// a view that already carries its web view shows the page too
+			Resources.Load<GameObject>("Prefabs/Misc/WebViewVC").AddComponent<UniWebView>();
+			game.Run("tap TitleVC OnTips");
+			Assert.True(game.Active("WebViewVC(Clone)").GetComponent<UniWebView>().isShown);
+			game.Run("tap WebViewVC(Clone) OnTouchBack");
+
 			// the loading view follows the company's load steps
 			game.Run("tap TitleVC OnTouchLogin 0", "wait 1", "tap TitleVC RegisterNickname Ann", "wait 0.1");
 			Assert.NotNull(game.Active("LoadingVC(Clone)/imageLoadingFrame"));

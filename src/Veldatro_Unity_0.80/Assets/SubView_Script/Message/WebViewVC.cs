@@ -9,8 +9,8 @@ public class WebViewVC : BaseObject
 		_webView = GetComponent<UniWebView>();
 		if(_webView == null) {
 			_webView = gameObject.AddComponent<UniWebView>();
-			_webView.OnLoadComplete += OnLoadComplete;
 		}
+		_webView.OnLoadComplete += OnLoadComplete;
 
 		_webView.insets = new UniWebViewEdgeInsets((int)(UniWebViewHelper.screenHeight * 0.08f), 5, 5, 5);
 
